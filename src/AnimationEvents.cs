@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimationEvents : MonoBehaviour {
+
+	public void DestroySelf()
+    {
+        Destroy(gameObject);
+    }
+}

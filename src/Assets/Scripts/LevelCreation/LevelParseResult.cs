@@ -1,0 +1,8 @@
+namespace Assets.Scripts.LevelCreation
+{
+    public class LevelParseResult
+    {
+        public int LevelNumber;
+        public int WorldNumber;
+    }
+}

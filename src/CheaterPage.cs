@@ -1,0 +1,92 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class CheaterPage : MonoBehaviour {
+
+	public Text worldInput;
+	public Text levelInput;
+	public Text postWorldDialogue;
+	public Text preWorldStory;
+	void Start () {
+		
+	}
+	
+	public void BeatAllLevels () {
+        StatsManager.StatMan.BeatSpecificLevel(9, 16);
+        GameState.GS.currentGameState = GameState.GameStates.introMenu;
+        StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.introMenu;
+        StatsManager.StatMan.allSavedStats.gameComplete = true;
+        ExitCheaterPage();
+
+
+    }
+	public void UnBeatAllLevels()
+	{
+		StatsManager.StatMan.ClearStats ();
+        GameState.GS.currentGameState = GameState.GameStates.introMenu;
+        StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.introMenu;
+        ExitCheaterPage();
+    }
+
+	public void BeatSpecificLevels()
+	{
+            int n =int.Parse(worldInput.text);
+            int m = int.Parse(levelInput.text);
+            StatsManager.StatMan.BeatSpecificLevel(n, m);
+            GameState.GS.currentGameState = GameState.GameStates.introMenu;
+            StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.introMenu;
+            ExitCheaterPage();
+
+    }
+
+    public void PreWorldStory()
+    {
+            int n = int.Parse(preWorldStory.text);
+            int m = 1;
+            StatsManager.StatMan.BeatSpecificLevel(n, m);
+            GameState.GS.currentGameState = GameState.GameStates.preStory;
+            StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.preStory;
+            ExitCheaterPage();
+
+    }
+    public void PostStory()
+    {
+
+        int n = int.Parse(postWorldDialogue.text);
+        int m = 16;
+        StatsManager.StatMan.BeatSpecificLevel(n, m);
+        GameState.GS.currentGameState = GameState.GameStates.levelSelection;
+        StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.levelSelection;
+        ExitCheaterPage();
+
+    }
+
+    public void StoryMode(int world)
+    {
+        int m = 1;
+        if(world==0)
+        {
+            GameState.GS.currentGameState = GameState.GameStates.postStory;
+            StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.postStory;
+        }
+        else
+        {
+            GameState.GS.currentGameState = GameState.GameStates.preStory;
+            StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.preStory;
+        }
+        
+        StatsManager.StatMan.BeatSpecificLevel(world, m);
+        ExitCheaterPage();
+        GameState.GS.isStoryMode = true;
+    }
+
+    void ExitCheaterPage()
+    {
+        StatsManager.StatMan.SaveStats();
+        GameState.GS.WorldNumber = StatsManager.StatMan.GetFarthestWorld();
+        GameState.GS.LevelNumber = StatsManager.StatMan.GetFarthestLevel(GameState.GS.WorldNumber);
+        SceneManager.LoadScene("IntroMenu");
+    }
+
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class SlideMode : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+
+
+	public void ButtonClick() {
+
+		Animator trigger = GetComponent<Animator>();
+
+		if(trigger.GetBool("Rotate")) {
+			Assets.Scripts.Gameplay.EventManager.RaiseEvent(Assets.Scripts.Gameplay.EventManager.Events.SwitchToSlide);
+		}
+		else {
+			Assets.Scripts.Gameplay.EventManager.RaiseEvent(Assets.Scripts.Gameplay.EventManager.Events.SwitchToRotate);
+		}
+	}
+}

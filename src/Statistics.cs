@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Statistics : MonoBehaviour {
+
+    public Text totalTimePlayed;
+
+    public Image timeNode;
+    public GameObject levelStatsPanel;
+
+    string time1String;
+
+	// Use this for initialization
+	void Start () {
+        totalTimePlayed.text = 0.ToString();
+
+        PlotLevelData();
+
+
+
+    }
+
+    // Update is called once per frame
+    void Update () {
+        StatsManager.StatMan.SaveStats();
+    }
+
+
+    void PlotLevelData() {
+
+        int NUM_LEVELS = 16;
+
+        RectTransform r = levelStatsPanel.GetComponent<RectTransform>();
+        float panelWidth = r.rect.width;
+
+        float panelHeight = r.rect.height;
+
+        float PROPORTION_PANEL = .9f;
+
+        float levelIncrement = panelWidth / NUM_LEVELS;
+
+        Debug.Log("Statistics:: panel's min y: " + r.offsetMin.y);
+               
+        float maxTime = 0;
+        for (int i = 0; i < NUM_LEVELS; i++)
+        {            
+            float score = 0;
+            if (score > maxTime) {
+                maxTime = score;
+            }
+        }
+
+        for (int i = 0; i < NUM_LEVELS; i++)
+        {            
+            float score = 0;
+            /*
+             * 
+             * float maxTime ^ do x=relativeTime/scoreTime == y =  heightPanel/maxHeight.  normalized score is still 1 so
+             * for heighPanel PROP (.9) of the panel needs to go so heightPanel = score * PROP (.9) * panelSize / maxTime.    
+                       
+             */
+
+
+            float xOffSet = (r.offsetMin.x + i * levelIncrement);
+            float yOffSet = r.offsetMin.y + (maxTime > 0 ? score * panelHeight * PROPORTION_PANEL / maxTime : 0);
+
+            Vector3 pos = new Vector3(xOffSet, yOffSet, 0);
+
+            Image newImage = Instantiate(timeNode, pos, new Quaternion()) as Image;
+            newImage.name = "timeNode" + i;
+            newImage.transform.parent = levelStatsPanel.transform;  
+           
+        }
+    }
+
+
+
+}

@@ -1,0 +1,87 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+//stats will keep track of all of the different stats of our game
+//such a stats are time played in game and for each individual level, how many moves this player took
+//how many stars they got in this level. 
+
+[FullSerializer.fsObject("1")]
+public class Stats_v1 {
+
+	//universal stats
+	public float		totalTimePlayed;//this should be how much time you actually 
+	public float		totalStoryTime;//how much time has been played in the story part of the app
+	public float 		totalGameplayTime;//how much time has been played in the game part of the app
+	public float		totalLevelSelectionTime;//how much time has been played in the level selection part of the app
+	public float 		triangleSpeed;//speed at which triangles move
+	public float		currentSessionTime;//how long this app has run for
+	public int			farthestWorld;//which world is the player on
+	public int 			farthestLevel;//which level is player on
+	public bool			specialSoloPigLevel;//is it time to play the special level
+	public bool 		intermissionRateApp;//should we ask them to rate the game
+	public bool			intermissionPlayed;//has it been shown
+	public bool 		intermissionAnswered;//has it been answered
+	public bool			music; //do want Music playing
+	public bool 		sounds; //do we want sounds playing
+	public GameState.GameStates farthestState; //which state is the game in
+	public List<WorldStat> worldStats;//stats for each world, including how many stars collected and status of each door
+	public List<List<LevelStat>> levelStats = new List<List<LevelStat>>();//stats for each level, such ass, status, restarts, moves, time
+	//constructor used the very first time a player plays
+	public Stats_v1(){
+		//start all starts off at zero
+		totalTimePlayed = 0;
+		totalStoryTime = 0;
+		totalGameplayTime = 0;
+		totalLevelSelectionTime = 0;
+		currentSessionTime = 0;
+		//never player before, set it to be World1 level 1
+		farthestWorld = 0;
+		farthestLevel = 1;
+		triangleSpeed = 1f;
+		specialSoloPigLevel = false;
+		//never beleived in intermission, shouldn't be shown
+		intermissionRateApp = false;
+		intermissionPlayed = false;
+		intermissionAnswered = false;
+		//music and sounds are on by default
+		music = true;
+		sounds = true;
+		farthestState = GameState.GameStates.introMenu;
+		//setup the world stats and level stats
+		worldStats = new List<WorldStat>();
+		for(int i = 0; i <= 9; i++){
+			//every world start off with no stars collected and the gates are locked
+			worldStats.Add(new WorldStat(i));
+			//create a list of status of every level in a world
+			List<LevelStat> row = new List<LevelStat>();
+			//World 0 is the tutorials
+			if(i == 0){
+				//4 tutorials in first world
+				for(int j = 1; j <= 4; j++){
+					//every level begins with state = locked
+					LevelStat level = new LevelStat(i,j);
+					//tutorial levels are unlocked right away
+						level.state = LevelStat.states.unlocked;
+					row.Add(level);
+				}
+			}
+			else{
+				for(int j = 1; j <= 16; j++){
+					//every level begins with state = locked
+					LevelStat level = new LevelStat(i,j);
+					row.Add(level);
+				}
+			}
+			//each world is a list of levelStats
+			levelStats.Add(row);
+		}
+		//now that the levelStats list is in place
+		//unlock the first 8 levels of every world and mark the first one as up next
+		for(int j = 1; j <= 9; j++){
+			for(int k = 0; k < 8; k++){
+				levelStats[j][k].state = LevelStat.states.unlocked;
+			}
+			levelStats[j][0].state = LevelStat.states.upnext;
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Assets.Scripts.Gameplay;
+
+public class SwitchTo3DScript : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void ButtonClick()
+	{
+		if (!InputWrapper.IsEnabled()) { return; }
+		
+		Animator trigger = GetComponent<Animator>();
+
+		if(trigger.GetBool("3D")) {
+			EventManager.RaiseEvent(EventManager.Events.SwitchTo3DStart);
+		}
+		else {
+			EventManager.RaiseEvent(EventManager.Events.SwitchTo2DStart);
+		}
+	}
+}

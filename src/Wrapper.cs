@@ -1,0 +1,7 @@
+/// <summary>
+/// Struct that holds a single IListType field named container.
+/// </summary>
+public struct Wrapper
+{
+    public IListType container;
+}
