@@ -85,7 +85,7 @@ public class GameState : MonoBehaviour {
     /// along certain pairs of them.
     /// </summary>
     public enum GameStates {
-        introMenu, worldAnimation, worldSelection, story, preStory, levelSelection, tutorial, gameplay, gameToLevelSelection, levelwon, postStory, specialPreStory, specialLevelSelection
+        introMenu, worldAnimation, worldSelection, story, preStory, levelSelection, tutorial, gameplay, gameToLevelSelection, levelwon, postStory, specialPreStory, specialLevelSelection, load
     }
 
     public enum StorySelectStates {

@@ -33,7 +33,7 @@ public class TriangleMirrorMoveAction : TriangleActionBase {
        var triControl = UnityEngine.Object.FindObjectOfType<TriangleController>();
 	   Graph graph = GameplayState.GPS.Graph;
 
-       triControl.SetupMirrorTriangle(triangle, isUndo: true);
+       triControl.SetupMirrorTriangle(triangle, isUndoAction: true);
 
        var angle = triControl.GetRotationAngleForMove(triangle, _triangleStartPos, _trianglePivot);
        triControl.MoveMirrorTriangle(triangle, _trianglePivot, _otherTri, _otherPivot, angle, null);

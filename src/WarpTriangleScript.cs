@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Gameplay;
 using Assets.Scripts.Tools;
 using UnityEngine;
-using Assets.Scripts.Gameplay.GameplayScripts;
 
 public class WarpTriangleScript : MonoBehaviour
 {

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Tools
                     var worldPosition =
                         (Vector3)GameGridUtils.ConvertGridCoordToWorld(i, j);
                     // Treat filled triangles and win cells as bounding points for camera centering
-                    if (level.triangleGrid[i][j].triangleType != default(TriangleType)
+                    if (level.triangleGrid[i][j].triangleType != default(Triangle.TRIANGLETYPES)
                         || level.winConfiguration[i, j] == 1)
                     {
                         var worldX = worldPosition.x;

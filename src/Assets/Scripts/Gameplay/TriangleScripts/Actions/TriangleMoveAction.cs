@@ -24,7 +24,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts.Actions
             bool isAnAttachedTriangle = triangle.tag == Constants.TAG_ATTACHED_TRIANGLE;
             if (isAnAttachedTriangle)
             {
-                triControl.SetupAttachedTriangle(triangle, isUndo: true);
+                triControl.SetupAttachedTriangle(triangle, isUndoAction: true);
             }
             else
             {
