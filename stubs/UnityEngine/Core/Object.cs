@@ -59,12 +59,11 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null)
+            if (ReferenceEquals(other, null))
             {
-                return false;
+                return destroyed;
             }
-            return this == o;
+            return ReferenceEquals(this, other);
         }
 
         public override int GetHashCode()
