@@ -2,48 +2,48 @@
 // and type-only names the plug-in files in src/GooglePlayGames refer to.
 namespace GooglePlayGames.BasicApi
 {
-	public class PlayGamesClientConfiguration
-	{
-		private PlayGamesClientConfiguration()
-		{
-		}
+    public class PlayGamesClientConfiguration
+    {
+        private PlayGamesClientConfiguration()
+        {
+        }
 
-		public class Builder
-		{
-			public Builder()
-			{
-			}
+        public class Builder
+        {
+            public Builder()
+            {
+            }
 
-			public PlayGamesClientConfiguration Build()
-			{
-				return new PlayGamesClientConfiguration();
-			}
-		}
-	}
+            public PlayGamesClientConfiguration Build()
+            {
+                return new PlayGamesClientConfiguration();
+            }
+        }
+    }
 
-	public enum Gravity
-	{
-		TOP,
-		BOTTOM,
-		LEFT,
-		RIGHT,
-		CENTER_HORIZONTAL
-	}
+    public enum Gravity
+    {
+        TOP,
+        BOTTOM,
+        LEFT,
+        RIGHT,
+        CENTER_HORIZONTAL
+    }
 
-	public enum CommonStatusCodes
-	{
-		Success,
-		Error
-	}
+    public enum CommonStatusCodes
+    {
+        Success,
+        Error
+    }
 
-	public class PlayerStats
-	{
-	}
+    public class PlayerStats
+    {
+    }
 }
 
 namespace GooglePlayGames.Native.PInvoke
 {
-	public class PlatformConfiguration
-	{
-	}
+    public class PlatformConfiguration
+    {
+    }
 }

@@ -2,22 +2,22 @@
 // The interfaces Result and ResultCallback<R> live in src/Com/Google/Android/Gms/Common/Api.
 namespace Com.Google.Android.Gms.Common.Api
 {
-	public class Status
-	{
-	}
+    public class Status
+    {
+    }
 
-	public class GoogleApiClient
-	{
-	}
+    public class GoogleApiClient
+    {
+    }
 
-	public class PendingResult<R>
-	{
-	}
+    public class PendingResult<R>
+    {
+    }
 }
 
 namespace Com.Google.Android.Gms.Games.Stats
 {
-	public class Stats_LoadPlayerStatsResultObject
-	{
-	}
+    public class Stats_LoadPlayerStatsResultObject
+    {
+    }
 }
