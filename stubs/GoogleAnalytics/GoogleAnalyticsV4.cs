@@ -36,7 +36,7 @@ public class GoogleAnalyticsV4 : UnityEngine.MonoBehaviour
 
     public void LogEvent(EventHitBuilder builder)
     {
-        AnalyticsHit hit = new AnalyticsHit(builder.Category, builder.Action, builder.Label, builder.Value);
+        AnalyticsHit hit = new AnalyticsHit(builder.category, builder.action, builder.label, builder.value);
         hits.Add(hit);
         Console.WriteLine("[GoogleAnalytics] event " + hit.category + " / " + hit.action + " / " + hit.label + " = " + hit.value);
     }
@@ -51,33 +51,13 @@ public class GoogleAnalyticsV4 : UnityEngine.MonoBehaviour
 
 public class EventHitBuilder
 {
-    private string category;
-    private string action;
-    private string label;
-    private long value;
+    internal string category;
+    internal string action;
+    internal string label;
+    internal long value;
 
     public EventHitBuilder()
     {
-    }
-
-    internal string Category
-    {
-        get { return category; }
-    }
-
-    internal string Action
-    {
-        get { return action; }
-    }
-
-    internal string Label
-    {
-        get { return label; }
-    }
-
-    internal long Value
-    {
-        get { return value; }
     }
 
     public EventHitBuilder SetEventCategory(string eventCategory)

@@ -23,17 +23,10 @@ namespace GooglePlayGames.BasicApi
 
     public enum Gravity
     {
-        TOP,
-        BOTTOM,
-        LEFT,
-        RIGHT,
-        CENTER_HORIZONTAL
     }
 
     public enum CommonStatusCodes
     {
-        Success,
-        Error
     }
 
     public class PlayerStats

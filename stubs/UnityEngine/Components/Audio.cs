@@ -1,6 +1,6 @@
 /*
  * Stand-ins for Unity's AudioClip and AudioSource. Nothing is heard: a clip is only its length,
- * and a source keeps its settings and counts the times it was told to play, and what.
+ * and a source keeps its settings.
  */
 namespace UnityEngine
 {
@@ -28,8 +28,6 @@ namespace UnityEngine
         private bool _mute;
         private float _pitch = 1f;
         private float _volume = 1f;
-        internal int playCount;
-        internal AudioClip lastPlayedClip;
 
         internal AudioSource()
         {
@@ -60,10 +58,9 @@ namespace UnityEngine
             set { _volume = Mathf.Clamp(value, 0f, 1f); }
         }
 
+        // Nothing is heard here.
         public void Play()
         {
-            playCount++;
-            lastPlayedClip = _clip;
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's ParticleSystem with its emission and main modules. No particle is drawn:
- * the system keeps whether it emits, its start colour and how many particles Emit was asked for.
+ * the system keeps whether it emits and its start colour.
  * As in Unity, a module is a handle onto its system: setting a module's property changes the
  * system, even through a copy of the module.
  */
@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal bool emissionEnabled = true;
         internal Color startColor = Color.white;
-        internal int emittedCount;
 
         internal ParticleSystem()
         {
@@ -26,12 +25,9 @@ namespace UnityEngine
             get { return new MainModule(this); }
         }
 
+        // Nothing is drawn here.
         public void Emit(int count)
         {
-            if (count > 0)
-            {
-                emittedCount += count;
-            }
         }
 
         public struct EmissionModule

@@ -2,7 +2,7 @@
  * Stand-ins for Unity's Texture, Texture2D, TextureFormat and Sprite. A Texture2D holds real
  * pixels: a Color per pixel, row by row from the bottom row up, as Unity lays them out (the
  * stand-in keeps the colours as given, without rounding them to 8 bits). A Sprite is a part of a
- * texture with a pivot and a scale.
+ * texture.
  */
 using System;
 
@@ -36,8 +36,6 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         private Color[] pixels;
-        internal TextureFormat format;
-        internal int applyCount;
 
         // A new texture is transparent black.
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -48,7 +46,6 @@ namespace UnityEngine
             }
             widthField = width;
             heightField = height;
-            this.format = format;
             pixels = new Color[width * height];
         }
 
@@ -110,7 +107,6 @@ namespace UnityEngine
         // Unity uploads the pixels to the graphics card here; nothing is drawn in the stand-in.
         public void Apply()
         {
-            applyCount++;
         }
 
         private static int Repeat(int value, int size)
@@ -123,9 +119,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         private Texture2D _texture;
-        internal Rect rect;
-        internal Vector2 pivot;
-        internal float pixelsPerUnit;
 
         private Sprite()
         {
@@ -150,9 +143,6 @@ namespace UnityEngine
             }
             Sprite sprite = new Sprite();
             sprite._texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = pivot;
-            sprite.pixelsPerUnit = pixelsPerUnit;
             return sprite;
         }
     }

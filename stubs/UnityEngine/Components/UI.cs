@@ -4,6 +4,7 @@
  * host set. A Button's onClick is what the host invokes for a press; a Slider keeps its value
  * within its bounds.
  */
+using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -79,15 +80,9 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        private ClickEvent click;
-
-        // Instantiate copies a Button's fields, this holder too; a copy then makes its own event,
-        // since listeners added at run time are not copied in Unity.
-        private sealed class ClickEvent
-        {
-            internal Button owner;
-            internal UnityEvent value = new UnityEvent();
-        }
+        // Listeners added at run time are not copied by Instantiate, as in Unity.
+        [NonSerialized]
+        private UnityEvent _onClick = new UnityEvent();
 
         internal Button()
         {
@@ -95,15 +90,7 @@ namespace UnityEngine.UI
 
         public UnityEvent onClick
         {
-            get
-            {
-                if (click == null || !ReferenceEquals(click.owner, this))
-                {
-                    click = new ClickEvent();
-                    click.owner = this;
-                }
-                return click.value;
-            }
+            get { return _onClick; }
         }
     }
 

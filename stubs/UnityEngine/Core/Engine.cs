@@ -50,6 +50,27 @@ namespace UnityEngine
             return live.ToArray();
         }
 
+        // The components of type T on the live, active objects whose layer is in the mask.
+        internal static List<T> Live<T>(int layerMask) where T : class
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in live.ToArray())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                {
+                    continue;
+                }
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (c is T && !c.destroyed)
+                    {
+                        found.Add(c as T);
+                    }
+                }
+            }
+            return found;
+        }
+
         internal static void Wake(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
@@ -192,27 +213,6 @@ namespace UnityEngine
             component.destroyed = true;
         }
 
-        private static List<MonoBehaviour> Behaviours()
-        {
-            List<MonoBehaviour> found = new List<MonoBehaviour>();
-            foreach (GameObject go in live)
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null)
-                    {
-                        found.Add(mb);
-                    }
-                }
-            }
-            return found;
-        }
-
         private static bool Runs(MonoBehaviour mb)
         {
             return !mb.destroyed && mb.enabledField && mb.gameObject.activeInHierarchy;
@@ -223,7 +223,7 @@ namespace UnityEngine
             frame++;
             Time.time += deltaTime;
             Time.deltaTime = deltaTime;
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>(-1))
             {
                 if (Runs(mb) && mb.awoken && !mb.started)
                 {
@@ -240,7 +240,7 @@ namespace UnityEngine
             {
                 fixedTime -= fixedDeltaTime;
                 Time.deltaTime = fixedDeltaTime;
-                foreach (MonoBehaviour mb in Behaviours())
+                foreach (MonoBehaviour mb in Live<MonoBehaviour>(-1))
                 {
                     if (Runs(mb) && mb.started)
                     {
@@ -250,7 +250,7 @@ namespace UnityEngine
                 Physics2D.FixedStep();
                 Time.deltaTime = deltaTime;
             }
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>(-1))
             {
                 if (Runs(mb) && mb.started)
                 {

@@ -106,26 +106,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (go is T)
-                {
-                    found.Add((T)(Object)go);
-                }
-                foreach (Component c in go.components)
-                {
-                    if (c is T)
-                    {
-                        found.Add((T)(Object)c);
-                    }
-                }
-            }
-            return found.ToArray();
+            return Engine.Live<T>(-1).ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -223,7 +204,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && (!f.IsPublic || f.IsNotSerialized || f.IsInitOnly))
+                    if (f.IsNotSerialized || (!engineType && (!f.IsPublic || f.IsInitOnly)))
                     {
                         continue;
                     }

@@ -25,19 +25,11 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.LiveObjects())
+                foreach (Camera camera in Engine.Live<Camera>(-1))
                 {
-                    if (!go.activeInHierarchy || go.tag != "MainCamera")
+                    if (camera.enabledField && camera.CompareTag("MainCamera"))
                     {
-                        continue;
-                    }
-                    foreach (Component c in go.components)
-                    {
-                        Camera camera = c as Camera;
-                        if (!ReferenceEquals(camera, null) && !camera.destroyed && camera.enabledField)
-                        {
-                            return camera;
-                        }
+                        return camera;
                     }
                 }
                 return null;

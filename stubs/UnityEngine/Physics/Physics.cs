@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        // Unity's switch for a collider; the queries skip a collider that is off.
-        internal bool enabled = true;
     }
 
     public class BoxCollider : Collider
@@ -37,7 +35,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal float hitDistance;
-        internal Vector3 point;
         internal Collider collider;
 
         public float distance
@@ -85,7 +82,7 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             List<Collider> found = new List<Collider>();
-            foreach (BoxCollider box in Boxes(layerMask))
+            foreach (BoxCollider box in Engine.Live<BoxCollider>(layerMask))
             {
                 Vector3 centre;
                 Quaternion rotation;
@@ -112,14 +109,13 @@ namespace UnityEngine
             {
                 return hits;
             }
-            foreach (BoxCollider box in Boxes(layerMask))
+            foreach (BoxCollider box in Engine.Live<BoxCollider>(layerMask))
             {
                 float distance;
                 if (RayMeetsBox(box, origin, direction, out distance) && distance <= maxDistance)
                 {
                     RaycastHit hit = new RaycastHit();
                     hit.hitDistance = distance;
-                    hit.point = origin + direction * distance;
                     hit.collider = box;
                     hits.Add(hit);
                 }
@@ -167,25 +163,5 @@ namespace UnityEngine
             return true;
         }
 
-        private static List<BoxCollider> Boxes(int layerMask)
-        {
-            List<BoxCollider> boxes = new List<BoxCollider>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    BoxCollider box = c as BoxCollider;
-                    if (!ReferenceEquals(box, null) && !box.destroyed && box.enabled)
-                    {
-                        boxes.Add(box);
-                    }
-                }
-            }
-            return boxes;
-        }
     }
 }

@@ -127,20 +127,9 @@ namespace UnityEngine
         // messages for the pairs that began or ended overlapping since the last step.
         internal static void FixedStep()
         {
-            foreach (GameObject go in Engine.LiveObjects())
+            foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>(-1))
             {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components.ToArray())
-                {
-                    Rigidbody2D body = c as Rigidbody2D;
-                    if (!ReferenceEquals(body, null) && !body.destroyed)
-                    {
-                        body.Move(Engine.fixedDeltaTime);
-                    }
-                }
+                body.Move(Engine.fixedDeltaTime);
             }
 
             List<Found> all = Colliders(-1);
@@ -212,24 +201,12 @@ namespace UnityEngine
         private static List<Found> Colliders(int layerMask)
         {
             List<Found> found = new List<Found>();
-            foreach (GameObject go in Engine.LiveObjects())
+            foreach (Collider2D collider in Engine.Live<Collider2D>(layerMask))
             {
-                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                Shape2D shape = collider.enabledField ? collider.WorldShape() : null;
+                if (shape != null)
                 {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    Collider2D collider = c as Collider2D;
-                    if (ReferenceEquals(collider, null) || collider.destroyed || !collider.enabledField)
-                    {
-                        continue;
-                    }
-                    Shape2D shape = collider.WorldShape();
-                    if (shape != null)
-                    {
-                        found.Add(new Found(collider, shape));
-                    }
+                    found.Add(new Found(collider, shape));
                 }
             }
             return found;
