@@ -1,0 +1,6 @@
+/// <summary>
+/// The type of Wrapper's container field.
+/// </summary>
+public interface IListType
+{
+}
