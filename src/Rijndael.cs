@@ -26,7 +26,7 @@ public class Rijndael
         }
     }
 
-    // a wrong key fails the padding check and throws a CryptographicException
+    // a wrong key fails the padding check (a CryptographicException) or gives other bytes
     public string Decrypt(byte[] cipher, string key)
     {
         using (Aes aes = CreateAes(key))

@@ -54,7 +54,15 @@ public class SerializationJobsTests : GameTest
         byte[] cipher = rijndael.Encrypt("{\"Power\":2.3}", "key");
 
         Assert.Equal("{\"Power\":2.3}", rijndael.Decrypt(cipher, "key"));
-        Assert.Throws<CryptographicException>(() => rijndael.Decrypt(cipher, "other key"));
+        string wrong = null;
+        try
+        {
+            wrong = rijndael.Decrypt(cipher, "other key");
+        }
+        catch (CryptographicException)
+        {
+        }
+        Assert.NotEqual("{\"Power\":2.3}", wrong);
     }
 
     [Fact]
