@@ -25,16 +25,24 @@ namespace UnityEngine
             return i >= 0 && boolValues[i];
         }
 
+        // A bool turned on starts a clip as a trigger does, so the host hears of it too.
         public void SetBool(string name, bool value)
         {
+            bool was = GetBool(name);
             int i = boolNames.IndexOf(name);
             if (i >= 0)
             {
                 boolValues[i] = value;
-                return;
             }
-            boolNames.Add(name);
-            boolValues.Add(value);
+            else
+            {
+                boolNames.Add(name);
+                boolValues.Add(value);
+            }
+            if (value && !was)
+            {
+                EngineHost.RaiseAnimatorTriggered(this, name);
+            }
         }
 
         public void SetTrigger(string name)

@@ -21,8 +21,8 @@ namespace UnityEngine
         public static string[] buildScenes = new string[0];
 
         /// <summary>
-        /// Raised when a script sets an Animator trigger, so that the host can fire the animation
-        /// events that the clip would.
+        /// Raised when a script sets an Animator trigger or turns a bool on, so that the host can
+        /// fire the animation events that the clip would.
         /// </summary>
         public static event Action<Animator, string> animatorTriggered;
 
@@ -43,11 +43,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Starts over: every object destroyed, time at 0, no input, no assets, no scene.
+        /// Starts over: every object destroyed, time at 0, no input, no assets, no scene, and no
+        /// host listening to scene loads or animators.
         /// </summary>
         public static void Reset()
         {
             Engine.Reset();
+            animatorTriggered = null;
+            SceneManagement.SceneManager.sceneLoadedListeners = null;
             Resources.assets.Clear();
             Input.currentTouches = new Touch[0];
             Input.mouseHeld = false;

@@ -70,8 +70,14 @@ namespace UnityEngine.SceneManagement
     {
         private static Scene active = new Scene { sceneName = "" };
 
+        internal static UnityAction<Scene, LoadSceneMode> sceneLoadedListeners;
+
         // Raised once a scene is loaded; the host builds the scene's objects here.
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded
+        {
+            add { sceneLoadedListeners += value; }
+            remove { sceneLoadedListeners -= value; }
+        }
 
         public static Scene GetActiveScene()
         {
@@ -91,9 +97,9 @@ namespace UnityEngine.SceneManagement
         internal static void Open(string sceneName)
         {
             active = new Scene { sceneName = sceneName };
-            if (sceneLoaded != null)
+            if (sceneLoadedListeners != null)
             {
-                sceneLoaded(active, LoadSceneMode.Single);
+                sceneLoadedListeners(active, LoadSceneMode.Single);
             }
         }
     }

@@ -144,7 +144,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (ReferenceEquals(a.gameObject, b.gameObject))
+                    if (ReferenceEquals(a.gameObject, b.gameObject) || SameBody(a, b))
                     {
                         continue;
                     }
@@ -171,6 +171,26 @@ namespace UnityEngine
             {
                 Notify("OnTriggerEnter2D", pair);
             }
+        }
+
+        // Colliders of one Rigidbody2D (on their object or above it) never meet each other.
+        private static bool SameBody(Collider2D a, Collider2D b)
+        {
+            Rigidbody2D body = Body(a.transform);
+            return body != null && ReferenceEquals(body, Body(b.transform));
+        }
+
+        private static Rigidbody2D Body(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Rigidbody2D body = t.gameObject.GetComponent<Rigidbody2D>();
+                if (body != null)
+                {
+                    return body;
+                }
+            }
+            return null;
         }
 
         // Each script on either side hears of the other side's collider.

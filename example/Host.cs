@@ -1,0 +1,169 @@
+// The example host: does Unity's part for the game's scripts on the engine stand-in, and no more.
+// It points the game's data at src/Assets and its saves at a folder, makes the prefabs that
+// Resources hands out (Prefabs), builds each scene's objects when the scene loads (Scenes), fires
+// the animation events that Unity's clips would (Clips), and plays the commands it reads, one a
+// line, from standard input:
+//   down X Y / drag X Y / up       touch down, drag and release at grid cell X Y
+//   tap                            touch and release the middle of the screen
+//   swipe DX                       drag the story panels DX pixels sideways (right is positive)
+//   press NAME                     press the button whose onClick holds the handler NAME
+//   wait SECONDS                   let the game run
+//   state                          print the scene, world-level, moves, stars and the board
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.Gameplay;
+using Assets.Scripts.Gameplay.TriangleScripts;
+using Assets.Scripts.Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+    public const float FrameTime = 0.02f;
+
+    private static Vector3 pointer;
+
+    public static int Main(string[] args)
+    {
+        Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length > 0 && !line.StartsWith("#"))
+            {
+                Console.WriteLine("> " + line);
+                Run(line);
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Starts the game as Unity starts its first scene: the persistent scripts, then the intro menu.
+    /// </summary>
+    public static void Start(string saveFolder)
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "src", "Assets"), saveFolder);
+        EngineHost.SetScreen(1080, 1920);
+        Prefabs.Make();
+        Scenes.BuildFirst();
+        Report.Listen();
+        Frames(2);
+        SceneManager.LoadScene(Scenes.INTRO_MENU);
+        Frames(2);
+    }
+
+    public static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
+        {
+            case "down":
+            case "drag":
+                pointer = CellOnScreen(int.Parse(words[1]), int.Parse(words[2]));
+                Touch(true);
+                break;
+            case "up":
+                Touch(false);
+                break;
+            case "tap":
+                pointer = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                Touch(true);
+                Touch(false);
+                break;
+            case "swipe":
+                Swipe(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "press":
+                Press(words[1]);
+                break;
+            case "wait":
+                Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "state":
+                Report.State();
+                break;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineHost.Step(FrameTime);
+            Clips.RunDue();
+        }
+    }
+
+    public static void Wait(float seconds)
+    {
+        Frames((int)Math.Ceiling(seconds / FrameTime - 1e-4));
+    }
+
+    // A touch held or let go at the pointer, then a few frames for the game to follow it.
+    private static void Touch(bool held)
+    {
+        EngineHost.SetMouse(pointer, held);
+        Frames(held ? 1 : 3);
+        // the game moves a triangle over several frames; a drag waits for it
+        Frames(held ? 30 : 0);
+    }
+
+    private static Vector3 CellOnScreen(int x, int y)
+    {
+        Vector3 world = GameGridUtils.ConvertGridCoordToWorld(x, y);
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        return new Vector3(screen.x, screen.y, -Camera.main.transform.position.z);
+    }
+
+    // Unity's event system hands a drag over the panels to their PanelMovementTrigger.
+    private static void Swipe(float dx)
+    {
+        PanelMovementTrigger panels = UnityEngine.Object.FindObjectOfType<PanelMovementTrigger>();
+        if (panels == null)
+        {
+            Console.WriteLine("nothing here to swipe");
+            return;
+        }
+        UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData();
+        drag.delta = new Vector2(dx / 5f, 0);
+        panels.OnBeginDrag(drag);
+        for (int i = 0; i < 5; i++)
+        {
+            panels.OnDrag(drag);
+            Frames(1);
+        }
+        panels.OnEndDrag(drag);
+        Frames(30);
+    }
+
+    private static void Press(string handler)
+    {
+        GameObject button = GameObject.Find(handler);
+        if (button == null || button.GetComponent<Button>() == null)
+        {
+            Console.WriteLine("no button holds " + handler + " here");
+            return;
+        }
+        button.GetComponent<Button>().onClick.Invoke();
+        Frames(2);
+    }
+
+    // The folder above the one that holds src/Assets, found from where the program runs.
+    public static string RepoRoot()
+    {
+        string folder = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(folder, "src", "Assets")))
+        {
+            folder = Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar));
+        }
+        return folder;
+    }
+}

@@ -1,0 +1,327 @@
+// The example host's scenes: Unity loads a scene's objects from its scene file; here, when a scene
+// loads, the host builds the script objects that the scene holds, with the objects the scripts
+// look up by name. Art is blank, and an inspector reference that no other object of the scene
+// fills is a blank placeholder made for it (Wire).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.Scripts.Gameplay;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public const string INTRO_MENU = "IntroMenu";
+
+    private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+    {
+        { INTRO_MENU, IntroMenu },
+        { "Tutorials", Tutorials },
+        { "Gameplay", Gameplay },
+        { "Gameplay_Special", GameplaySpecial },
+        { "StoryAndSelection", StoryAndSelection },
+        { "WorldSelection", WorldSelection },
+        { "EndCredits", EndCredits },
+        { "StatsPage", StatsPage },
+        { "zCheaterPage", CheaterPage },
+        { "LevelCreation", LevelCreation },
+    };
+
+    /// <summary>
+    /// The first scene's persistent scripts; each keeps itself across scenes.
+    /// </summary>
+    public static void BuildFirst()
+    {
+        SceneManager.sceneLoaded -= Loaded;
+        SceneManager.sceneLoaded += Loaded;
+        Clips.Listen();
+        // one object holds the scripts that GameState keeps across scenes, analytics among them
+        GameObject scripts = new GameObject(Constants.ANALYTICS_OBJECT_NAME);
+        AnalyticsUtils analytics = scripts.AddComponent<AnalyticsUtils>();
+        analytics.useGoogleAnalytics = true;
+        analytics.googleAnalytics = scripts.AddComponent<GoogleAnalyticsV4>();
+        scripts.AddComponent<GameState>();
+        scripts.AddComponent<GameplayState>();
+        scripts.AddComponent<TimeManager>();
+        scripts.AddComponent<LevelManager>();
+        Add<StatsManager>(new GameObject("Script_StatsManager"));
+        Add<GameController>(new GameObject("Script_GameController"));
+        Add<AudioManager>(new GameObject("Script_AudioManager"));
+        Add<AchievementManager>(new GameObject(Constants.ACHIEVEMENT_OBJECT_NAME));
+    }
+
+    private static void Loaded(Scene scene, LoadSceneMode mode)
+    {
+        Console.WriteLine("scene: " + scene.name);
+        Action build;
+        if (builders.TryGetValue(scene.name, out build))
+        {
+            build();
+        }
+    }
+
+    private static void IntroMenu()
+    {
+        Camera cam = MainCamera(false);
+        GameObject root = new GameObject("IntroMenu");
+        root.SetActive(false);
+        IntroMenu menu = root.AddComponent<IntroMenu>();
+        menu.cam = cam;
+        menu.timeToLoadScreen = 1f;
+        menu.timeDefaultSwipePan = 0.3f;
+        menu.waypoint1 = Child(root, "Waypoint1", new Vector3(-1080, 0, 0));
+        menu.waypoint2 = Child(root, "Waypoint2", Vector3.zero);
+        menu.introTransitionImage = Child(root, "IntroTransitionImage", new Vector3(1080, 0, 0));
+        Child(menu.introTransitionImage, "Text", Vector3.zero).AddComponent<Text>();
+        menu.introTransitionImage.SetActive(false);
+        Wire(menu);
+        // the intro menu's fade ends the intro menu; the transition image's pan ends in
+        // CameraDonePanning
+        StatelessAnimationTrigger trigger = menu.introMenuAnimator.gameObject.AddComponent<StatelessAnimationTrigger>();
+        Clips.On(menu.introMenuAnimator, "fadeIn", 1f, trigger.ExitIntroMenu);
+        Panels(root);
+        Buttons(root, menu.playGameButClicked, menu.StatsButtonClicked, menu.ReviewButtonClicked,
+            menu.CheaterButton1Clicked, menu.CheaterButton2Clicked);
+        ButtonManager(root);
+        root.SetActive(true);
+    }
+
+    private static void Tutorials()
+    {
+        MainCamera(false);
+        GameObject root = new GameObject("Tutorials");
+        Wire(root.AddComponent<Tutorial>());
+    }
+
+    private static void Gameplay()
+    {
+        Camera cam = MainCamera(true);
+        GameObject camera3D = new GameObject(Constants.CAMERA_3D_NAME);
+        camera3D.AddComponent<Camera>().enabled = false;
+        foreach (string name in new[] { Constants.GAMEPLAY_TRIANGLES_PARENT, "TouchDetectTriangles", Constants.GAMEPLAY_WINSTATE_TRIANGLES_PARENT,
+            Constants.GAMEPLAY_3DWINSTATE_TRIANGLES_PARENT, Constants.GAMEPLAY_CUBES_PARENT, "Canvas_LevelEditor" })
+        {
+            new GameObject(name);
+        }
+        GameObject levelWon = new GameObject("Canvas_LevelWon");
+
+        GameObject root = new GameObject("GameplayScripts");
+        root.SetActive(false);
+        AnimationManager animations = root.AddComponent<AnimationManager>();
+        animations.canvas_UI_Overlay = new GameObject("Canvas_UIOverlay");
+        animations.canvas_UI_Overlay.AddComponent<CanvasGroup>();
+        animations.SwitchTo3DButton = Child(animations.canvas_UI_Overlay, "SwitchTo3DButton", Vector3.zero);
+        animations.SwitchTo3DButton.AddComponent<Button>();
+        animations.SlideLines = new GameObject("SlideLines");
+        Child(animations.SlideLines, "SlideLine", Vector3.zero).AddComponent<LineRenderer>();
+        animations.delayBetweenTriAppearance = 0.05f;
+        animations.delayBeforeShowWinState = 0.2f;
+        animations.delayAfterShowWinState = 0.2f;
+        Wire(animations);
+        Clips.On(animations.UIOverlayAnimator, "invalidMove", 0.5f, animations.UIOverlayAnimator.gameObject.AddComponent<StatelessAnimationTrigger>().ScreenShakeEnded);
+
+        WinManager win = root.AddComponent<WinManager>();
+        win.animationManager = animations;
+        win.Canvas_LevelWon = levelWon;
+        win.Canvas_UIOverlay = animations.canvas_UI_Overlay;
+        win.waitToStartWinAnimation = 0.5f;
+        win.waitBetweenFirstState = 0.05f;
+        win.maximumTimeForFirstState = 1f;
+        win.waitAfterFirstState = 0.3f;
+        win.waitToShowScore = 0.5f;
+        win.waitToShowStars = 0.3f;
+        win.waitToShowNextStars = 0.3f;
+        Wire(win);
+        // the won canvas's clips: the score shows, then on "next level" the level is left
+        StatelessAnimationTrigger wonTrigger = win.levelWonAnimator.gameObject.AddComponent<StatelessAnimationTrigger>();
+        animations.LevelWonAnimator = win.levelWonAnimator;
+        Clips.On(win.levelWonAnimator, "levelWon", 1f, wonTrigger.ScoreLoaded);
+        Clips.On(win.levelWonAnimator, "nextLevel", 1f, wonTrigger.TransitionToNewLevel);
+
+        // the first GameplayController keeps its own object across scenes; a later copy goes
+        GameplayController gameplay = new GameObject("GameplayController").AddComponent<GameplayController>();
+        gameplay.winStateTriangle = Prefabs.winStateTriangle;
+        gameplay.cubePrefab = Prefabs.cube.transform;
+        gameplay.fixedTriPrefab = Prefabs.Blank("FixedTriangleModel").transform;
+        gameplay.winStateModelPrefabUp = Prefabs.Blank("WinStateModelUp").transform;
+        gameplay.winStateModelPrefabDown = Prefabs.Blank("WinStateModelDown").transform;
+        gameplay.echoPrefab = Prefabs.Blank("Echo");
+        gameplay.cubeAnimationPrefab = Prefabs.Blank("CubeAnimation");
+        gameplay.cubePopPrefab = Prefabs.Blank("CubePop");
+        Wire(gameplay);
+
+        TriangleController triangles = root.AddComponent<TriangleController>();
+        triangles.animationManager = animations;
+        triangles.winMngr = win;
+        triangles.stickyParentPrefab = Prefabs.stickyParent;
+        triangles.touchThreshold = 20f;
+        triangles.stickingTrianglesDelay = 0.2f;
+        triangles.winStateMovementDelay = 0.1f;
+        triangles.SlideModeSignAnimator = animations.SlideModeSignAnimator;
+        Wire(triangles);
+        Clips.On(triangles.shakeAnimator, "shakeScreen", 0.5f, triangles.shakeAnimator.gameObject.AddComponent<StatelessAnimationTrigger>().ScreenShakeEnded);
+
+        // the level title's clip starts the level and then hides the title
+        OpenSceneScript openScene = root.AddComponent<OpenSceneScript>();
+        openScene.levelTitleCanvas = new GameObject("Canvas_LevelTitle");
+        title = openScene.levelTitleCanvas.AddComponent<LevelTitleScript>();
+        title.canvass = openScene.levelTitleCanvas;
+        openScene.levelTitleCanvas.SetActive(false);
+        Wire(openScene);
+        EventManager.OnLevelLoaded -= TitleShown;
+        EventManager.OnLevelLoaded += TitleShown;
+
+        root.AddComponent<ObjectPoolManager>();
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject echo = new GameObject("Echo");
+            echo.tag = Constants.TAG_ECHO_OBJECT;
+            echo.AddComponent<Animator>();
+            Child(echo, "EchoImg", Vector3.zero).AddComponent<SpriteRenderer>();
+            Wire(echo.AddComponent<MovementEchoScript>());
+            echo.SetActive(false);
+        }
+
+        Menu menu = Child(root, "Menu", Vector3.zero).AddComponent<Menu>();
+        menu.gameObject.AddComponent<Animator>();
+        menu.gameObject.AddComponent<CanvasGroup>();
+        Wire(menu);
+        root.AddComponent<MenuManager>().CurrentMenu = menu;
+        Slider speed = Child(root, "TriangleSpeedSlider", Vector3.zero).AddComponent<Slider>();
+        speed.gameObject.AddComponent<TriangleSpeedSliderScript>();
+        SlideMode slide = animations.SwitchToSlideAnimator.gameObject.AddComponent<SlideMode>();
+        SwitchTo3DScript switch3D = animations.SwitchTo3DButtonAnimator.gameObject.AddComponent<SwitchTo3DScript>();
+        Buttons(root, slide.ButtonClick, switch3D.ButtonClick);
+        ButtonManager(root);
+        root.SetActive(true);
+    }
+
+    // The level title shows when the level loads; its clip then starts the level and hides it.
+    private static LevelTitleScript title;
+
+    private static void TitleShown(Level level)
+    {
+        if (title != null)
+        {
+            Clips.After(0.5f, title.setup);
+            Clips.After(1f, title.moveToGameplay);
+        }
+    }
+
+    // The main camera, orthographic in gameplay, showing the level's grid.
+    private static Camera MainCamera(bool orthographic)
+    {
+        GameObject camObject = new GameObject(Constants.CAMERA_2D_NAME);
+        camObject.tag = "MainCamera";
+        camObject.transform.position = new Vector3(0, 0, -100);
+        Camera cam = camObject.AddComponent<Camera>();
+        cam.orthographic = orthographic;
+        cam.orthographicSize = 400f;
+        return cam;
+    }
+
+    // The story panels' drag area.
+    private static void Panels(GameObject root)
+    {
+        GameObject panels = Child(root, "PanelMovementTrigger", Vector3.zero);
+        PanelMovementArgs args = panels.AddComponent<PanelMovementArgs>();
+        args.MinDelta = 100f;
+        args.SwipeTime = 0.3f;
+        args.MovementCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+        panels.AddComponent<PanelMovementTrigger>();
+    }
+
+    private static void ButtonManager(GameObject root)
+    {
+        ButtonManager buttons = Child(root, "ButtonManager", Vector3.zero).AddComponent<ButtonManager>();
+        Buttons(root, buttons.ExitWorldSelection, buttons.ExitGameplay, buttons.BackToLevelCreation, buttons.RestartLevel,
+            buttons.MoveToNextLevel, buttons.LoadCheaterPage, buttons.SaveWinConfig, buttons.UndoLastMove,
+            buttons.MenuButtonClicked, buttons.BackButtonClicked, buttons.SoundsButtonToggled, buttons.MusicButtonToggled,
+            buttons.LoadStatsPage);
+    }
+
+    /// <summary>
+    /// A button for each handler, named by it ("ButtonManager.UndoLastMove"), whose onClick holds it.
+    /// </summary>
+    public static void Buttons(GameObject root, params UnityEngine.Events.UnityAction[] handlers)
+    {
+        foreach (UnityEngine.Events.UnityAction handler in handlers)
+        {
+            GameObject button = Child(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name, Vector3.zero);
+            button.AddComponent<Image>();
+            button.AddComponent<Button>().onClick.AddListener(handler);
+        }
+    }
+
+    public static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        child.transform.localPosition = localPosition;
+        return child;
+    }
+
+    public static T Add<T>(GameObject go) where T : MonoBehaviour
+    {
+        T script = go.AddComponent<T>();
+        Wire(script);
+        return script;
+    }
+
+    /// <summary>
+    /// Fills each of the script's inspector references that is still empty with a blank
+    /// placeholder: an object, an engine component on an object of its own (a child of the
+    /// script's), a clip of one second or a straight curve.
+    /// </summary>
+    public static void Wire(MonoBehaviour script)
+    {
+        foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object value = field.GetValue(script);
+            UnityEngine.Object unityValue = value as UnityEngine.Object;
+            if (value != null && (unityValue == null ? true : unityValue != null))
+            {
+                if (!(value is UnityEngine.Object) || unityValue != null)
+                {
+                    continue;
+                }
+            }
+            object placeholder = Placeholder(field.FieldType, field.Name, script.gameObject);
+            if (placeholder != null)
+            {
+                field.SetValue(script, placeholder);
+            }
+        }
+    }
+
+    private static object Placeholder(Type type, string name, GameObject owner)
+    {
+        if (type == typeof(GameObject))
+        {
+            return Child(owner, name, Vector3.zero);
+        }
+        if (type == typeof(AnimationClip))
+        {
+            return new AnimationClip(1f);
+        }
+        if (type == typeof(AudioClip))
+        {
+            return new AudioClip(1f);
+        }
+        if (type == typeof(AnimationCurve))
+        {
+            return new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+        }
+        if (type == typeof(Material))
+        {
+            return new Material(name);
+        }
+        if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && !type.IsAbstract && type != typeof(Transform))
+        {
+            GameObject holder = Child(owner, name, Vector3.zero);
+            return typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(holder, null);
+        }
+        return null;
+    }
+}

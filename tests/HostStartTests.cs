@@ -1,0 +1,31 @@
+using System.IO;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The game played from its first screen through the example host's scenes.
+/// </summary>
+public class HostStartTests : GameTest
+{
+    [Fact]
+    public void NewPlayerWinsTheFirstTutorialLevelAndARestartGoesOnFromTheNext()
+    {
+        Host.Start(savePath);
+        foreach (string line in File.ReadAllLines(Path.Combine(Host.RepoRoot(), "example", "first-level.txt")))
+        {
+            if (line.Length > 0 && !line.StartsWith("#"))
+            {
+                Host.Run(line);
+            }
+        }
+        Assert.Equal(3, StatsManager.StatMan.GetNumberOfStars(0, 1));
+        Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[0][0].state);
+
+        Host.Start(savePath);
+        Host.Run("wait 1");
+        Host.Run("press IntroMenu.playGameButClicked");
+        Host.Run("wait 2");
+        Assert.Equal("Tutorials", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, GameState.GS.LevelNumber);
+    }
+}
