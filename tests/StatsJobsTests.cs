@@ -8,9 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The saved progress through StatsManager and the scripts that call it. GameController can't be
-/// built yet (it needs GameplayState, which leads to TriangleController and its missing classes),
-/// so Win records a win with the StatsManager calls that GameController.HandleLevelWon makes.
+/// The saved progress through StatsManager and the scripts that call it, wins recorded through
+/// GameController.HandleLevelWon.
 /// </summary>
 public class StatsJobsTests : GameTest
 {
@@ -29,6 +28,8 @@ public class StatsJobsTests : GameTest
     {
         Make<TimeManager>("TimeManager");
         Make<GameState>("GameState");
+        Make<GameplayState>("GameplayState");
+        Make<GameController>("GameController");
         AnalyticsUtils analytics = Make<AnalyticsUtils>(Constants.ANALYTICS_OBJECT_NAME);
         analytics.useUnityAnalytics = true;
         analytics.useGoogleAnalytics = true;
@@ -62,19 +63,9 @@ public class StatsJobsTests : GameTest
     private static void Win(int world, int level, int moves)
     {
         Play(world, level, moves);
-        StatsManager stats = StatsManager.StatMan;
-        stats.UpdateGameplayTime(world, level);
-        LevelStat levelStat = stats.allSavedStats.levelStats[world][level - 1];
-        if (levelStat.state != LevelStat.states.complete)
-        {
-            stats.UpdateFirstTimeBeatenStars(world, level);
-            levelStat.state = LevelStat.states.complete;
-        }
-        stats.UpdateStars(world, level);
-        stats.UpdateGates(world);
-        stats.UpdateTimesBeaten(world, level);
-        stats.SaveStats();
-        stats.StopTimer(stats.gameplayTimeIndex);
+        GameState.GS.WorldNumber = world;
+        GameState.GS.LevelNumber = level;
+        GameController.GC.HandleLevelWon();
     }
 
     private static Slider MakeSpeedSlider()
@@ -108,6 +99,8 @@ public class StatsJobsTests : GameTest
         slider = MakeSpeedSlider();
         StartGame();
 
+        Assert.Equal(0, GameState.GS.WorldNumber);
+        Assert.Equal(2, GameState.GS.LevelNumber);
         Assert.Equal(1.6f, StatsManager.StatMan.TriangleSpeed);
         Assert.Equal(1.6f, slider.value);
         Assert.Equal(3, StatsManager.StatMan.GetNumberOfStars(1, 1));
@@ -122,6 +115,8 @@ public class StatsJobsTests : GameTest
         Win(2, 5, 5);
 
         LevelStat level = stats.allSavedStats.levelStats[2][4];
+        Assert.Equal(LevelStat.states.animateUpnext, stats.allSavedStats.levelStats[2][5].state);
+        Assert.Equal(6, stats.allSavedStats.farthestLevel);
         Assert.Equal(1, stats.GetFirstTimeStars(2, 5));
         Assert.Equal(0.1f, stats.GetTimeFirstTimeToWin(2, 5), 3);
         Assert.Equal(4, stats.GetNumberOfStars(2, 5));
