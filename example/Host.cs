@@ -47,6 +47,10 @@ public static class Host
     public static void Start(string saveFolder)
     {
         EngineHost.Reset();
+        // a new launch: no one signed in, nothing sent yet
+        GooglePlayGames.PlayGamesPlatform.Reset();
+        GoogleAnalyticsV4.hits.Clear();
+        UnityEngine.Analytics.Analytics.sent.Clear();
         EngineHost.SetPaths(Path.Combine(RepoRoot(), "src", "Assets"), saveFolder);
         EngineHost.SetScreen(1080, 1920);
         Prefabs.Make();

@@ -39,6 +39,7 @@ public static partial class Scenes
         // one object holds the scripts that GameState keeps across scenes, analytics among them
         GameObject scripts = new GameObject(Constants.ANALYTICS_OBJECT_NAME);
         AnalyticsUtils analytics = scripts.AddComponent<AnalyticsUtils>();
+        analytics.useUnityAnalytics = true;
         analytics.useGoogleAnalytics = true;
         analytics.googleAnalytics = scripts.AddComponent<GoogleAnalyticsV4>();
         scripts.AddComponent<GameState>();
