@@ -1,17 +1,79 @@
 // The example host's stats, cheat and level editor scenes (see Scenes).
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
     private static void StatsPage()
     {
+        MainCamera(false);
+        GameObject root = new GameObject("StatsPage");
+        root.SetActive(false);
+        StatsPage page = root.AddComponent<StatsPage>();
+        Wire(page);
+        // the level times' graph: a node a level on its panel
+        Statistics statistics = root.AddComponent<Statistics>();
+        statistics.levelStatsPanel = Child(root, "LevelStatsPanel", Vector3.zero);
+        statistics.levelStatsPanel.AddComponent<RectTransform>().sizeDelta = new Vector2(800, 400);
+        statistics.timeNode = Prefabs.Blank("TimeNode").AddComponent<Image>();
+        Wire(statistics);
+        Buttons(root, page.ExitButton, page.SubmitDemo);
+        root.SetActive(true);
     }
 
     private static void CheaterPage()
     {
+        MainCamera(false);
+        GameObject root = new GameObject("CheaterPage");
+        root.SetActive(false);
+        CheaterPage page = root.AddComponent<CheaterPage>();
+        Wire(page);
+        Buttons(root, page.BeatAllLevels, page.UnBeatAllLevels, page.BeatSpecificLevels, page.PreWorldStory, page.PostStory);
+        Buttons(root, page.StoryMode, Constants.NUM_WORLDS + 1);
+        root.SetActive(true);
     }
 
     private static void LevelCreation()
     {
+        MainCamera(true);
+        new GameObject("Outlines");
+        GameObject canvas = new GameObject("MainCanvas");
+        GameObject root = new GameObject("LevelEditor");
+        root.SetActive(false);
+        LevelEditor editor = root.AddComponent<LevelEditor>();
+        // the grid's prefabs: an outline that knows its grid cell, and a button showing the
+        // triangle placed there
+        editor.triangleOutline = Prefabs.Blank("TriangleOutline");
+        editor.triangleOutline.AddComponent<GridPositionScript>();
+        editor.activeButton = ImageButton(Prefabs.Blank("TriangleButton"));
+        editor.triangleSelectorButton = ImageButton(Child(canvas, "TriangleSelectorButton", Vector3.zero));
+        Child(editor.triangleSelectorButton.gameObject, "Text", Vector3.zero).AddComponent<Text>();
+        Wire(editor);
+        Buttons(canvas, editor.SaveLevel, editor.TestLevel, editor.OpenFileDialog, editor.SetWarpTriangle,
+            editor.SaveWarpTrianglePosition, editor.FinishedCreatingWarpPoints);
+        Buttons(canvas, editor.ChangeTriangleType, System.Enum.GetNames(typeof(Triangle.TRIANGLETYPES)).Length);
+        root.SetActive(true);
+    }
+
+    private static Button ImageButton(GameObject holder)
+    {
+        Button button = holder.AddComponent<Button>();
+        button.image = holder.AddComponent<Image>();
+        return button;
+    }
+
+    /// <summary>
+    /// A button for each argument 0 to count - 1 that the handler takes from its onClick, named by
+    /// both ("CheaterPage.StoryMode(3)").
+    /// </summary>
+    public static void Buttons(GameObject root, System.Action<int> handler, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            int argument = i;
+            GameObject button = Child(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name + "(" + i + ")", Vector3.zero);
+            button.AddComponent<Image>();
+            button.AddComponent<Button>().onClick.AddListener(delegate { handler(argument); });
+        }
     }
 }

@@ -5,6 +5,8 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -157,7 +159,18 @@ namespace UnityEngine
                     }
                 }
             }
-            Component c = (Component)Activator.CreateInstance(type, true);
+            Component c;
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            else
+            {
+                // Unity makes a script that declares only constructors with arguments without
+                // calling any of them: only the engine's own base runs.
+                c = (Component)RuntimeHelpers.GetUninitializedObject(type);
+                typeof(MonoBehaviour).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+            }
             c.owner = this;
             if (c is Transform && !ReferenceEquals(_transform, null))
             {
