@@ -7,6 +7,7 @@
 //   tap                            touch and release the middle of the screen
 //   swipe DX                       drag the story panels DX pixels sideways (right is positive)
 //   press NAME                     press the button whose onClick holds the handler NAME
+//   slide NAME VALUE               move the slider NAME to VALUE
 //   wait SECONDS                   let the game run
 //   state                          print the scene, world-level, moves, stars and the board
 using System;
@@ -81,6 +82,9 @@ public static class Host
             case "press":
                 Press(words[1]);
                 break;
+            case "slide":
+                Slide(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+                break;
             case "wait":
                 Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
@@ -152,7 +156,27 @@ public static class Host
             Console.WriteLine("no button holds " + handler + " here");
             return;
         }
-        button.GetComponent<Button>().onClick.Invoke();
+        // Unity's event system logs what a click's handler throws and goes on
+        try
+        {
+            button.GetComponent<Button>().onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.ToString());
+        }
+        Frames(2);
+    }
+
+    private static void Slide(string name, float value)
+    {
+        GameObject slider = GameObject.Find(name);
+        if (slider == null || slider.GetComponent<Slider>() == null)
+        {
+            Console.WriteLine("no slider " + name + " here");
+            return;
+        }
+        Scenes.Slide(slider.GetComponent<Slider>(), value);
         Frames(2);
     }
 

@@ -179,8 +179,10 @@ public static partial class Scenes
             echo.tag = Constants.TAG_ECHO_OBJECT;
             echo.AddComponent<Animator>();
             Child(echo, "EchoImg", Vector3.zero).AddComponent<SpriteRenderer>();
-            Wire(echo.AddComponent<MovementEchoScript>());
-            echo.SetActive(false);
+            // active, for the pool to find them; the echo's clip ends by handing it back
+            MovementEchoScript echoScript = echo.AddComponent<MovementEchoScript>();
+            Wire(echoScript);
+            Clips.On(echo.GetComponent<Animator>(), "Start", 0.5f, (Action)Delegate.CreateDelegate(typeof(Action), echoScript, "DestroySelf"));
         }
 
         Menu menu = Child(root, "Menu", Vector3.zero).AddComponent<Menu>();
@@ -189,7 +191,9 @@ public static partial class Scenes
         Wire(menu);
         root.AddComponent<MenuManager>().CurrentMenu = menu;
         Slider speed = Child(root, "TriangleSpeedSlider", Vector3.zero).AddComponent<Slider>();
-        speed.gameObject.AddComponent<TriangleSpeedSliderScript>();
+        speed.minValue = 0.7f;
+        speed.maxValue = 2f;
+        valueChanged[speed] = speed.gameObject.AddComponent<TriangleSpeedSliderScript>().UpdateTriangleSpeed;
         SlideMode slide = animations.SwitchToSlideAnimator.gameObject.AddComponent<SlideMode>();
         SwitchTo3DScript switch3D = animations.SwitchTo3DButtonAnimator.gameObject.AddComponent<SwitchTo3DScript>();
         Buttons(root, slide.ButtonClick, switch3D.ButtonClick);

@@ -1,9 +1,28 @@
-// The example host's stats, cheat and level editor scenes (see Scenes).
+// The example host's stats, cheat and level editor scenes (see Scenes), and the sliders' On Value
+// Changed.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    // What each slider's On Value Changed holds in its inspector.
+    private static readonly Dictionary<Slider, Action<float>> valueChanged = new Dictionary<Slider, Action<float>>();
+
+    /// <summary>
+    /// Moves the slider as a drag does: its value, then what its On Value Changed holds.
+    /// </summary>
+    public static void Slide(Slider slider, float value)
+    {
+        slider.value = value;
+        Action<float> handler;
+        if (valueChanged.TryGetValue(slider, out handler))
+        {
+            handler(slider.value);
+        }
+    }
+
     private static void StatsPage()
     {
         MainCamera(false);
@@ -51,7 +70,7 @@ public static partial class Scenes
         Wire(editor);
         Buttons(canvas, editor.SaveLevel, editor.TestLevel, editor.OpenFileDialog, editor.SetWarpTriangle,
             editor.SaveWarpTrianglePosition, editor.FinishedCreatingWarpPoints);
-        Buttons(canvas, editor.ChangeTriangleType, System.Enum.GetNames(typeof(Triangle.TRIANGLETYPES)).Length);
+        Buttons(canvas, editor.ChangeTriangleType, Enum.GetNames(typeof(Triangle.TRIANGLETYPES)).Length);
         root.SetActive(true);
     }
 
@@ -66,7 +85,7 @@ public static partial class Scenes
     /// A button for each argument 0 to count - 1 that the handler takes from its onClick, named by
     /// both ("CheaterPage.StoryMode(3)").
     /// </summary>
-    public static void Buttons(GameObject root, System.Action<int> handler, int count)
+    public static void Buttons(GameObject root, Action<int> handler, int count)
     {
         for (int i = 0; i < count; i++)
         {

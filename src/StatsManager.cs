@@ -56,6 +56,8 @@ public class StatsManager : MonoBehaviour {
 		EventManager.OnUndo += HandleUndo;
 		EventManager.OnLevelRestart += HandleLevelRestart;
 		EventManager.OnTriangleSpeedUpdated += HandleTriangleSpeedUpdated;
+		EventManager.OnMusicButtonClicked += HandleMusicButtonClicked;
+		EventManager.OnSoundsButtonClicked += HandleSoundsButtonClicked;
 	}
 
 	void OnDisable(){
@@ -64,6 +66,8 @@ public class StatsManager : MonoBehaviour {
 		EventManager.OnUndo -= HandleUndo;
 		EventManager.OnLevelRestart -= HandleLevelRestart;
 		EventManager.OnTriangleSpeedUpdated -= HandleTriangleSpeedUpdated;
+		EventManager.OnMusicButtonClicked -= HandleMusicButtonClicked;
+		EventManager.OnSoundsButtonClicked -= HandleSoundsButtonClicked;
 	}
 
 	#region Save and load
@@ -413,6 +417,18 @@ public class StatsManager : MonoBehaviour {
 
 	private void HandleTriangleSpeedUpdated(float speed){
 		allSavedStats.triangleSpeed = speed;
+		SaveStats();
+	}
+
+	//the music and sound toggles are kept with the stats; the music's sources follow them
+	private void HandleMusicButtonClicked(){
+		allSavedStats.music = !allSavedStats.music;
+		SaveStats();
+		EventManager.RaiseEvent(allSavedStats.music ? EventManager.Events.MusicOn : EventManager.Events.MusicOff);
+	}
+
+	private void HandleSoundsButtonClicked(){
+		allSavedStats.sounds = !allSavedStats.sounds;
 		SaveStats();
 	}
 }
