@@ -6,6 +6,7 @@
 //   down X Y / drag X Y / up       touch down, drag and release at grid cell X Y
 //   tap                            touch and release the middle of the screen
 //   swipe DX                       drag the story panels DX pixels sideways (right is positive)
+//   cube X Y DX DY                 in the 3D view, drag the cube standing on grid cell X Y by DX DY pixels
 //   press NAME                     press the button whose onClick holds the handler NAME
 //   wait SECONDS                   let the game run
 //   state                          print the scene, world-level, moves, stars and the board
@@ -78,6 +79,10 @@ public static class Host
             case "swipe":
                 Swipe(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
+            case "cube":
+                Cube(int.Parse(words[1]), int.Parse(words[2]), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture),
+                    float.Parse(words[4], System.Globalization.CultureInfo.InvariantCulture));
+                break;
             case "press":
                 Press(words[1]);
                 break;
@@ -121,6 +126,17 @@ public static class Host
         Vector3 world = GameGridUtils.ConvertGridCoordToWorld(x, y);
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
         return new Vector3(screen.x, screen.y, -Camera.main.transform.position.z);
+    }
+
+    // The cube's middle as the 3D camera shows it, touched, dragged and let go.
+    private static void Cube(int x, int y, float dx, float dy)
+    {
+        Vector3 cube = CubeUtils.Convert2DCoordTo3D(new Vector2(x, y), 0, GameplayController.GPC.GameWidth);
+        pointer = CameraUtils.Get3DCamera().WorldToScreenPoint(cube);
+        Touch(true);
+        pointer += new Vector3(dx, dy, 0);
+        Touch(true);
+        Touch(false);
     }
 
     // Unity's event system hands a drag over the panels to their PanelMovementTrigger.

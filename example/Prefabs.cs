@@ -21,18 +21,19 @@ public static class Prefabs
     public static GameObject winStateTriangle;
     public static GameObject stickyParent;
     public static GameObject cube;
+    public static GameObject cubeSide;
 
     public static void Make()
     {
         EngineHost.makingAssets = true;
-        Sprite blank = Sprite.Create(new Texture2D(1, 1, TextureFormat.RGBA32, false), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 1);
+        Sprite blank = BlankSprite();
         foreach (Triangle.TRIANGLETYPES type in System.Enum.GetValues(typeof(Triangle.TRIANGLETYPES)))
         {
             if (type == Triangle.TRIANGLETYPES.None)
             {
                 continue;
             }
-            GameObject prefab = type == Triangle.TRIANGLETYPES.GridTouch ? TouchTriangle() : MakeTriangle(type, blank);
+            GameObject prefab = type == Triangle.TRIANGLETYPES.GridTouch ? TouchTriangle() : MakeTriangle(type, BlankSprite());
             EngineHost.AddResource(FOLDER + PrefabName(type), prefab);
         }
 
@@ -50,11 +51,31 @@ public static class Prefabs
         Child(center, Constants.ATTACHED_BORDER_IMG_NAME).AddComponent<SpriteRenderer>();
         Child(center, Constants.ATTACHED_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>();
 
+        // a cube two units wide, centred on its position, that CubeController turns over its
+        // pivot; its three faces are the ones CubeUtils.FindCubeFace names
         cube = new GameObject("Cube");
         cube.tag = Constants.TAG_NORMAL_CUBE;
         cube.layer = LayerMask.NameToLayer(Constants.CUBE_LAYER);
-        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<BoxCollider>().size = Vector3.one * 2f * CubeController.halfCubeWidth;
+        Child(cube, "CubePivot");
+        for (int face = 1; face <= 3; face++)
+        {
+            Child(cube, Constants.CUBE_FACE_NAME_PREFIX + face).AddComponent<MeshRenderer>();
+        }
+
+        // two triangles of a cube's side, blending into the side as the cube appears
+        cubeSide = new GameObject("CubeSideAnimation");
+        cubeSide.AddComponent<Animator>();
+        CubeSideAnimation side = cubeSide.AddComponent<CubeSideAnimation>();
+        side.TriOneElements = new SpriteRenderer[0];
+        side.TriTwoElements = new SpriteRenderer[0];
         EngineHost.makingAssets = false;
+    }
+
+    // TriangleType tells the kinds apart by their prefabs' sprites, so each prefab has its own.
+    private static Sprite BlankSprite()
+    {
+        return Sprite.Create(new Texture2D(1, 1, TextureFormat.RGBA32, false), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 1);
     }
 
     /// <summary>
@@ -99,7 +120,7 @@ public static class Prefabs
         tri.AddComponent<Animator>();
         tri.AddComponent<SpriteRenderer>().sprite = blank;
         tri.AddComponent<TriangleType>().type = type;
-        tri.AddComponent<PolygonCollider2D>().points = new[] { Left, Right, Top };
+        tri.AddComponent<PolygonCollider2D>().points = new[] { Left * 0.9f, Right * 0.9f, Top * 0.9f };
         Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>().sprite = blank;
         foreach (Vector2 corner in new[] { Left, Right, Top })
         {
@@ -131,7 +152,8 @@ public static class Prefabs
             bomb.TotalMoves = int.Parse(name.Substring("MoveBomb".Length));
             bomb.SpriteIndicatorContainer = Child(tri, "MovesLeft");
             bomb.Sprites = new List<GameObject>();
-            for (int i = 1; i <= bomb.TotalMoves; i++)
+            // its indicator shows one of four counts
+            for (int i = 1; i <= 4; i++)
             {
                 bomb.Sprites.Add(Child(bomb.SpriteIndicatorContainer, "Moves" + i));
             }

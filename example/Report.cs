@@ -86,7 +86,7 @@ public static class Report
     }
 
     // Each triangle of the level by its type and grid cell.
-    private static string Board()
+    public static string Board()
     {
         List<string> cells = new List<string>();
         foreach (TriangleType triangle in UnityEngine.Object.FindObjectsOfType<TriangleType>())

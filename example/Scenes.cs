@@ -97,8 +97,16 @@ public static partial class Scenes
     private static void Gameplay()
     {
         Camera cam = MainCamera(true);
+        // the 3D view looks straight down on the cubes, turned so that a drag reads as CubeController
+        // takes it (screen right is -x, screen up is -z); its CubeController runs in the 3D view only
         GameObject camera3D = new GameObject(Constants.CAMERA_3D_NAME);
+        camera3D.transform.position = new Vector3(0, 40, 0);
+        camera3D.transform.rotation = Quaternion.AngleAxis(180, new Vector3(0, 1, -1));
         camera3D.AddComponent<Camera>().enabled = false;
+        CubeController cubes = camera3D.AddComponent<CubeController>();
+        cubes.deltaThreshold = 20f;
+        cubes.cubeMoveTime = 0.2f;
+        cubes.enabled = false;
         foreach (string name in new[] { Constants.GAMEPLAY_TRIANGLES_PARENT, "TouchDetectTriangles", Constants.GAMEPLAY_WINSTATE_TRIANGLES_PARENT,
             Constants.GAMEPLAY_3DWINSTATE_TRIANGLES_PARENT, Constants.GAMEPLAY_CUBES_PARENT, "Canvas_LevelEditor" })
         {
@@ -147,11 +155,12 @@ public static partial class Scenes
         gameplay.winStateModelPrefabUp = Prefabs.Blank("WinStateModelUp").transform;
         gameplay.winStateModelPrefabDown = Prefabs.Blank("WinStateModelDown").transform;
         gameplay.echoPrefab = Prefabs.Blank("Echo");
-        gameplay.cubeAnimationPrefab = Prefabs.Blank("CubeAnimation");
+        gameplay.cubeAnimationPrefab = Prefabs.cubeSide;
         gameplay.cubePopPrefab = Prefabs.Blank("CubePop");
         Wire(gameplay);
 
-        TriangleController triangles = root.AddComponent<TriangleController>();
+        // the 3D view turns off the TriangleController that the main camera holds
+        TriangleController triangles = cam.gameObject.AddComponent<TriangleController>();
         triangles.animationManager = animations;
         triangles.winMngr = win;
         triangles.stickyParentPrefab = Prefabs.stickyParent;
@@ -161,6 +170,10 @@ public static partial class Scenes
         triangles.SlideModeSignAnimator = animations.SlideModeSignAnimator;
         Wire(triangles);
         Clips.On(triangles.shakeAnimator, "shakeScreen", 0.5f, triangles.shakeAnimator.gameObject.AddComponent<StatelessAnimationTrigger>().ScreenShakeEnded);
+        // a warp triangle's clip moves it to its next warp position halfway, then ends the warp (the
+        // rules of a scene left behind find nothing)
+        Clips.On("warp", 0.2f, delegate(Animator animator) { WarpTriangleScript warp = animator.GetComponent<WarpTriangleScript>(); return root == null || warp == null ? null : (Action)warp.MoveToAlternatePosition; });
+        Clips.On("warp", 0.4f, delegate(Animator animator) { WarpTriangleScript warp = animator.GetComponent<WarpTriangleScript>(); return root == null || warp == null ? null : (Action)warp.WarpCompleted; });
 
         // the level title's clip starts the level and then hides the title
         OpenSceneScript openScene = root.AddComponent<OpenSceneScript>();
@@ -190,8 +203,11 @@ public static partial class Scenes
         root.AddComponent<MenuManager>().CurrentMenu = menu;
         Slider speed = Child(root, "TriangleSpeedSlider", Vector3.zero).AddComponent<Slider>();
         speed.gameObject.AddComponent<TriangleSpeedSliderScript>();
+        // the slide and 3D buttons' controllers start on rotate and on 2D (their next view is 3D)
         SlideMode slide = animations.SwitchToSlideAnimator.gameObject.AddComponent<SlideMode>();
+        animations.SwitchToSlideAnimator.SetBool("Rotate", true);
         SwitchTo3DScript switch3D = animations.SwitchTo3DButtonAnimator.gameObject.AddComponent<SwitchTo3DScript>();
+        animations.SwitchTo3DButtonAnimator.SetBool("3D", true);
         Buttons(root, slide.ButtonClick, switch3D.ButtonClick);
         ButtonManager(root);
         root.SetActive(true);

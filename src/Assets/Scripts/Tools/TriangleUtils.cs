@@ -489,7 +489,7 @@ namespace Assets.Scripts.Tools
         #region startingTriangleInLevel
         public static bool IsTriangleMoveBomb(GameObject triangle)
         {
-            bool isMoveBomb = triangle.GetComponent<TriangleType>().type == Triangle.TRIANGLETYPES.MoveBomb1;
+            bool isMoveBomb = triangle.GetComponent<TriangleType>().type.ToString().StartsWith("MoveBomb");
             return isMoveBomb;
         }
         #endregion
