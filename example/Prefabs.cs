@@ -120,6 +120,8 @@ public static class Prefabs
         tri.AddComponent<Animator>();
         tri.AddComponent<SpriteRenderer>().sprite = blank;
         tri.AddComponent<TriangleType>().type = type;
+        // the collider lies a little inside the cell, as a sprite's outline does, so that triangles
+        // meeting at an edge or a corner don't overlap (a group's turn is refused where they do)
         tri.AddComponent<PolygonCollider2D>().points = new[] { Left * 0.9f, Right * 0.9f, Top * 0.9f };
         Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>().sprite = blank;
         foreach (Vector2 corner in new[] { Left, Right, Top })
