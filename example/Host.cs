@@ -5,8 +5,10 @@
 // line, from standard input:
 //   down X Y / drag X Y / up       touch down, drag and release at grid cell X Y
 //   tap                            touch and release the middle of the screen
-//   swipe DX                       drag the story panels DX pixels sideways (right is positive)
-//   press NAME                     press the button whose onClick holds the handler NAME
+//   swipe DX                       drag the story panels, or the world map, DX pixels sideways
+//                                  (right is positive)
+//   press NAME                     press the button whose onClick holds the handler NAME (a
+//                                  world's or a level's button: its number)
 //   wait SECONDS                   let the game run
 //   state                          print the scene, world-level, moves, stars and the board
 using System;
@@ -129,7 +131,15 @@ public static class Host
         PanelMovementTrigger panels = UnityEngine.Object.FindObjectOfType<PanelMovementTrigger>();
         if (panels == null)
         {
-            Console.WriteLine("nothing here to swipe");
+            // elsewhere (the world map) the scene follows the touch itself
+            pointer = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            for (int i = 0; i <= 5; i++)
+            {
+                EngineHost.SetMouse(pointer + new Vector3(dx * i / 5f, 0, 0), true);
+                Frames(1);
+            }
+            Touch(false);
+            Frames(30);
             return;
         }
         UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData();
@@ -147,7 +157,8 @@ public static class Host
     private static void Press(string handler)
     {
         GameObject button = GameObject.Find(handler);
-        if (button == null || button.GetComponent<Button>() == null)
+        // a button switched off (a locked level) takes no click
+        if (button == null || button.GetComponent<Button>() == null || !button.GetComponent<Button>().enabled)
         {
             Console.WriteLine("no button holds " + handler + " here");
             return;

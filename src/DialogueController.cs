@@ -11,7 +11,7 @@ public class DialogueController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		
+		SetUpDialogue();
 	}
 	
 	// Update is called once per frame

@@ -15,6 +15,10 @@ public class IntermissionScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
         var ana = GameObject.Find(Constants.ANALYTICS_OBJECT_NAME).GetComponent<AnalyticsUtils>();
+        // Asked once: GameController sets intermissionRateApp after level 3-9, and the first showing marks it played
+        Stats stats = StatsManager.StatMan.allSavedStats;
+        gameObject.SetActive(stats.intermissionRateApp && !stats.intermissionPlayed);
+        stats.intermissionPlayed = stats.intermissionPlayed || stats.intermissionRateApp;
     }
 
     // Update is called once per frame

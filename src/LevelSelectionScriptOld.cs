@@ -153,10 +153,10 @@ public class LevelSelectionScriptOld : MonoBehaviour
         int levelValue = but.level;
         GameState.GS.gameMode = GameState.GameModes.playing;
 
-        Level newLevel = LevelManager.LoadLevelBinary(levelValue, currentWorld);
-        GameplayState.GPS.Level = newLevel;
-        // Go go go
-        SceneManager.LoadScene("Gameplay");
+        GameController.GC.LoadLevel(currentWorld, levelValue);
+        GameState.GS.LevelNumber = levelValue;
+        // Go go go: through GameController, which starts the level's move count and timers
+        GameController.GC.ExitLevelSelection();
     }
 
     public void moveDown()
