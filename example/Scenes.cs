@@ -160,7 +160,7 @@ public static partial class Scenes
         gameplay.cubePopPrefab = Prefabs.Blank("CubePop");
         Wire(gameplay);
 
-        // the 3D view turns off the TriangleController that the main camera holds
+        // the main camera holds the triangle controller (CameraUtils and SpecialPigLevel find it there)
         TriangleController triangles = cam.gameObject.AddComponent<TriangleController>();
         triangles.animationManager = animations;
         triangles.winMngr = win;
