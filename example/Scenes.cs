@@ -165,7 +165,7 @@ public static partial class Scenes
         triangles.animationManager = animations;
         triangles.winMngr = win;
         triangles.stickyParentPrefab = Prefabs.stickyParent;
-        triangles.touchThreshold = 20f;
+        triangles.touchThreshold = 25f;
         triangles.stickingTrianglesDelay = 0.2f;
         triangles.winStateMovementDelay = 0.1f;
         triangles.SlideModeSignAnimator = animations.SlideModeSignAnimator;
