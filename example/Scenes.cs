@@ -152,7 +152,8 @@ public static partial class Scenes
         gameplay.cubePopPrefab = Prefabs.Blank("CubePop");
         Wire(gameplay);
 
-        TriangleController triangles = root.AddComponent<TriangleController>();
+        // the main camera holds the triangle controller (CameraUtils and SpecialPigLevel find it there)
+        TriangleController triangles = cam.gameObject.AddComponent<TriangleController>();
         triangles.animationManager = animations;
         triangles.winMngr = win;
         triangles.stickyParentPrefab = Prefabs.stickyParent;
