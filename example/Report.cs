@@ -19,6 +19,8 @@ public static class Report
         EventManager.OnStatsLoaded += StatsLoaded;
         EventManager.OnTriangleMoveEnd -= MoveEnd;
         EventManager.OnTriangleMoveEnd += MoveEnd;
+        EventManager.OnInvalidMove -= InvalidMove;
+        EventManager.OnInvalidMove += InvalidMove;
         EventManager.OnLevelWon -= LevelWon;
         EventManager.OnLevelWon += LevelWon;
         EventManager.OnShowWinScreen -= WinScreen;
@@ -46,6 +48,11 @@ public static class Report
     private static void MoveEnd(GameObject triangle)
     {
         Console.WriteLine("moves: " + StatsManager.StatMan.GetCurrentMoveCount() + ", board: " + Board());
+    }
+
+    private static void InvalidMove()
+    {
+        Console.WriteLine("move refused: the screen shakes");
     }
 
     private static void LevelWon()
