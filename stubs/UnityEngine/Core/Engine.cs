@@ -259,7 +259,12 @@ namespace UnityEngine
             }
             foreach (Coroutine coroutine in coroutines.ToArray())
             {
-                if (!coroutine.done && coroutine.Ready())
+                // a coroutine stops with the script that runs it
+                if (coroutine.owner == null)
+                {
+                    coroutine.done = true;
+                }
+                else if (!coroutine.done && coroutine.Ready())
                 {
                     coroutine.Advance();
                 }
