@@ -281,13 +281,10 @@ public static partial class Scenes
         foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             object value = field.GetValue(script);
-            UnityEngine.Object unityValue = value as UnityEngine.Object;
-            if (value != null && (unityValue == null ? true : unityValue != null))
+            // set already: a live object, or a value that isn't an engine object
+            if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null)
             {
-                if (!(value is UnityEngine.Object) || unityValue != null)
-                {
-                    continue;
-                }
+                continue;
             }
             object placeholder = Placeholder(field.FieldType, field.Name, script.gameObject);
             if (placeholder != null)
