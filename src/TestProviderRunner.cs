@@ -13,7 +13,7 @@ public class TestProviderRunner : MonoBehaviour
         int failed = 0;
         foreach (Type type in typeof(ITestProvider).Assembly.GetTypes())
         {
-            if (!typeof(ITestProvider).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
+            if (!typeof(ITestProvider).IsAssignableFrom(type) || type.IsAbstract)
             {
                 continue;
             }

@@ -153,17 +153,12 @@ namespace FullSerializer
                     contract.HasParameterizedCreator = true;
                     contract.OverrideCreator = delegate(object[] args)
                     {
-                        List<object> items = new List<object>();
+                        IList bottomFirst = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(contract.CollectionItemType));
                         foreach (object item in (IEnumerable)args[0])
                         {
-                            items.Insert(0, item);
+                            bottomFirst.Insert(0, item);
                         }
-                        IList typed = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(contract.CollectionItemType));
-                        foreach (object item in items)
-                        {
-                            typed.Add(item);
-                        }
-                        return Activator.CreateInstance(objectType, typed);
+                        return Activator.CreateInstance(objectType, bottomFirst);
                     };
                 }
                 return contract;
