@@ -9,6 +9,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Gameplay;
 
 public class StatsManager : MonoBehaviour {
@@ -198,23 +199,11 @@ public class StatsManager : MonoBehaviour {
 	}
 
 	public int GetTotalUndos(){
-		int undos = 0;
-		for(int i = 0; i < allSavedStats.levelStats.Count; i++){
-			for(int j = 0; j < allSavedStats.levelStats[i].Count; j++){
-				undos += allSavedStats.levelStats[i][j].numOfUndos;
-			}
-		}
-		return undos;
+		return allSavedStats.levelStats.Sum(world => world.Sum(stat => stat.numOfUndos));
 	}
 
 	public int GetTotalRestarts(){
-		int restarts = 0;
-		for(int i = 0; i < allSavedStats.levelStats.Count; i++){
-			for(int j = 0; j < allSavedStats.levelStats[i].Count; j++){
-				restarts += allSavedStats.levelStats[i][j].numOfRestarts;
-			}
-		}
-		return restarts;
+		return allSavedStats.levelStats.Sum(world => world.Sum(stat => stat.numOfRestarts));
 	}
 
 	#endregion
@@ -260,7 +249,7 @@ public class StatsManager : MonoBehaviour {
 		GetAnalytics().LogGameplayEvent(AnalyticsUtils.AnalyticsEventType.LevelWonFirstTime, eventArgs);
 	}
 
-	//a level keeps its best stars, and its world sums them at 3 a level at most
+	//a level keeps its best stars, and its world's stars follow
 	public void UpdateStars(int world, int level){
 		LevelStat levelStat = GetLevelStat(world, level);
 		int stars = GetNumberOfStarsForCurrentLevel();
@@ -268,12 +257,7 @@ public class StatsManager : MonoBehaviour {
 			return;
 		}
 		levelStat.numOfStars = stars;
-
-		WorldStat worldStat = allSavedStats.worldStats[GetWorldStatIndex(world)];
-		worldStat.numOfStars = 0;
-		foreach(LevelStat stat in allSavedStats.levelStats[GetWorldStatIndex(world)]){
-			worldStat.numOfStars += System.Math.Min(stat.numOfStars, MAX_STARS_PER_LEVEL);
-		}
+		UpdateWorldStars(world);
 
 		if(AchievementManager.Achievements != null){
 			int allStars = 0;
@@ -285,6 +269,11 @@ public class StatsManager : MonoBehaviour {
 				AchievementManager.Achievements.GameComplete();
 			}
 		}
+	}
+
+	//a world's stars sum its levels' best at 3 a level at most
+	private void UpdateWorldStars(int world){
+		allSavedStats.worldStats[GetWorldStatIndex(world)].numOfStars = allSavedStats.levelStats[GetWorldStatIndex(world)].Sum(stat => System.Math.Min(stat.numOfStars, MAX_STARS_PER_LEVEL));
 	}
 
 	public int GetNumberOfStars(int world){
@@ -394,7 +383,7 @@ public class StatsManager : MonoBehaviour {
 				row[j].state = LevelStat.states.complete;
 				row[j].numOfStars = MAX_STARS_PER_LEVEL;
 			}
-			allSavedStats.worldStats[GetWorldStatIndex(i)].numOfStars = levelsBeaten * MAX_STARS_PER_LEVEL;
+			UpdateWorldStars(i);
 			UpdateGates(i);
 			if(levelsBeaten < row.Count){
 				row[levelsBeaten].state = LevelStat.states.upnext;
