@@ -28,8 +28,17 @@ public static class Host
     public static int Main(string[] args)
     {
         Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
+        Play(Console.In);
+        return 0;
+    }
+
+    /// <summary>
+    /// Runs each command the input holds, one a line; empty lines and lines starting with # are skipped.
+    /// </summary>
+    public static void Play(TextReader input)
+    {
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while ((line = input.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length > 0 && !line.StartsWith("#"))
@@ -38,7 +47,6 @@ public static class Host
                 Run(line);
             }
         }
-        return 0;
     }
 
     /// <summary>
@@ -115,9 +123,8 @@ public static class Host
     private static void Touch(bool held)
     {
         EngineHost.SetMouse(pointer, held);
-        Frames(held ? 1 : 3);
         // the game moves a triangle over several frames; a drag waits for it
-        Frames(held ? 30 : 0);
+        Frames(held ? 31 : 3);
     }
 
     private static Vector3 CellOnScreen(int x, int y)

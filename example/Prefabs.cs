@@ -45,10 +45,10 @@ public static class Prefabs
         stickyParent.tag = Constants.TAG_STICKY_PARENT;
         stickyParent.AddComponent<Animator>();
         stickyParent.AddComponent<Rigidbody2D>();
-        GameObject center = Child(stickyParent, Constants.ATTACHED_CENTER_NAME);
-        Child(center, Constants.ATTACHED_IMG_NAME).AddComponent<SpriteRenderer>();
-        Child(center, Constants.ATTACHED_BORDER_IMG_NAME).AddComponent<SpriteRenderer>();
-        Child(center, Constants.ATTACHED_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>();
+        GameObject center = Scenes.Child(stickyParent, Constants.ATTACHED_CENTER_NAME, Vector3.zero);
+        Scenes.Child(center, Constants.ATTACHED_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
+        Scenes.Child(center, Constants.ATTACHED_BORDER_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
+        Scenes.Child(center, Constants.ATTACHED_BACKGROUND_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
 
         cube = new GameObject("Cube");
         cube.tag = Constants.TAG_NORMAL_CUBE;
@@ -100,7 +100,7 @@ public static class Prefabs
         tri.AddComponent<SpriteRenderer>().sprite = blank;
         tri.AddComponent<TriangleType>().type = type;
         tri.AddComponent<PolygonCollider2D>().points = new[] { Left, Right, Top };
-        Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>().sprite = blank;
+        Scenes.Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>().sprite = blank;
         foreach (Vector2 corner in new[] { Left, Right, Top })
         {
             Trigger(tri, "Corner", Constants.CORNER_LAYER, corner, 4f).AddComponent<CornerTriggerScript>();
@@ -110,9 +110,8 @@ public static class Prefabs
         {
             tri.tag = Constants.TAG_MERRY_GO;
             Vector2 pivot = name.StartsWith("MerryGoTop") ? Top : name.StartsWith("MerryGoLeft") ? Left : Right;
-            Child(tri, Constants.MERRY_GO_PIVOT_NAME).transform.localPosition = pivot;
-            GameObject ring = Child(tri, Constants.MERRY_GO_RING_NAME);
-            ring.transform.localPosition = pivot;
+            Scenes.Child(tri, Constants.MERRY_GO_PIVOT_NAME, pivot);
+            GameObject ring = Scenes.Child(tri, Constants.MERRY_GO_RING_NAME, pivot);
             ring.AddComponent<SpriteRenderer>();
             ring.AddComponent<MerryGoRingControl>().ShrinkCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         }
@@ -129,11 +128,11 @@ public static class Prefabs
             tri.tag = Constants.TAG_MOVE_BOMB_TRIANGLE;
             MoveBombTriangleScript bomb = tri.AddComponent<MoveBombTriangleScript>();
             bomb.TotalMoves = int.Parse(name.Substring("MoveBomb".Length));
-            bomb.SpriteIndicatorContainer = Child(tri, "MovesLeft");
+            bomb.SpriteIndicatorContainer = Scenes.Child(tri, "MovesLeft", Vector3.zero);
             bomb.Sprites = new List<GameObject>();
             for (int i = 1; i <= bomb.TotalMoves; i++)
             {
-                bomb.Sprites.Add(Child(bomb.SpriteIndicatorContainer, "Moves" + i));
+                bomb.Sprites.Add(Scenes.Child(bomb.SpriteIndicatorContainer, "Moves" + i, Vector3.zero));
             }
         }
 
@@ -144,7 +143,7 @@ public static class Prefabs
             GameObject sticky = Trigger(tri, "StickyEdge" + edge, Constants.STICKY_EDGE_LAYER, middle * 1.2f, 6f);
             sticky.tag = Constants.TAG_STICKY_EDGE;
             sticky.AddComponent<StickyScript>();
-            Child(sticky, "StickyParticles").AddComponent<ParticleSystem>();
+            Scenes.Child(sticky, "StickyParticles", Vector3.zero).AddComponent<ParticleSystem>();
         }
         return tri;
     }
@@ -178,18 +177,10 @@ public static class Prefabs
         return touch;
     }
 
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     private static GameObject Trigger(GameObject parent, string name, string layer, Vector2 position, float radius)
     {
-        GameObject child = Child(parent, name);
+        GameObject child = Scenes.Child(parent, name, position);
         child.layer = LayerMask.NameToLayer(layer);
-        child.transform.localPosition = position;
         CircleCollider2D trigger = child.AddComponent<CircleCollider2D>();
         trigger.radius = radius;
         trigger.isTrigger = true;

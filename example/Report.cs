@@ -40,7 +40,7 @@ public static class Report
     {
         Stats stats = StatsManager.StatMan.allSavedStats;
         bool saved = File.Exists(Path.Combine(Application.persistentDataPath, "stats.dat"));
-        Console.WriteLine("stats " + (saved ? "loaded" : "made for a new player") + ": farthest " + stats.farthestWorld + "-" + stats.farthestLevel + " (" + stats.farthestState + ")"
+        Console.WriteLine("stats " + (saved ? "loaded" : "made for a new player") + ": " + Farthest(stats)
             + ", tutorials open: " + stats.levelStats[0].TrueForAll(l => l.state != LevelStat.states.locked)
             + ", stars: " + StarsOfAllWorlds() + ", time played: " + stats.totalTimePlayed.ToString("0.0") + "s");
     }
@@ -77,9 +77,14 @@ public static class Report
         if (File.Exists(saved))
         {
             Stats stats = (Stats)StringSerializationAPI.Deserialize(typeof(Stats), File.ReadAllText(saved));
-            Console.WriteLine("saved: farthest " + stats.farthestWorld + "-" + stats.farthestLevel + " (" + stats.farthestState + ")"
+            Console.WriteLine("saved: " + Farthest(stats)
                 + ", tutorials complete: " + stats.levelStats[0].FindAll(l => l.state == LevelStat.states.complete).Count);
         }
+    }
+
+    private static string Farthest(Stats stats)
+    {
+        return "farthest " + stats.farthestWorld + "-" + stats.farthestLevel + " (" + stats.farthestState + ")";
     }
 
     private static int StarsOfAllWorlds()

@@ -250,10 +250,15 @@ public static partial class Scenes
     {
         foreach (UnityEngine.Events.UnityAction handler in handlers)
         {
-            GameObject button = Child(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name, Vector3.zero);
-            button.AddComponent<Image>();
-            button.AddComponent<Button>().onClick.AddListener(handler);
+            Button(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name, handler);
         }
+    }
+
+    private static void Button(GameObject root, string name, UnityEngine.Events.UnityAction click)
+    {
+        GameObject button = Child(root, name, Vector3.zero);
+        button.AddComponent<Image>();
+        button.AddComponent<Button>().onClick.AddListener(click);
     }
 
     public static GameObject Child(GameObject parent, string name, Vector3 localPosition)

@@ -71,9 +71,7 @@ public static partial class Scenes
         for (int i = 0; i < count; i++)
         {
             int argument = i;
-            GameObject button = Child(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name + "(" + i + ")", Vector3.zero);
-            button.AddComponent<Image>();
-            button.AddComponent<Button>().onClick.AddListener(delegate { handler(argument); });
+            Button(root, handler.Method.DeclaringType.Name + "." + handler.Method.Name + "(" + i + ")", delegate { handler(argument); });
         }
     }
 }

@@ -11,12 +11,9 @@ public class HostStartTests : GameTest
     public void NewPlayerWinsTheFirstTutorialLevelAndARestartGoesOnFromTheNext()
     {
         Host.Start(savePath);
-        foreach (string line in File.ReadAllLines(Path.Combine(Host.RepoRoot(), "example", "first-level.txt")))
+        using (StreamReader input = File.OpenText(Path.Combine(Host.RepoRoot(), "example", "first-level.txt")))
         {
-            if (line.Length > 0 && !line.StartsWith("#"))
-            {
-                Host.Run(line);
-            }
+            Host.Play(input);
         }
         Assert.Equal(3, StatsManager.StatMan.GetNumberOfStars(0, 1));
         Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[0][0].state);
