@@ -46,10 +46,10 @@ public static class Prefabs
         stickyParent.tag = Constants.TAG_STICKY_PARENT;
         stickyParent.AddComponent<Animator>();
         stickyParent.AddComponent<Rigidbody2D>();
-        GameObject center = Child(stickyParent, Constants.ATTACHED_CENTER_NAME);
-        Child(center, Constants.ATTACHED_IMG_NAME).AddComponent<SpriteRenderer>();
-        Child(center, Constants.ATTACHED_BORDER_IMG_NAME).AddComponent<SpriteRenderer>();
-        Child(center, Constants.ATTACHED_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>();
+        GameObject center = Scenes.Child(stickyParent, Constants.ATTACHED_CENTER_NAME, Vector3.zero);
+        Scenes.Child(center, Constants.ATTACHED_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
+        Scenes.Child(center, Constants.ATTACHED_BORDER_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
+        Scenes.Child(center, Constants.ATTACHED_BACKGROUND_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>();
 
         // a cube two units wide, centred on its position, that CubeController turns over its
         // pivot; its three faces are the ones CubeUtils.FindCubeFace names
@@ -57,10 +57,10 @@ public static class Prefabs
         cube.tag = Constants.TAG_NORMAL_CUBE;
         cube.layer = LayerMask.NameToLayer(Constants.CUBE_LAYER);
         cube.AddComponent<BoxCollider>().size = Vector3.one * 2f * CubeController.halfCubeWidth;
-        Child(cube, "CubePivot");
+        Scenes.Child(cube, "CubePivot", Vector3.zero);
         for (int face = 1; face <= 3; face++)
         {
-            Child(cube, Constants.CUBE_FACE_NAME_PREFIX + face).AddComponent<MeshRenderer>();
+            Scenes.Child(cube, Constants.CUBE_FACE_NAME_PREFIX + face, Vector3.zero).AddComponent<MeshRenderer>();
         }
 
         // two triangles of a cube's side, blending into the side as the cube appears
@@ -123,7 +123,7 @@ public static class Prefabs
         // the collider lies a little inside the cell, as a sprite's outline does, so that triangles
         // meeting at an edge or a corner don't overlap (a group's turn is refused where they do)
         tri.AddComponent<PolygonCollider2D>().points = new[] { Left * 0.9f, Right * 0.9f, Top * 0.9f };
-        Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME).AddComponent<SpriteRenderer>().sprite = blank;
+        Scenes.Child(tri, Constants.TRIANGLE_BACKGROUND_IMG_NAME, Vector3.zero).AddComponent<SpriteRenderer>().sprite = blank;
         foreach (Vector2 corner in new[] { Left, Right, Top })
         {
             Trigger(tri, "Corner", Constants.CORNER_LAYER, corner, 4f).AddComponent<CornerTriggerScript>();
@@ -133,9 +133,8 @@ public static class Prefabs
         {
             tri.tag = Constants.TAG_MERRY_GO;
             Vector2 pivot = name.StartsWith("MerryGoTop") ? Top : name.StartsWith("MerryGoLeft") ? Left : Right;
-            Child(tri, Constants.MERRY_GO_PIVOT_NAME).transform.localPosition = pivot;
-            GameObject ring = Child(tri, Constants.MERRY_GO_RING_NAME);
-            ring.transform.localPosition = pivot;
+            Scenes.Child(tri, Constants.MERRY_GO_PIVOT_NAME, pivot);
+            GameObject ring = Scenes.Child(tri, Constants.MERRY_GO_RING_NAME, pivot);
             ring.AddComponent<SpriteRenderer>();
             ring.AddComponent<MerryGoRingControl>().ShrinkCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         }
@@ -152,12 +151,12 @@ public static class Prefabs
             tri.tag = Constants.TAG_MOVE_BOMB_TRIANGLE;
             MoveBombTriangleScript bomb = tri.AddComponent<MoveBombTriangleScript>();
             bomb.TotalMoves = int.Parse(name.Substring("MoveBomb".Length));
-            bomb.SpriteIndicatorContainer = Child(tri, "MovesLeft");
+            bomb.SpriteIndicatorContainer = Scenes.Child(tri, "MovesLeft", Vector3.zero);
             bomb.Sprites = new List<GameObject>();
             // its indicator shows one of four counts
             for (int i = 1; i <= 4; i++)
             {
-                bomb.Sprites.Add(Child(bomb.SpriteIndicatorContainer, "Moves" + i));
+                bomb.Sprites.Add(Scenes.Child(bomb.SpriteIndicatorContainer, "Moves" + i, Vector3.zero));
             }
         }
 
@@ -168,7 +167,7 @@ public static class Prefabs
             GameObject sticky = Trigger(tri, "StickyEdge" + edge, Constants.STICKY_EDGE_LAYER, middle * 1.2f, 6f);
             sticky.tag = Constants.TAG_STICKY_EDGE;
             sticky.AddComponent<StickyScript>();
-            Child(sticky, "StickyParticles").AddComponent<ParticleSystem>();
+            Scenes.Child(sticky, "StickyParticles", Vector3.zero).AddComponent<ParticleSystem>();
         }
         return tri;
     }
@@ -202,18 +201,10 @@ public static class Prefabs
         return touch;
     }
 
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     private static GameObject Trigger(GameObject parent, string name, string layer, Vector2 position, float radius)
     {
-        GameObject child = Child(parent, name);
+        GameObject child = Scenes.Child(parent, name, position);
         child.layer = LayerMask.NameToLayer(layer);
-        child.transform.localPosition = position;
         CircleCollider2D trigger = child.AddComponent<CircleCollider2D>();
         trigger.radius = radius;
         trigger.isTrigger = true;
