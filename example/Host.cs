@@ -92,20 +92,19 @@ public static class Host
                 Touch(false);
                 break;
             case "swipe":
-                Swipe(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                Swipe(Number(words[1]));
                 break;
             case "cube":
-                Cube(int.Parse(words[1]), int.Parse(words[2]), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture),
-                    float.Parse(words[4], System.Globalization.CultureInfo.InvariantCulture));
+                Cube(int.Parse(words[1]), int.Parse(words[2]), Number(words[3]), Number(words[4]));
                 break;
             case "press":
                 Press(words[1]);
                 break;
             case "slide":
-                Slide(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+                Slide(words[1], Number(words[2]));
                 break;
             case "wait":
-                Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                Wait(Number(words[1]));
                 break;
             case "state":
                 Report.State();
@@ -114,6 +113,11 @@ public static class Host
                 Console.WriteLine("unknown command: " + words[0]);
                 break;
         }
+    }
+
+    private static float Number(string word)
+    {
+        return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static void Frames(int count)
