@@ -191,9 +191,9 @@ public static class Host
 
     private static void Press(string handler)
     {
-        GameObject button = GameObject.Find(handler);
+        Button button = Find<Button>(handler);
         // a button switched off (a locked level) takes no click
-        if (button == null || button.GetComponent<Button>() == null || !button.GetComponent<Button>().enabled)
+        if (button == null || !button.enabled)
         {
             Console.WriteLine("no button holds " + handler + " here");
             return;
@@ -201,7 +201,7 @@ public static class Host
         // Unity's event system logs what a click's handler throws and goes on
         try
         {
-            button.GetComponent<Button>().onClick.Invoke();
+            button.onClick.Invoke();
         }
         catch (Exception e)
         {
@@ -212,14 +212,21 @@ public static class Host
 
     private static void Slide(string name, float value)
     {
-        GameObject slider = GameObject.Find(name);
-        if (slider == null || slider.GetComponent<Slider>() == null)
+        Slider slider = Find<Slider>(name);
+        if (slider == null)
         {
             Console.WriteLine("no slider " + name + " here");
             return;
         }
-        Scenes.Slide(slider.GetComponent<Slider>(), value);
+        Scenes.Slide(slider, value);
         Frames(2);
+    }
+
+    // The component on the object of that name, or null where there is neither.
+    private static T Find<T>(string name) where T : Component
+    {
+        GameObject found = GameObject.Find(name);
+        return found == null ? null : found.GetComponent<T>();
     }
 
     // The folder above the one that holds src/Assets, found from where the program runs.

@@ -173,8 +173,8 @@ public static partial class Scenes
         Clips.On(triangles.shakeAnimator, "shakeScreen", 0.5f, triangles.shakeAnimator.gameObject.AddComponent<StatelessAnimationTrigger>().ScreenShakeEnded);
         // a warp triangle's clip moves it to its next warp position halfway, then ends the warp (the
         // rules of a scene left behind find nothing)
-        Clips.On("warp", 0.2f, delegate(Animator animator) { WarpTriangleScript warp = animator.GetComponent<WarpTriangleScript>(); return root == null || warp == null ? null : (Action)warp.MoveToAlternatePosition; });
-        Clips.On("warp", 0.4f, delegate(Animator animator) { WarpTriangleScript warp = animator.GetComponent<WarpTriangleScript>(); return root == null || warp == null ? null : (Action)warp.WarpCompleted; });
+        Clips.On("warp", 0.2f, WarpEvent(root, "MoveToAlternatePosition"));
+        Clips.On("warp", 0.4f, WarpEvent(root, "WarpCompleted"));
 
         // the level title's clip starts the level and then hides the title
         OpenSceneScript openScene = root.AddComponent<OpenSceneScript>();
@@ -216,6 +216,17 @@ public static partial class Scenes
         Buttons(root, slide.ButtonClick, switch3D.ButtonClick);
         ButtonManager(root);
         root.SetActive(true);
+    }
+
+    // The warp triangle's event of that name, for an animator in the scene that root holds while it
+    // is there.
+    private static Func<Animator, Action> WarpEvent(GameObject root, string method)
+    {
+        return delegate(Animator animator)
+        {
+            WarpTriangleScript warp = animator.GetComponent<WarpTriangleScript>();
+            return root == null || warp == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), warp, method);
+        };
     }
 
     // The level title shows when the level loads; its clip then starts the level and hides it.

@@ -29,6 +29,32 @@ public abstract class GameTest : IDisposable
         return new GameObject(name).AddComponent<T>();
     }
 
+    // Runs the example host's commands, one a line.
+    protected static void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Host.Run(line);
+        }
+    }
+
+    // Writes the level into this test's data folder, which the game reads its levels from from then on.
+    protected void WriteLevel(Level level)
+    {
+        EngineHost.SetPaths(dataPath, savePath);
+        Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", level.worldNumber.ToString()));
+        LevelManager.SaveLevelBinary(level);
+    }
+
+    // Level 0-1's board, which rolling the triangle at 5,4 to 3,4 wins in one move, as world-level.
+    protected void WriteFirstLevelAs(int world, int level)
+    {
+        Level board = LevelManager.LoadLevelBinary(1, 0);
+        board.worldNumber = world;
+        board.levelNumber = level;
+        WriteLevel(board);
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++)

@@ -14,24 +14,23 @@ public class GameplayJobsTests : GameTest
         Host.Start(savePath);
         StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.preStory;
         GameController.GC.StartPreStory();
-        Host.Run("wait 1");
+        Play("wait 1");
 
-        Host.Run("swipe -600");
+        Play("swipe -600");
         Assert.Equal(1, GameState.GS.waypointNumber);
         Assert.Equal(GameState.GameStates.preStory, GameState.GS.currentGameState);
         // the last of the three panels, then past it
-        Host.Run("swipe -600");
-        Host.Run("swipe -600");
+        Play("swipe -600", "swipe -600");
         Assert.Equal(GameState.GameStates.levelSelection, GameState.GS.currentGameState);
         Assert.Equal(GameState.GameStates.levelSelection, StatsManager.StatMan.allSavedStats.farthestState);
 
         GameController.GC.StartPostStory();
-        Host.Run("wait 1");
+        Play("wait 1");
         for (int i = 0; i < 3; i++)
         {
-            Host.Run("swipe -600");
+            Play("swipe -600");
         }
-        Host.Run("wait 1");
+        Play("wait 1");
 
         Assert.Equal("WorldSelection", SceneManager.GetActiveScene().name);
         Assert.Equal(GameState.GameStates.postStory, GameState.GS.previousGameState);

@@ -19,9 +19,7 @@ public class HostStartTests : GameTest
         Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[0][0].state);
 
         Host.Start(savePath);
-        Host.Run("wait 1");
-        Host.Run("press IntroMenu.playGameButClicked");
-        Host.Run("wait 2");
+        Play("wait 1", "press IntroMenu.playGameButClicked", "wait 2");
         Assert.Equal("Tutorials", SceneManager.GetActiveScene().name);
         Assert.Equal(2, GameState.GS.LevelNumber);
     }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Gameplay;
 using GooglePlayGames;
@@ -19,30 +18,16 @@ public class ServicesJobsTests : GameTest
     }
 
     // A player at the last level of world 1 (as the cheat page puts one there) opens it as level
-    // selection does. The level is the first tutorial level's board written as 1-16 into the
-    // test's data folder: rolling the triangle at 5,4 to 3,4 wins in one move.
+    // selection does. The level is the first tutorial level's board written as 1-16.
     private void OpenLastLevelOfWorldOne()
     {
         Host.Start(savePath);
-        Level level = LevelManager.LoadLevelBinary(1, 0);
-        level.worldNumber = 1;
-        level.levelNumber = 16;
-        EngineHost.SetPaths(dataPath, savePath);
-        Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", "1"));
-        LevelManager.SaveLevelBinary(level);
+        WriteFirstLevelAs(1, 16);
         StatsManager.StatMan.BeatSpecificLevel(1, 16);
         GameState.GS.WorldNumber = 1;
         GameState.GS.LevelNumber = 16;
         GameController.GC.StartGameplay();
         Play("wait 2");
-    }
-
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Host.Run(line);
-        }
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Scripts.Gameplay;
 using Assets.Scripts.Gameplay.TriangleScripts;
 using Assets.Scripts.Tools;
@@ -18,7 +17,7 @@ public class SpecialTrianglesTests : GameTest
 
     // Level 5-1 of the triangles ("x,y Type [warp points x y ...]; ...") and the win cells
     // ("x,y; ..."), opened from the host's start as level selection opens a level.
-    private void Play(string triangles, string win)
+    private void Open(string triangles, string win)
     {
         Level level = new Level();
         level.worldNumber = 5;
@@ -42,28 +41,22 @@ public class SpecialTrianglesTests : GameTest
             level.winConfiguration[int.Parse(parts[0]), int.Parse(parts[1])] = 1;
         }
         Host.Start(savePath);
-        EngineHost.SetPaths(dataPath, savePath);
-        Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", "5"));
-        LevelManager.SaveLevelBinary(level);
+        WriteLevel(level);
         GameState.GS.WorldNumber = 5;
         GameState.GS.LevelNumber = 1;
         GameController.GC.StartGameplay();
         EngineHost.animatorTriggered += delegate(Animator animator, string parameter) { animations.Add(parameter); };
-        Host.Run("wait 3");
+        Play("wait 3");
     }
 
     private static void Move(int fromX, int fromY, int toX, int toY)
     {
-        Host.Run("down " + fromX + " " + fromY);
-        Host.Run("drag " + toX + " " + toY);
-        Host.Run("up");
-        Host.Run("wait 1");
+        Play("down " + fromX + " " + fromY, "drag " + toX + " " + toY, "up", "wait 1");
     }
 
     private static void Undo()
     {
-        Host.Run("press ButtonManager.UndoLastMove");
-        Host.Run("wait 1");
+        Play("press ButtonManager.UndoLastMove", "wait 1");
     }
 
     private static GameObject At(int x, int y)
@@ -81,7 +74,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void FixedTrianglesHoldWhileAnotherRollsOverThemAndALoneTriangleShakesAndStays()
     {
-        Play("2,0 Normal; 3,0 Fixed; 4,0 Fixed; 7,0 Normal", "0,0");
+        Open("2,0 Normal; 3,0 Fixed; 4,0 Fixed; 7,0 Normal", "0,0");
 
         Move(4, 0, 5, 0);
         Assert.Empty(animations.FindAll(p => p == "touched"));
@@ -98,7 +91,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void StickyTrianglesStickWhereTheyMeetMoveTogetherAndUndoSeparatesThem()
     {
-        Play("1,0 Normal; 2,0 Normal; 4,0 StickyLeft", "0,0");
+        Open("1,0 Normal; 2,0 Normal; 4,0 StickyLeft", "0,0");
 
         Move(2, 0, 3, 0);
         Assert.Equal(Constants.TAG_ATTACHED_TRIANGLE, At(3, 0).tag);
@@ -117,7 +110,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void AMerryGoRoundTurnsAloneAroundItsPivotAndUndoTurnsItBack()
     {
-        Play("2,2 MerryGoLeft", "0,0");
+        Open("2,2 MerryGoLeft", "0,0");
         Vector3 pivot = At(2, 2).transform.Find(Constants.MERRY_GO_PIVOT_NAME).position;
 
         Move(2, 2, 1, 1);
@@ -131,7 +124,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void AWarpTriangleWarpsToItsNextPointAfterAMoveAndUndoTakesBothBack()
     {
-        Play("1,0 Normal; 2,0 Normal; 5,2 WarpTriangle 5 2 6 3", "0,0");
+        Open("1,0 Normal; 2,0 Normal; 5,2 WarpTriangle 5 2 6 3", "0,0");
 
         Move(2, 0, 3, 0);
         Assert.Equal("Normal 1,0; Normal 3,0; WarpTriangle 6,3", Report.Board());
@@ -145,7 +138,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void MirrorTrianglesMakeTheSameMoveAndUndoTogether()
     {
-        Play("1,0 Normal; 2,0 Mirror; 5,0 Normal; 6,0 Mirror", "0,0");
+        Open("1,0 Normal; 2,0 Mirror; 5,0 Normal; 6,0 Mirror", "0,0");
 
         Move(2, 0, 2, 1);
         Assert.Equal("Mirror 2,1; Mirror 6,1; Normal 1,0; Normal 5,0", Report.Board());
@@ -157,7 +150,7 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void AMoveBombCountsItsMovesDownToFixedAndUndoGivesTheLastOneBack()
     {
-        Play("1,0 Normal; 2,0 MoveBomb2", "0,0");
+        Open("1,0 Normal; 2,0 MoveBomb2", "0,0");
         MoveBombTriangleScript bomb = At(2, 0).GetComponent<MoveBombTriangleScript>();
 
         Move(2, 0, 2, 1);
@@ -177,10 +170,10 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void SlideModeSlidesAStuckPairAlongItsLineForOneMoveAndUndoSlidesItBack()
     {
-        Play("1,0 Normal; 2,0 Normal; 3,0 Normal; 4,0 Normal; 5,0 Normal; 6,0 Normal; 3,1 StickyRight; 4,1 Normal", "0,0");
+        Open("1,0 Normal; 2,0 Normal; 3,0 Normal; 4,0 Normal; 5,0 Normal; 6,0 Normal; 3,1 StickyRight; 4,1 Normal", "0,0");
         Assert.True(GameplayController.GPC.CanSlide());
 
-        Host.Run("press SlideMode.ButtonClick");
+        Play("press SlideMode.ButtonClick");
         Assert.True(GameplayController.GPC.slideMode);
         Assert.Contains("slideMode", animations);
         Move(4, 1, 5, 1);
@@ -195,17 +188,14 @@ public class SpecialTrianglesTests : GameTest
     [Fact]
     public void TrianglesThatFormACubeOpenThe3DViewWhereTheCubeRollsAndBackIn2DTheLevelIsWon()
     {
-        Play("1,2 Normal; 2,2 Normal; 1,3 Normal; 2,3 Normal; 4,2 StickyRight; 5,2 Normal", "3,2; 4,2; 5,2; 3,3; 4,3; 5,3");
+        Open("1,2 Normal; 2,2 Normal; 1,3 Normal; 2,3 Normal; 4,2 StickyRight; 5,2 Normal", "3,2; 4,2; 5,2; 3,3; 4,3; 5,3");
 
         Move(4, 2, 3, 2);
         Assert.True(UnityEngine.Object.FindObjectOfType<AnimationManager>().SwitchTo3DButton.GetComponent<UnityEngine.UI.Button>().interactable);
-        Host.Run("press SwitchTo3DScript.ButtonClick");
-        Host.Run("wait 2");
+        Play("press SwitchTo3DScript.ButtonClick", "wait 2");
         Assert.False(CameraUtils.CameraIs2D);
         Assert.Equal("", Report.Board());
-        Host.Run("cube 1 2 60 0");
-        Host.Run("press SwitchTo3DScript.ButtonClick");
-        Host.Run("wait 3");
+        Play("cube 1 2 60 0", "press SwitchTo3DScript.ButtonClick", "wait 3");
 
         Assert.True(CameraUtils.CameraIs2D);
         Assert.Equal("Normal 3,3; Normal 4,3; Normal 5,2; StickyBottom 3,2; StickyLeft 5,3; StickyRight 4,2", Report.Board());

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Assets.Scripts.Gameplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,32 +17,15 @@ public class StoryJobsTests : GameTest
         StatsManager.StatMan.BeatSpecificLevel(world, level);
         StatsManager.StatMan.SaveStats();
         Host.Start(savePath);
-        Host.Run("wait 1");
-    }
-
-    // Level 0-1's board as world-level, in this test's data folder, which the game reads from then on.
-    private void WriteLevel(int world, int level)
-    {
-        Level board = LevelManager.LoadLevelBinary(1, 0);
-        EngineHost.SetPaths(dataPath, savePath);
-        Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", world.ToString()));
-        board.worldNumber = world;
-        board.levelNumber = level;
-        LevelManager.SaveLevelBinary(board);
+        Play("wait 1");
     }
 
     // Picks the level on the level selection, wins it in one move, and goes on from the win.
     private static int PlayAndWin(int level)
     {
-        Host.Run("press " + level);
-        Host.Run("wait 2");
-        Host.Run("down 5 4");
-        Host.Run("drag 3 4");
-        Host.Run("up");
-        Host.Run("wait 2");
+        Play("press " + level, "wait 2", "down 5 4", "drag 3 4", "up", "wait 2");
         int stars = StatsManager.StatMan.GetNumberOfStarsForCurrentLevel();
-        Host.Run("press ButtonManager.MoveToNextLevel");
-        Host.Run("wait 2");
+        Play("press ButtonManager.MoveToNextLevel", "wait 2");
         return stars;
     }
 
@@ -56,22 +38,18 @@ public class StoryJobsTests : GameTest
     public void WorldMapShowsTheWorldsReachedWithStarsSwipesBetweenThemAndOpensOne()
     {
         StartAt(3, 5);
-        Host.Run("press IntroMenu.playGameButClicked");
-        Host.Run("wait 2");
+        Play("press IntroMenu.playGameButClicked", "wait 2");
         Assert.Equal("WorldSelection", SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.Find("3"));
         Assert.Null(GameObject.Find("4"));
         Assert.Equal("48/48", Text("1/StarContainer/txt_numStars"));
         Assert.Equal("12/48", Text("3/StarContainer/txt_numStars_shadow"));
 
-        Host.Run("swipe 600");
+        Play("swipe 600");
         Assert.Equal(2, GameState.GS.WorldNumber);
-        Host.Run("swipe -600");
+        Play("swipe -600");
         Assert.Equal(3, GameState.GS.WorldNumber);
-        Host.Run("swipe -600");
-        Host.Run("swipe 600");
-        Host.Run("press 2");
-        Host.Run("wait 1");
+        Play("swipe -600", "swipe 600", "press 2", "wait 1");
         Assert.Equal("StoryAndSelection", SceneManager.GetActiveScene().name);
         Assert.Equal(GameState.GameStates.levelSelection, GameState.GS.currentGameState);
         Assert.Equal(2, GameState.GS.WorldNumber);
@@ -81,12 +59,12 @@ public class StoryJobsTests : GameTest
     public void LevelSelectionOpensUpToTheFarthestLevelAndEachClickPlaysItAfresh()
     {
         StartAt(1, 3);
-        WriteLevel(1, 2);
+        WriteFirstLevelAs(1, 2);
         GameController.GC.StartLevelSelection();
-        Host.Run("wait 1");
+        Play("wait 1");
         Assert.True(GameObject.Find("3").GetComponent<Button>().enabled);
         Assert.False(GameObject.Find("4").GetComponent<Button>().enabled);
-        Host.Run("press 4");
+        Play("press 4");
         Assert.Equal("StoryAndSelection", SceneManager.GetActiveScene().name);
 
         // the second play counts its moves from none again
@@ -100,13 +78,13 @@ public class StoryJobsTests : GameTest
     public void IntermissionAfterLevel3To9AsksForAReviewOnceOverTheStoryWhoseDialogueStepsThrough()
     {
         StartAt(3, 9);
-        WriteLevel(3, 9);
+        WriteFirstLevelAs(3, 9);
         GameController.GC.StartLevelSelection();
-        Host.Run("wait 1");
+        Play("wait 1");
         PlayAndWin(9);
         Assert.Equal(GameState.GameStates.preStory, GameState.GS.currentGameState);
         Assert.NotNull(GameObject.Find("Intermission"));
-        Host.Run("press IntermissionScript.IntermissionYesClicked");
+        Play("press IntermissionScript.IntermissionYesClicked");
         Assert.True(StatsManager.StatMan.allSavedStats.intermissionAnswered);
 
         // world 3's four lines, one a click, and the last stays
@@ -114,14 +92,14 @@ public class StoryJobsTests : GameTest
         HashSet<string> lines = new HashSet<string> { dialogue.text };
         for (int i = 0; i < 5; i++)
         {
-            Host.Run("press DialogueController.nextDialogueButtonClick");
+            Play("press DialogueController.nextDialogueButtonClick");
             lines.Add(dialogue.text);
         }
         Assert.Equal(4, lines.Count);
 
         for (int i = 0; i < 3; i++)
         {
-            Host.Run("swipe -600");
+            Play("swipe -600");
         }
         Assert.Equal(GameState.GameStates.levelSelection, GameState.GS.currentGameState);
         PlayAndWin(9);
@@ -134,9 +112,9 @@ public class StoryJobsTests : GameTest
     {
         StartAt(9, 16);
         GameController.GC.StartEndCredits();
-        Host.Run("wait 1");
+        Play("wait 1");
         Assert.Equal("EndCredits", SceneManager.GetActiveScene().name);
-        Host.Run("wait 5");
+        Play("wait 5");
         Assert.Equal("WorldSelection", SceneManager.GetActiveScene().name);
         Assert.True(StatsManager.StatMan.allSavedStats.gameComplete);
     }
@@ -145,10 +123,10 @@ public class StoryJobsTests : GameTest
     public void SoloPigLevelPlaysEighteenMovesThenEndsIntoTheStory()
     {
         StartAt(8, 1);
-        WriteLevel(8, 17);
+        WriteFirstLevelAs(8, 17);
         StatsManager.StatMan.allSavedStats.specialSoloPigLevel = true;
         GameController.GC.StartGameplay();
-        Host.Run("wait 3");
+        Play("wait 3");
         Assert.Equal("Gameplay_Special", SceneManager.GetActiveScene().name);
         int wins = 0;
         EventManager.LevelWonAction won = delegate { wins++; };
@@ -156,15 +134,12 @@ public class StoryJobsTests : GameTest
         // the level mirrors the drag through the camera
         for (int i = 0; i < 18; i++)
         {
-            Host.Run("down 5 4");
-            Host.Run("drag 2 4");
-            Host.Run("up");
+            Play("down 5 4", "drag 2 4", "up");
         }
-        Host.Run("wait 12");
+        Play("wait 12");
         EventManager.OnLevelWon -= won;
         Assert.Equal(1, wins);
-        Host.Run("press ButtonManager.MoveToNextLevel");
-        Host.Run("wait 2");
+        Play("press ButtonManager.MoveToNextLevel", "wait 2");
         Assert.Equal(GameState.GameStates.preStory, GameState.GS.currentGameState);
         Assert.False(StatsManager.StatMan.allSavedStats.specialSoloPigLevel);
     }

@@ -27,14 +27,6 @@ public class ToolJobsTests : GameTest
         };
     }
 
-    private void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Host.Run(line);
-        }
-    }
-
     // A new player from the intro menu into level 0-1.
     private static readonly string[] IntoFirstLevel = { "wait 1", "press IntroMenu.playGameButClicked", "wait 2", "tap", "wait 5" };
 
