@@ -75,6 +75,16 @@ public class StoryJobsTests : GameTest
     }
 
     [Fact]
+    public void ShippedLevel1To1OpensFromTheLevelSelectionAndIsWonWithTheMoveItsBoardNeeds()
+    {
+        StartAt(1, 1);
+        GameController.GC.StartLevelSelection();
+        Play("wait 1");
+        Assert.Equal(3, PlayAndWin(1));
+        Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[1][0].state);
+    }
+
+    [Fact]
     public void IntermissionAfterLevel3To9AsksForAReviewOnceOverTheStoryWhoseDialogueStepsThrough()
     {
         StartAt(3, 9);
@@ -123,7 +133,6 @@ public class StoryJobsTests : GameTest
     public void SoloPigLevelPlaysEighteenMovesThenEndsIntoTheStory()
     {
         StartAt(8, 1);
-        WriteFirstLevelAs(8, 17);
         StatsManager.StatMan.allSavedStats.specialSoloPigLevel = true;
         GameController.GC.StartGameplay();
         Play("wait 3");
