@@ -97,7 +97,9 @@ public class LevelSelectionScriptOld : MonoBehaviour
             Button triButton = Instantiate(levButton);
             triButton.name = (i + 1).ToString();
             triButton.transform.SetParent(gameObject.transform);
-            if (StatsManager.StatMan.GetFarthestLevel(currentWorld) > i)
+            //a level opens within the farthest level, unless a gate still keeps it locked
+            if (StatsManager.StatMan.GetFarthestLevel(currentWorld) > i
+                && StatsManager.StatMan.allSavedStats.levelStats[StatsManager.StatMan.GetWorldStatIndex(currentWorld)][i].state != LevelStat.states.locked)
             {
                 GameObject yel = triButton.transform.Find("Inside2").gameObject;
                 yel.SetActive(true);

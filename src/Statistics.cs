@@ -12,7 +12,7 @@ public class Statistics : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        totalTimePlayed.text = 0.ToString();
+        totalTimePlayed.text = Mathf.Floor(StatsManager.StatMan.GetTotalTimePlayed()).ToString();
 
         PlotLevelData();
 
@@ -41,10 +41,13 @@ public class Statistics : MonoBehaviour {
 
         Debug.Log("Statistics:: panel's min y: " + r.offsetMin.y);
                
+        //the player's world; the tutorials show world 1, as the level selection does
+        int world = GameState.GS.WorldNumber == 0 ? 1 : GameState.GS.WorldNumber;
+
         float maxTime = 0;
         for (int i = 0; i < NUM_LEVELS; i++)
         {            
-            float score = 0;
+            float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             if (score > maxTime) {
                 maxTime = score;
             }
@@ -52,7 +55,7 @@ public class Statistics : MonoBehaviour {
 
         for (int i = 0; i < NUM_LEVELS; i++)
         {            
-            float score = 0;
+            float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             /*
              * 
              * float maxTime ^ do x=relativeTime/scoreTime == y =  heightPanel/maxHeight.  normalized score is still 1 so

@@ -368,7 +368,8 @@ public class StatsManager : MonoBehaviour {
 		WorldStat worldStat = allSavedStats.worldStats[GetWorldStatIndex(world)];
 		worldStat.completed = true;
 		worldStat.newlyComplete = true;
-		if(AchievementManager.Achievements != null){
+		//the tutorials (world 0) are no chapter
+		if(world > 0 && AchievementManager.Achievements != null){
 			AchievementManager.Achievements.ChapterComplete(world);
 		}
 	}

@@ -1150,6 +1150,8 @@ public class TriangleController : MonoBehaviour
 
         triangleOne.tag = Constants.TAG_ATTACHED_TRIANGLE;
         triangleTwo.tag = Constants.TAG_ATTACHED_TRIANGLE;
+        //where the group's own corners meet, only one of them stays on
+        TriangleUtils.DisableOverlappingCircles(stickyParent);
     }
 
     #endregion

@@ -41,6 +41,8 @@ public class TriangleStickAction : TriangleActionBase
         _stuckTwo.parent = _previousParentTwo;
         GiveAnimatorBack(_stuckOne, _hadAnimatorOne);
         GiveAnimatorBack(_stuckTwo, _hadAnimatorTwo);
+        GiveCornersBack(_stuckOne);
+        GiveCornersBack(_stuckTwo);
 
         // The sticky parent made for this stick holds nothing now
         _animationManager.RemoveTriangleAnimator(stickyParent.gameObject);
@@ -57,6 +59,24 @@ public class TriangleStickAction : TriangleActionBase
     {
         Transform parent = TriangleUtils.GetTopmostParent(tri);
         return parent == null ? tri.transform : parent;
+    }
+
+    // The new group turned off corners where its triangles met: a loose triangle gets all of its
+    // corners back, and a group it came from works its own out again
+    private static void GiveCornersBack(Transform stuck)
+    {
+        if (stuck.CompareTag(Constants.TAG_STICKY_PARENT))
+        {
+            TriangleUtils.DisableOverlappingCircles(stuck.gameObject);
+            return;
+        }
+        foreach (Transform child in stuck)
+        {
+            if (child.gameObject.layer == LayerMask.NameToLayer(Constants.CORNER_LAYER))
+            {
+                child.gameObject.SetActive(true);
+            }
+        }
     }
 
     private bool HasAnimator(Transform stuck)

@@ -36,5 +36,7 @@ public class GameplayJobsTests : GameTest
         Assert.Equal(GameState.GameStates.postStory, GameState.GS.previousGameState);
         Assert.Equal(1, GameState.GS.WorldNumber);
         Assert.Equal(1, StatsManager.StatMan.GetFarthestWorld());
+        // the tutorials are no chapter
+        Assert.Empty(GooglePlayGames.PlayGamesPlatform.achievementsReported);
     }
 }

@@ -108,6 +108,20 @@ public class SpecialTrianglesTests : GameTest
     }
 
     [Fact]
+    public void AStuckPairRollsOverItsNeighboursCornerNotItsOwnAndUndoneEachTriangleHasItsCornersBack()
+    {
+        Open("2,0 Normal; 4,0 StickyLeft; 6,0 Normal", "0,0");
+
+        Move(2, 0, 3, 0);
+        Move(3, 0, 5, 1);
+        Assert.Equal("Normal 5,1; Normal 6,0; StickyLeft 5,0", Report.Board());
+        Undo();
+        Undo();
+        Move(4, 0, 3, 0);
+        Assert.Equal("Normal 2,0; Normal 6,0; StickyLeft 3,0", Report.Board());
+    }
+
+    [Fact]
     public void AMerryGoRoundTurnsAloneAroundItsPivotAndUndoTurnsItBack()
     {
         Open("2,2 MerryGoLeft", "0,0");

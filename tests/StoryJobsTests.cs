@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Gameplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -82,6 +83,50 @@ public class StoryJobsTests : GameTest
         Play("wait 1");
         Assert.Equal(3, PlayAndWin(1));
         Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[1][0].state);
+    }
+
+    [Fact]
+    public void ALevelWithinTheFarthestStaysClosedWhileItsGateIsLocked()
+    {
+        StartAt(1, 9);
+        // 1-1 to 1-8 won with too few stars for the first gate
+        StatsManager.StatMan.allSavedStats.levelStats[1][8].state = LevelStat.states.locked;
+        GameController.GC.StartLevelSelection();
+        Play("wait 1");
+        Assert.True(GameObject.Find("8").GetComponent<Button>().enabled);
+        Assert.False(GameObject.Find("9").GetComponent<Button>().enabled);
+    }
+
+    [Fact]
+    public void AfterAWorldsLastLevelTheLevelSelectionGoesOnIntoItsClosingStoryAndTheNextWorldOpens()
+    {
+        StartAt(1, 16);
+        WriteFirstLevelAs(1, 16);
+        GameController.GC.StartLevelSelection();
+        Play("wait 1");
+        PlayAndWin(16);
+        Play("swipe -600");
+        Assert.Equal(GameState.GameStates.postStory, GameState.GS.currentGameState);
+        Assert.Equal(0, GameState.GS.waypointNumber);
+        Play("swipe -600", "swipe -600", "swipe -600", "wait 1");
+        Assert.Equal("WorldSelection", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, StatsManager.StatMan.GetFarthestWorld());
+        Assert.Equal(new[] { "CHAPTER_1_ACHIEVEMENT_ID_PLACEHOLDER" }, GooglePlayGames.PlayGamesPlatform.achievementsReported.Select(a => a.id));
+    }
+
+    [Fact]
+    public void StatsPageShowsTheTotalTimePlayedAndGraphsEachLevelsGameplayTime()
+    {
+        StartAt(1, 2);
+        GameController.GC.StartLevelSelection();
+        Play("wait 1");
+        PlayAndWin(1);
+        Host.Start(savePath);
+        Play("wait 1", "press IntroMenu.StatsButtonClicked");
+        Statistics statistics = Object.FindObjectOfType<Statistics>();
+        Assert.Equal(Mathf.Floor(StatsManager.StatMan.GetTotalTimePlayed()).ToString(), statistics.totalTimePlayed.text);
+        Assert.NotEqual("0", statistics.totalTimePlayed.text);
+        Assert.True(GameObject.Find("timeNode0").transform.position.y > GameObject.Find("timeNode1").transform.position.y);
     }
 
     [Fact]

@@ -489,7 +489,8 @@ namespace Assets.Scripts.Tools
         #region startingTriangleInLevel
         public static bool IsTriangleMoveBomb(GameObject triangle)
         {
-            bool isMoveBomb = triangle.GetComponent<TriangleType>().type.ToString().StartsWith("MoveBomb");
+            Triangle.TRIANGLETYPES type = triangle.GetComponent<TriangleType>().type;
+            bool isMoveBomb = type >= Triangle.TRIANGLETYPES.MoveBomb1 && type <= Triangle.TRIANGLETYPES.MoveBomb4;
             return isMoveBomb;
         }
         #endregion
