@@ -11,8 +11,10 @@
 //   press NAME                     press the button whose onClick holds the handler NAME (a
 //                                  world's or a level's button: its number)
 //   slide NAME VALUE               move the slider NAME to VALUE
+//   type NAME TEXT                 type TEXT (the rest of the line) into the input field NAME
 //   wait SECONDS                   let the game run
-//   state                          print the scene, world-level, moves, stars and the board
+//   state                          print the scene, world-level, moves, stars, the board and the
+//                                  texts shown
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,6 +104,10 @@ public static class Host
                 break;
             case "slide":
                 Slide(words[1], Number(words[2]));
+                break;
+            case "type":
+                // the text is the rest of the line, spaces and all
+                Type(words[1], words.Length > 2 ? line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries)[2].Trim() : "");
                 break;
             case "wait":
                 Wait(Number(words[1]));
@@ -198,6 +204,12 @@ public static class Host
             Console.WriteLine("no button holds " + handler + " here");
             return;
         }
+        // nor does one that isn't interactable, as Unity's event system has it
+        if (!button.interactable)
+        {
+            Console.WriteLine("the button " + handler + " isn't interactable");
+            return;
+        }
         // Unity's event system logs what a click's handler throws and goes on
         try
         {
@@ -219,6 +231,24 @@ public static class Host
             return;
         }
         Scenes.Slide(slider, value);
+        Frames(2);
+    }
+
+    // A player's typing sets the field's text, which the Text it holds shows.
+    private static void Type(string name, string text)
+    {
+        InputField field = Find<InputField>(name);
+        if (field == null)
+        {
+            Console.WriteLine("no input field " + name + " here");
+            return;
+        }
+        field.text = text;
+        Text shown = field.GetComponentInChildren<Text>();
+        if (shown != null)
+        {
+            shown.text = text;
+        }
         Frames(2);
     }
 

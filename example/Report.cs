@@ -1,5 +1,6 @@
 // The example host's report: what a player would see, printed as the game goes (scenes, the stats
-// loaded, each move, the win and its stars) and, on the state command, the board.
+// loaded, each move, the win and its stars) and, on the state command, the board and the texts
+// shown.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +9,7 @@ using Assets.Scripts.Gameplay.TriangleScripts;
 using Assets.Scripts.Tools;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Report
 {
@@ -71,15 +73,44 @@ public static class Report
             + ", level: " + GameState.GS.WorldNumber + "-" + GameState.GS.LevelNumber);
         if (GameplayState.GPS.Graph != null && GameObject.Find(Constants.GAMEPLAY_TRIANGLES_PARENT) != null)
         {
-            Console.WriteLine("moves: " + StatsManager.StatMan.GetCurrentMoveCount() + ", board: " + Board() + ", win: " + WinCells());
+            Console.WriteLine(GameplayState.GPS.Level == null ? "no level loaded"
+                : "moves: " + StatsManager.StatMan.GetCurrentMoveCount() + ", board: " + Board() + ", win: " + WinCells());
         }
         string saved = Path.Combine(Application.persistentDataPath, "stats.dat");
         if (File.Exists(saved))
         {
-            Stats stats = (Stats)StringSerializationAPI.Deserialize(typeof(Stats), File.ReadAllText(saved));
-            Console.WriteLine("saved: " + Farthest(stats)
-                + ", tutorials complete: " + stats.levelStats[0].FindAll(l => l.state == LevelStat.states.complete).Count);
+            try
+            {
+                Stats stats = (Stats)StringSerializationAPI.Deserialize(typeof(Stats), File.ReadAllText(saved));
+                Console.WriteLine("saved: " + Farthest(stats)
+                    + ", tutorials complete: " + stats.levelStats[0].FindAll(l => l.state == LevelStat.states.complete).Count);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("saved: can't be read (" + e.Message + ")");
+            }
         }
+        string texts = Texts();
+        if (texts.Length > 0)
+        {
+            Console.WriteLine("texts: " + texts);
+        }
+    }
+
+    // What each active Text shows, by its object's name (a control's "Text" by the control's);
+    // empty ones left out.
+    private static string Texts()
+    {
+        List<string> texts = new List<string>();
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (text.enabled && text.text.Length > 0)
+            {
+                Transform named = text.name == "Text" && text.transform.parent != null ? text.transform.parent : text.transform;
+                texts.Add(named.name + "=" + text.text.Replace("\n", " ").Trim());
+            }
+        }
+        return string.Join("; ", texts);
     }
 
     private static string Farthest(Stats stats)

@@ -84,7 +84,6 @@ public static partial class Scenes
         Panels(root);
         Buttons(root, menu.playGameButClicked, menu.StatsButtonClicked, menu.ReviewButtonClicked,
             menu.CheaterButton1Clicked, menu.CheaterButton2Clicked);
-        ButtonManager(root);
         root.SetActive(true);
     }
 
@@ -109,10 +108,11 @@ public static partial class Scenes
         cubes.cubeMoveTime = 0.2f;
         cubes.enabled = false;
         foreach (string name in new[] { Constants.GAMEPLAY_TRIANGLES_PARENT, "TouchDetectTriangles", Constants.GAMEPLAY_WINSTATE_TRIANGLES_PARENT,
-            Constants.GAMEPLAY_3DWINSTATE_TRIANGLES_PARENT, Constants.GAMEPLAY_CUBES_PARENT, "Canvas_LevelEditor" })
+            Constants.GAMEPLAY_3DWINSTATE_TRIANGLES_PARENT, Constants.GAMEPLAY_CUBES_PARENT })
         {
             new GameObject(name);
         }
+        GameObject levelEditor = new GameObject("Canvas_LevelEditor");
         GameObject levelWon = new GameObject("Canvas_LevelWon");
 
         GameObject root = new GameObject("GameplayScripts");
@@ -120,8 +120,14 @@ public static partial class Scenes
         AnimationManager animations = root.AddComponent<AnimationManager>();
         animations.canvas_UI_Overlay = new GameObject("Canvas_UIOverlay");
         animations.canvas_UI_Overlay.AddComponent<CanvasGroup>();
-        animations.SwitchTo3DButton = Child(animations.canvas_UI_Overlay, "SwitchTo3DButton", Vector3.zero);
-        animations.SwitchTo3DButton.AddComponent<Button>();
+        // the 3D button holds its animator and its script, which its onClick calls; it takes no
+        // click until the game finds a cube
+        animations.SwitchTo3DButton = Child(animations.canvas_UI_Overlay, "SwitchTo3DScript.ButtonClick", Vector3.zero);
+        animations.SwitchTo3DButtonAnimator = animations.SwitchTo3DButton.AddComponent<Animator>();
+        SwitchTo3DScript switch3D = animations.SwitchTo3DButton.AddComponent<SwitchTo3DScript>();
+        Button switchButton = animations.SwitchTo3DButton.AddComponent<Button>();
+        switchButton.onClick.AddListener(switch3D.ButtonClick);
+        switchButton.interactable = false;
         animations.SlideLines = new GameObject("SlideLines");
         Child(animations.SlideLines, "SlideLine", Vector3.zero).AddComponent<LineRenderer>();
         animations.delayBetweenTriAppearance = 0.05f;
@@ -181,6 +187,7 @@ public static partial class Scenes
         openScene.levelTitleCanvas = new GameObject("Canvas_LevelTitle");
         title = openScene.levelTitleCanvas.AddComponent<LevelTitleScript>();
         title.canvass = openScene.levelTitleCanvas;
+        openScene.levelTitle = Child(openScene.levelTitleCanvas, "levelTitle", Vector3.zero).AddComponent<Text>();
         openScene.levelTitleCanvas.SetActive(false);
         Wire(openScene);
         EventManager.OnLevelLoaded -= TitleShown;
@@ -203,7 +210,8 @@ public static partial class Scenes
         menu.gameObject.AddComponent<Animator>();
         menu.gameObject.AddComponent<CanvasGroup>();
         Wire(menu);
-        root.AddComponent<MenuManager>().CurrentMenu = menu;
+        MenuManager menuManager = root.AddComponent<MenuManager>();
+        menuManager.CurrentMenu = menu;
         Slider speed = Child(root, "TriangleSpeedSlider", Vector3.zero).AddComponent<Slider>();
         speed.minValue = 0.7f;
         speed.maxValue = 2f;
@@ -211,10 +219,16 @@ public static partial class Scenes
         // the slide and 3D buttons' controllers start on rotate and on 2D (their next view is 3D)
         SlideMode slide = animations.SwitchToSlideAnimator.gameObject.AddComponent<SlideMode>();
         animations.SwitchToSlideAnimator.SetBool("Rotate", true);
-        SwitchTo3DScript switch3D = animations.SwitchTo3DButtonAnimator.gameObject.AddComponent<SwitchTo3DScript>();
         animations.SwitchTo3DButtonAnimator.SetBool("3D", true);
-        Buttons(root, slide.ButtonClick, switch3D.ButtonClick);
-        ButtonManager(root);
+        Buttons(root, slide.ButtonClick);
+        // ButtonManager's buttons: the overlay's, the menu's, the won canvas's and the editor's
+        // canvas's (which OpenSceneScript turns off but for a level tested from the editor)
+        ButtonManager buttons = Child(root, "ButtonManager", Vector3.zero).AddComponent<ButtonManager>();
+        Buttons(root, buttons.ExitGameplay, buttons.RestartLevel, buttons.UndoLastMove, buttons.MenuButtonClicked,
+            buttons.BackButtonClicked);
+        Buttons(menu.gameObject, menuManager.ContinueButtonClicked, buttons.SoundsButtonToggled, buttons.MusicButtonToggled);
+        Buttons(levelWon, buttons.MoveToNextLevel);
+        Buttons(levelEditor, buttons.SaveWinConfig, buttons.BackToLevelCreation);
         root.SetActive(true);
     }
 
@@ -262,15 +276,6 @@ public static partial class Scenes
         args.SwipeTime = 0.3f;
         args.MovementCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         panels.AddComponent<PanelMovementTrigger>();
-    }
-
-    private static void ButtonManager(GameObject root)
-    {
-        ButtonManager buttons = Child(root, "ButtonManager", Vector3.zero).AddComponent<ButtonManager>();
-        Buttons(root, buttons.ExitWorldSelection, buttons.ExitGameplay, buttons.BackToLevelCreation, buttons.RestartLevel,
-            buttons.MoveToNextLevel, buttons.LoadCheaterPage, buttons.SaveWinConfig, buttons.UndoLastMove,
-            buttons.MenuButtonClicked, buttons.BackButtonClicked, buttons.SoundsButtonToggled, buttons.MusicButtonToggled,
-            buttons.LoadStatsPage);
     }
 
     /// <summary>

@@ -47,6 +47,9 @@ public static partial class Scenes
         intermission.noButton1 = intermissionPanel.transform.Find("IntermissionScript.IntermissionNoClicked").gameObject;
         intermission.noButton2 = intermissionPanel.transform.Find("IntermissionScript.IntermissionNoClickedAgain").gameObject;
         intermission.yesButton1 = intermissionPanel.transform.Find("IntermissionScript.IntermissionYesClicked").gameObject;
+        // the yes shown after a no holds the same click
+        Buttons(intermissionPanel, intermission.IntermissionYesClicked);
+        intermission.yesButton2 = intermissionPanel.transform.GetChild(intermissionPanel.transform.childCount - 1).gameObject;
         intermission.noButton2.SetActive(false);
         Wire(intermission);
         intermission.reviewText2.SetActive(false);

@@ -2,6 +2,7 @@
 // Changed.
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.Gameplay;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,9 +47,15 @@ public static partial class Scenes
         GameObject root = new GameObject("CheaterPage");
         root.SetActive(false);
         CheaterPage page = root.AddComponent<CheaterPage>();
+        page.worldInput = Field(root, "worldInput");
+        page.levelInput = Field(root, "levelInput");
+        page.postWorldDialogue = Field(root, "postWorldDialogue");
+        page.preWorldStory = Field(root, "preWorldStory");
         Wire(page);
         Buttons(root, page.BeatAllLevels, page.UnBeatAllLevels, page.BeatSpecificLevels, page.PreWorldStory, page.PostStory);
         Buttons(root, page.StoryMode, Constants.NUM_WORLDS + 1);
+        // the developers' way into the level editor
+        Buttons(root, GameController.GC.StartLevelCreator);
         root.SetActive(true);
     }
 
@@ -72,6 +79,14 @@ public static partial class Scenes
             editor.SaveWarpTrianglePosition, editor.FinishedCreatingWarpPoints);
         Buttons(canvas, editor.ChangeTriangleType, Enum.GetNames(typeof(Triangle.TRIANGLETYPES)).Length);
         root.SetActive(true);
+    }
+
+    // An input field; the Text it holds shows what is typed (what the cheat page reads).
+    private static Text Field(GameObject root, string name)
+    {
+        GameObject field = Child(root, name, Vector3.zero);
+        field.AddComponent<InputField>();
+        return Child(field, "Text", Vector3.zero).AddComponent<Text>();
     }
 
     private static Button ImageButton(GameObject holder)

@@ -39,8 +39,7 @@ public class ToolJobsTests : GameTest
         Play("press StatsPage.ExitButton", "press IntroMenu.CheaterButton1Clicked", "press IntroMenu.CheaterButton2Clicked",
             "press IntroMenu.CheaterButton2Clicked", "press IntroMenu.CheaterButton1Clicked", "press IntroMenu.CheaterButton2Clicked");
         Assert.Equal("zCheaterPage", SceneManager.GetActiveScene().name);
-        GameController.GC.StartLevelCreator();
-        Host.Frames(2);
+        Play("press GameController.StartLevelCreator");
         Assert.NotNull(GameObject.Find("button35"));
         Assert.Empty(errors);
     }
@@ -77,6 +76,19 @@ public class ToolJobsTests : GameTest
         Play("down 5 4", "drag 3 4", "up", "wait 3");
         Assert.Equal(1, StatsManager.StatMan.GetNumTimesComplete(1, 1));
         Assert.Single(errors);
+    }
+
+    [Fact]
+    public void LevelNameTypedIntoTheEditorNamesTheSavedLevelFile()
+    {
+        Start();
+        EngineHost.SetPaths(dataPath, savePath);
+        Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", "2"));
+        GameController.GC.StartLevelCreator();
+        Host.Frames(2);
+        Play("press button44", "type inputFieldLevelNumber 2-3", "press LevelEditor.SaveLevel");
+        Assert.True(File.Exists(Path.Combine(dataPath, "Resources", "Levels", "2", "2-3.txt")));
+        Assert.Empty(errors);
     }
 
     [Fact]
