@@ -56,7 +56,7 @@ public static class Host
     }
 
     /// <summary>
-    /// Starts the game as Unity starts its first scene: the persistent scripts, then the intro menu.
+    /// Starts the game as Unity starts its first scene: the intro menu, which holds the persistent scripts.
     /// </summary>
     public static void Start(string saveFolder)
     {
@@ -68,9 +68,8 @@ public static class Host
         EngineHost.SetPaths(Path.Combine(RepoRoot(), "src", "Assets"), saveFolder);
         EngineHost.SetScreen(1080, 1920);
         Prefabs.Make();
-        Scenes.BuildFirst();
+        Scenes.Listen();
         Report.Listen();
-        Frames(2);
         SceneManager.LoadScene(Scenes.INTRO_MENU);
         Frames(2);
     }

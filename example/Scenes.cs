@@ -28,14 +28,22 @@ public static partial class Scenes
         { "LevelCreation", LevelCreation },
     };
 
+    private static bool firstScene;
+
     /// <summary>
-    /// The first scene's persistent scripts; each keeps itself across scenes.
+    /// Builds each scene as it loads; the first also holds the persistent scripts.
     /// </summary>
-    public static void BuildFirst()
+    public static void Listen()
     {
         SceneManager.sceneLoaded -= Loaded;
         SceneManager.sceneLoaded += Loaded;
         Clips.Listen();
+        firstScene = true;
+    }
+
+    // The first scene's persistent scripts; each keeps itself across scenes.
+    private static void BuildFirst()
+    {
         // one object holds the scripts that GameState keeps across scenes, analytics among them
         GameObject scripts = new GameObject(Constants.ANALYTICS_OBJECT_NAME);
         AnalyticsUtils analytics = scripts.AddComponent<AnalyticsUtils>();
@@ -55,6 +63,11 @@ public static partial class Scenes
     private static void Loaded(Scene scene, LoadSceneMode mode)
     {
         Console.WriteLine("scene: " + scene.name);
+        if (firstScene)
+        {
+            firstScene = false;
+            BuildFirst();
+        }
         Action build;
         if (builders.TryGetValue(scene.name, out build))
         {
@@ -114,6 +127,9 @@ public static partial class Scenes
         }
         GameObject levelEditor = new GameObject("Canvas_LevelEditor");
         GameObject levelWon = new GameObject("Canvas_LevelWon");
+        // the won canvas's panel, with its next-level button, shows with the score
+        GameObject wonPanel = Child(levelWon, "Panel_LevelWon", Vector3.zero);
+        wonPanel.SetActive(false);
 
         GameObject root = new GameObject("GameplayScripts");
         root.SetActive(false);
@@ -148,9 +164,10 @@ public static partial class Scenes
         win.waitToShowStars = 0.3f;
         win.waitToShowNextStars = 0.3f;
         Wire(win);
-        // the won canvas's clips: the score shows, then on "next level" the level is left
+        // the won canvas's clips: its panel and the score show, then on "next level" the level is left
         StatelessAnimationTrigger wonTrigger = win.levelWonAnimator.gameObject.AddComponent<StatelessAnimationTrigger>();
         animations.LevelWonAnimator = win.levelWonAnimator;
+        Clips.On(win.levelWonAnimator, "levelWon", 0f, delegate { wonPanel.SetActive(true); });
         Clips.On(win.levelWonAnimator, "levelWon", 1f, wonTrigger.ScoreLoaded);
         Clips.On(win.levelWonAnimator, "nextLevel", 1f, wonTrigger.TransitionToNewLevel);
 
@@ -227,7 +244,7 @@ public static partial class Scenes
         Buttons(root, buttons.ExitGameplay, buttons.RestartLevel, buttons.UndoLastMove, buttons.MenuButtonClicked,
             buttons.BackButtonClicked);
         Buttons(menu.gameObject, menuManager.ContinueButtonClicked, buttons.SoundsButtonToggled, buttons.MusicButtonToggled);
-        Buttons(levelWon, buttons.MoveToNextLevel);
+        Buttons(wonPanel, buttons.MoveToNextLevel);
         Buttons(levelEditor, buttons.SaveWinConfig, buttons.BackToLevelCreation);
         root.SetActive(true);
     }

@@ -190,7 +190,7 @@ public class StoryJobsTests : GameTest
         {
             Play("down 5 4", "drag 2 4", "up");
         }
-        Play("wait 12");
+        Play("wait 14");
         EventManager.OnLevelWon -= won;
         Assert.Equal(1, wins);
         Play("press ButtonManager.MoveToNextLevel", "wait 2");
