@@ -150,6 +150,10 @@ public static partial class Scenes
         animations.delayBeforeShowWinState = 0.2f;
         animations.delayAfterShowWinState = 0.2f;
         Wire(animations);
+        // the tutorial canvases and the slide button show when the game calls for them
+        animations.canvas_Tutorials_WorldSpace.SetActive(false);
+        animations.canvas_Tutorials_ScreenSpace.SetActive(false);
+        animations.SwitchToSlideButton.SetActive(false);
         Clips.On(animations.UIOverlayAnimator, "invalidMove", 0.5f, animations.UIOverlayAnimator.gameObject.AddComponent<StatelessAnimationTrigger>().ScreenShakeEnded);
 
         WinManager win = root.AddComponent<WinManager>();

@@ -134,18 +134,18 @@ public class AnimationManager : MonoBehaviour
         }
         if (worlduNumer == 1 && levelnumber == 1) //undo arrow tutorial
         {
-            canvas_Tutorials_WorldSpace.SetActive(true);
+            canvas_Tutorials_ScreenSpace.SetActive(true);
             TutorialAnimator_ScreenSpace.SetTrigger("undoButton");
 
         }
         if (worlduNumer == 1 && levelnumber == 2) //menu button tutorial
         {
-            canvas_Tutorials_WorldSpace.SetActive(true);
+            canvas_Tutorials_ScreenSpace.SetActive(true);
             TutorialAnimator_ScreenSpace.SetTrigger("menuButton");
         }
         if (worlduNumer == 1 && levelnumber == 3) //change triangle speed button
         {
-            canvas_Tutorials_WorldSpace.SetActive(true);
+            canvas_Tutorials_ScreenSpace.SetActive(true);
             TutorialAnimator_ScreenSpace.SetTrigger("changeTriangleSpeed");
         }
         if (worlduNumer == 2 && levelnumber == 1)
@@ -277,7 +277,7 @@ public class AnimationManager : MonoBehaviour
 
     private void ShowSlideButton()
     {
-        SwitchTo3DButton.SetActive(true);
+        SwitchToSlideButton.SetActive(true);
         SwitchToSlideAnimator.SetBool("Hidden", false);
     }
 

@@ -1,4 +1,5 @@
 using Assets.Scripts.Gameplay;
+using Assets.Scripts.Tools;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -422,6 +423,8 @@ public class AudioManager : MonoBehaviour
     void TurnOnAllMusic()
     {
         MusicOn(sourceMainBeat);
+        if (!CameraUtils.CameraIs2D)
+            MusicOn(sourceTrapBeat);
     }
 
     void MuteAllMusic()

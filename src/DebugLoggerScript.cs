@@ -21,6 +21,8 @@ public class DebugLoggerScript : MonoBehaviour
 
 	void Awake()
 	{
+		textbox = GetComponentInChildren<Text>();
+		messageQueue = new Queue();
 		if (debugLogger == null) 
 		{
 			debugLogger = this;
@@ -34,9 +36,6 @@ public class DebugLoggerScript : MonoBehaviour
 	
 	// Use this for initialization
 	void Start () {
-
-		textbox = GetComponentInChildren<Text>();
-		messageQueue = new Queue();
 	}	
 
 	void OnEnable()

@@ -55,22 +55,23 @@ public class ExampleSaveManager : MonoBehaviour
 
     public void LoadButtonClicked()
     {
-        // Loading reads the file named by PreviousVersionFileName, building its path here, not the
-        // _fullFilePath that saving writes to.
-        var oldSaveFile = Path.Combine(Application.persistentDataPath, PreviousVersionFileName);
+        // Loading reads the file named by FileName, the one that saving writes to.
+        var oldSaveFile = Path.Combine(Application.persistentDataPath, FileName);
         if (File.Exists(oldSaveFile))
         {
             var binaryFormatter = new BinaryFormatter();
             // Set before Deserialize so that the binder is consulted for every type named in the
             // stream.
             binaryFormatter.Binder = new ByteArrayOnlyBinder();
-            var file = File.Open(oldSaveFile, FileMode.Open);
-
-            // convert the BinaryFormatter serialized data back to a string
-            byte[] binaryData = binaryFormatter.Deserialize(file) as byte[];
-            var rijndael = new Rijndael();
-            var decrypted = rijndael.Decrypt(binaryData, _cryptoKey);
-            file.Close();
+            string decrypted;
+            using (var file = File.Open(oldSaveFile, FileMode.Open))
+            {
+                // convert the BinaryFormatter serialized data back to a string
+                byte[] binaryData = binaryFormatter.Deserialize(file) as byte[];
+                var rijndael = new Rijndael();
+                decrypted = rijndael.Decrypt(binaryData, _cryptoKey);
+                file.Close();
+            }
 
             // populate your game's state
             Data = (PlayerData)StringSerializationAPI.Deserialize(typeof(PlayerData), decrypted);

@@ -91,6 +91,16 @@ public class GizmoUtils: MonoBehaviour {
 			DrawGridAndNodeNumbers();
 		}
 
+		if(drawOccupiedGraphNodes)
+		{
+			DrawOccupiedGraphNodes();
+		}
+
+		if(drawConnections)
+		{
+			DrawGraphConnections();
+		}
+
 	}
 
 	/// draws small spheres in the center of each global triangle position on the grid

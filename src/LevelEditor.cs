@@ -104,12 +104,12 @@ public class LevelEditor : MonoBehaviour {
 					rotationQuat);
 
 				outline.transform.parent = GameObject.Find("Outlines").transform;
-				outline.name = "outline" + x + y;
+				outline.name = "outline" + x + "_" + y;
 
 				//Create the buttons that are used to create and remove triangles
 				Button triButton = Instantiate(activeButton, worldCoordinate, rotationQuat) as Button;
 				triButton.transform.SetParent(GameObject.Find("MainCanvas").transform);
-				triButton.name = "button" + x + y;
+				triButton.name = "button" + x + "_" + y;
 
 				Sprite spriteForTriangleRot = GetSpriteForTriangleType(curTri.triangleType);
 
@@ -358,7 +358,13 @@ public class LevelEditor : MonoBehaviour {
 	}
 
 	public void readFile(string levelNumber) {
-		level = LevelManager.LoadLevelBinary(int.Parse(levelNumber), 1);
+		Level loaded = LevelManager.LoadLevelBinary(int.Parse(levelNumber), 1);
+		if (loaded == null) {
+			return;
+		}
+		ClearGrid();
+		level = loaded;
+		CreateGameBoard();
 		UpdateLevelStatusOnScreen();
 	}
 
@@ -370,8 +376,8 @@ public class LevelEditor : MonoBehaviour {
 			for (int y = 0; y < boardHeight; y++) {
 
 				// delete our cached gameobject
-				Destroy(GameObject.Find("button" + x + y));
-				Destroy(GameObject.Find("outline" + x + y));
+				Destroy(GameObject.Find("button" + x + "_" + y));
+				Destroy(GameObject.Find("outline" + x + "_" + y));
 			}
 		}
 	}

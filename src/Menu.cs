@@ -55,7 +55,10 @@ public class Menu : MonoBehaviour
     public void Update() {
         SetupButtons();
 
-        if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("Open")) { return; }
+        if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("Open")) {
+            _canvasGroup.blocksRaycasts = _canvasGroup.interactable = false;
+            return;
+        }
 
         _canvasGroup.blocksRaycasts = _canvasGroup.interactable = true;
     }

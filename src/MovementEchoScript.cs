@@ -24,7 +24,7 @@ public class MovementEchoScript : MonoBehaviour
     void CenterParentPosition()
     {
         Transform echoTransform = transform.Find("EchoImg");
-        echoTransform.position = echoTransform.position;
+        echoTransform.position = transform.position;
     }
 
     void DestroySelf()

@@ -2,8 +2,8 @@
  * Turns a horizontal drag into panel navigation by moving the main camera. OnBeginDrag stores the
  * camera position and PanelMovementArgs, OnDrag shifts the camera against the pointer delta, and
  * OnEndDrag measures the total travel. Travel beyond MinDelta asks IntroMenu or
- * StoryAndSelectionScript to move a panel; shorter travel pans back to the start. All three
- * handlers do nothing while allInputDisabled is set.
+ * StoryAndSelectionScript to move a panel; shorter travel pans back to the start. While
+ * allInputDisabled is set, OnBeginDrag only stores those two and the other handlers do nothing.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,16 +21,17 @@ public class PanelMovementTrigger : EventTrigger {
 
 	public override void OnBeginDrag(PointerEventData data)
 	{
-        if (GameState.GS.allInputDisabled) { return; }
-
-        Debug.Log(gameObject.name);
-		Debug.Log("OnBeginDrag called.");
-		// args is read here only, so OnEndDrag depends on this handler having run for the same
-		// drag.
+		// args and the start are read here only, even while input is disabled, so OnEndDrag has
+		// them for the same drag when input comes back before it ends.
 		args = GetComponent<PanelMovementArgs> ();
 
 
 		cameraStartPosition = Camera.main.transform.position;
+
+        if (GameState.GS.allInputDisabled) { return; }
+
+        Debug.Log(gameObject.name);
+		Debug.Log("OnBeginDrag called.");
 	}
 
 	public override void OnDrag(PointerEventData eventData)

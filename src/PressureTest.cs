@@ -39,7 +39,7 @@ public class PressureTest : MonoBehaviour
         if (Input.touchPressureSupported)
         {
             noPressureText.text = string.Empty;
-            touchPressure = Input.GetTouch(0).pressure;
+            touchPressure = Input.touchCount > 0 ? Input.GetTouch(0).pressure : 0f;
             pressureText.text = touchPressure.ToString();
 
             // Pressure is scaled against maxPress, so a reading of 3.3 gives 0.5 and line

@@ -95,11 +95,11 @@ public class StatsPage : MonoBehaviour {
 
 
                 System.TimeSpan ts = System.TimeSpan.FromSeconds(StatsManager.StatMan.GetTimeFirstTimeToWin(i, j));
-                allfirstTime.text += string.Format("{0:D2}m:{1:D2}s", ts.Minutes, ts.Seconds) + "\n";
+                allfirstTime.text += string.Format("{0:D2}m:{1:D2}s", (int)ts.TotalMinutes, ts.Seconds) + "\n";
                 allfirstTimeStars.text += (StatsManager.StatMan.GetFirstTimeStars(i, j)) + "\n";
 
                 ts = System.TimeSpan.FromSeconds(StatsManager.StatMan.GetGameplayTime(i, j));
-                allGameplayTime.text += string.Format("{0:D2}m:{1:D2}s", ts.Minutes, ts.Seconds) + "\n";
+                allGameplayTime.text += string.Format("{0:D2}m:{1:D2}s", (int)ts.TotalMinutes, ts.Seconds) + "\n";
 
                 allTimesCompleted.text += (StatsManager.StatMan.GetNumTimesComplete(i, j)) + "\n";
             }
@@ -123,7 +123,7 @@ public class StatsPage : MonoBehaviour {
         GetHours = Hours.ToString("00");
 
 
-        string GetSeconds = (_seconds % 60).ToString("00");
+        string GetSeconds = Mathf.Floor(_seconds % 60).ToString("00");
 
         return (GetHours + ":" + GetSeconds + "s");
     }

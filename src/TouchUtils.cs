@@ -71,7 +71,7 @@ public class TouchUtils : MonoBehaviour {
 
         if (!inputPosition.HasValue)
         {
-            latestPhase = TouchPhase.Canceled;
+            currentPhase = TouchPhase.Canceled;
         }
     }
 
@@ -115,7 +115,7 @@ public class TouchUtils : MonoBehaviour {
         {
             if (!newTouchBegan)
             {
-                // With no position sampled, this converts screen point (0,0).
+                // Update cancels a frame with no position sampled, so one is here.
                 Vector2 worldPos = Camera.main.ScreenToWorldPoint((Vector2)inputPosition.GetValueOrDefault());
 
                 Vector2 newCamPos = new Vector2(0.0f, 0.0f);

@@ -96,7 +96,7 @@ public class TriangleController : MonoBehaviour
     {
         if (!InputWrapper.IsEnabled())
             return;
-        if (levelWon && GameState.GS.WorldNumber != 4 && GameState.GS.LevelNumber != 16)
+        if (levelWon && (GameState.GS.WorldNumber != 4 || GameState.GS.LevelNumber != 16))
         {
             InputWrapper.DisableInput();
             return;
@@ -1442,7 +1442,6 @@ public class TriangleController : MonoBehaviour
         if (nextCoord == lastPosition && moveDeltaSinceLastMove < 5)
         {
             Debug.Log("Trying to move to the last spot, no gonna do it.");
-            this.moveDeltaSinceLastMove += this.inputWr.GetDelta().magnitude;
             return;
         }
         else

@@ -673,7 +673,7 @@ public class WorldSelectionScript : MonoBehaviour
         inputPosition = inputWr.GetPosition(0);
         if (inputPosition == null)
         {
-            phase = TouchPhase.Canceled;
+            currentPhase = TouchPhase.Canceled;
         }
     }
 

@@ -1,4 +1,7 @@
+using System.Collections;
 using Assets.Scripts.Gameplay;
+using Assets.Scripts.Tools;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -38,5 +41,16 @@ public class GameplayJobsTests : GameTest
         Assert.Equal(1, StatsManager.StatMan.GetFarthestWorld());
         // the tutorials are no chapter
         Assert.Empty(GooglePlayGames.PlayGamesPlatform.achievementsReported);
+    }
+
+    [Fact]
+    public void APanFromAGivenStartKeepsTheCamerasDepth()
+    {
+        Camera cam = Make<Camera>("Main Camera");
+        cam.transform.position = new Vector3(0, 0, -100);
+        IEnumerator pan = CameraUtils.PanCamera(cam, new Vector2(-50, 0), new Vector2(50, 0), 1f, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+        pan.MoveNext();
+
+        Assert.Equal(new Vector3(-50, 0, -100), cam.transform.position);
     }
 }

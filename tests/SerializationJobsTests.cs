@@ -10,22 +10,19 @@ using Xunit;
 public class SerializationJobsTests : GameTest
 {
     [Fact]
-    public void SaveManagerWritesEncryptedDataAndLoadsThePreviousVersionFile()
+    public void SaveManagerWritesEncryptedDataAndLoadsItBack()
     {
         ExampleSaveManager manager = Make<ExampleSaveManager>("SaveManager");
-        manager.Data = new PlayerData(3, 2, false, 7.5f);
-        manager.Data.LevelsPassed[1] = 4;
         Frames(1);
-
-        manager.SaveButtonClicked();
-        string saved = Path.Combine(savePath, "pData.dat");
-        Assert.DoesNotContain("LevelsPassed", File.ReadAllText(saved));
-
         manager.LoadButtonClicked();
         Assert.Equal(10, manager.Data.LevelsPassed.Length);
         Assert.Equal(2.3f, manager.Data.Power);
 
-        File.Copy(saved, Path.Combine(savePath, "oldVerData.dat"));
+        manager.Data = new PlayerData(3, 2, false, 7.5f);
+        manager.Data.LevelsPassed[1] = 4;
+        manager.SaveButtonClicked();
+        Assert.DoesNotContain("LevelsPassed", File.ReadAllText(Path.Combine(savePath, "pData.dat")));
+
         manager.LoadButtonClicked();
         Assert.Equal(new[] { 0, 4, 0 }, manager.Data.LevelsPassed);
         Assert.Equal(2, manager.Data.WeaponUnlocks.Length);
@@ -39,7 +36,7 @@ public class SerializationJobsTests : GameTest
         ExampleSaveManager manager = Make<ExampleSaveManager>("SaveManager");
         Frames(1);
         Directory.CreateDirectory(savePath);
-        using (FileStream file = File.Create(Path.Combine(savePath, "oldVerData.dat")))
+        using (FileStream file = File.Create(Path.Combine(savePath, "pData.dat")))
         {
             new BinaryFormatter().Serialize(file, new List<string> { "not", "bytes" });
         }

@@ -89,6 +89,23 @@ public class SpecialTrianglesTests : GameTest
     }
 
     [Fact]
+    public void TrianglesAtTheBoardsEdgesJoinAndCountOnlyTheCellsOfTheirOwnRowsAndTheBoard()
+    {
+        Open("6,0 Normal; 7,0 Normal; 0,1 Normal; 0,2 Normal; 1,2 Normal; 2,2 Normal; 3,4 Normal", "0,0");
+        Graph graph = GameplayState.GPS.Graph;
+        // no path leaves the right edge into the next row; the top row's down triangle has its lower left
+        Assert.Equal(0, graph.GraphMatrix[graph.ConvertCoordToNode(7, 0), graph.ConvertCoordToNode(0, 1)]);
+        Assert.Equal(1, graph.GraphMatrix[graph.ConvertCoordToNode(2, 3), graph.ConvertCoordToNode(2, 4)]);
+        Assert.Equal(new[] { 1, 0 }, new[] { graph.GetNeighborCountForCoord(1, 2, new List<GameObject> { At(2, 2) }),
+            graph.GetNeighborCountForCoord(7, 0, new List<GameObject> { At(6, 0) }) });
+
+        // 1,2 between 0,2 and 2,2 is held; 7,0 beside 6,0 alone rolls over it
+        Move(1, 2, 3, 2);
+        Move(7, 0, 5, 0);
+        Assert.Equal("Normal 0,1; Normal 0,2; Normal 1,2; Normal 2,2; Normal 3,4; Normal 5,0; Normal 6,0", Report.Board());
+    }
+
+    [Fact]
     public void StickyTrianglesStickWhereTheyMeetMoveTogetherAndUndoSeparatesThem()
     {
         Open("1,0 Normal; 2,0 Normal; 4,0 StickyLeft", "0,0");
@@ -186,6 +203,7 @@ public class SpecialTrianglesTests : GameTest
     {
         Open("1,0 Normal; 2,0 Normal; 3,0 Normal; 4,0 Normal; 5,0 Normal; 6,0 Normal; 3,1 StickyRight; 4,1 Normal", "0,0");
         Assert.True(GameplayController.GPC.CanSlide());
+        Assert.True(UnityEngine.Object.FindObjectOfType<AnimationManager>().SwitchToSlideButton.activeSelf);
 
         Play("press SlideMode.ButtonClick");
         Assert.True(GameplayController.GPC.slideMode);

@@ -80,8 +80,11 @@ public class StoryJobsTests : GameTest
     {
         StartAt(1, 1);
         GameController.GC.StartLevelSelection();
-        Play("wait 1");
-        Assert.Equal(3, PlayAndWin(1));
+        Play("wait 1", "press 1", "wait 2");
+        // its undo button's tutorial shows on the screen's canvas
+        Assert.True(Object.FindObjectOfType<AnimationManager>().canvas_Tutorials_ScreenSpace.activeSelf);
+        Play("down 5 4", "drag 3 4", "up", "wait 2");
+        Assert.Equal(3, StatsManager.StatMan.GetNumberOfStarsForCurrentLevel());
         Assert.Equal(LevelStat.states.complete, StatsManager.StatMan.allSavedStats.levelStats[1][0].state);
     }
 

@@ -40,7 +40,7 @@ public class ToolJobsTests : GameTest
             "press IntroMenu.CheaterButton2Clicked", "press IntroMenu.CheaterButton1Clicked", "press IntroMenu.CheaterButton2Clicked");
         Assert.Equal("zCheaterPage", SceneManager.GetActiveScene().name);
         Play("press GameController.StartLevelCreator");
-        Assert.NotNull(GameObject.Find("button35"));
+        Assert.NotNull(GameObject.Find("button3_5"));
         Assert.Empty(errors);
     }
 
@@ -56,7 +56,7 @@ public class ToolJobsTests : GameTest
         GameController.GC.StartLevelCreator();
         Host.Frames(2);
         InputField levelName = Object.FindObjectOfType<LevelEditor>().inputFieldLevelNumber;
-        Play("press button44", "press button54", "press LevelEditor.SetWarpTriangle", "press button22");
+        Play("press button4_4", "press button5_4", "press LevelEditor.SetWarpTriangle", "press button2_2");
         levelName.text = "level1";
         Play("press LevelEditor.SaveLevel");
         Assert.Single(errors);
@@ -66,9 +66,14 @@ public class ToolJobsTests : GameTest
         Triangle warp = LevelManager.LoadLevelBinary(1, 1).triangleGrid[2][2];
         Assert.Equal(Triangle.TRIANGLETYPES.WarpTriangle, warp.triangleType);
         Assert.Equal(2, warp.warpPoints[0].x);
+        // a level read from its file shows on the editor's board again
+        Play("press button4_4");
+        Object.FindObjectOfType<LevelEditor>().readFile("1");
+        Host.Frames(1);
+        Assert.True(GameObject.Find("button4_4").GetComponent<Image>().enabled);
 
         // taken away again, then played and the board kept as the level's win
-        Play("press button22", "press LevelEditor.TestLevel", "wait 3", "down 5 4", "drag 3 4", "up", "wait 1",
+        Play("press button2_2", "press LevelEditor.TestLevel", "wait 3", "down 5 4", "drag 3 4", "up", "wait 1",
             "press ButtonManager.SaveWinConfig", "press ButtonManager.RestartLevel", "wait 3");
         Level saved = LevelManager.LoadLevelBinary(1, 1);
         Assert.Equal(Triangle.TRIANGLETYPES.None, saved.triangleGrid[2][2].triangleType);
@@ -86,7 +91,7 @@ public class ToolJobsTests : GameTest
         Directory.CreateDirectory(Path.Combine(dataPath, "Resources", "Levels", "2"));
         GameController.GC.StartLevelCreator();
         Host.Frames(2);
-        Play("press button44", "type inputFieldLevelNumber 2-3", "press LevelEditor.SaveLevel");
+        Play("press button4_4", "type inputFieldLevelNumber 2-3", "press LevelEditor.SaveLevel");
         Assert.True(File.Exists(Path.Combine(dataPath, "Resources", "Levels", "2", "2-3.txt")));
         Assert.Empty(errors);
     }
@@ -97,11 +102,20 @@ public class ToolJobsTests : GameTest
         Start();
         Play(IntoFirstLevel);
         Play("press ButtonManager.MenuButtonClicked", "down 5 4", "drag 3 4", "up", "wait 1");
-        Assert.True(Object.FindObjectOfType<Menu>().IsOpen);
+        Menu menu = Object.FindObjectOfType<Menu>();
+        Assert.True(menu.IsOpen);
         Assert.Equal(0, StatsManager.StatMan.GetCurrentMoveCount());
+        // the menu takes touches while its animator shows it open, and none once it has closed
+        CanvasGroup menuGroup = menu.GetComponent<CanvasGroup>();
+        menu.GetComponent<Animator>().SetCurrentState("Open");
+        Play("wait 0.1");
+        Assert.True(menuGroup.interactable && menuGroup.blocksRaycasts);
         Play("press ButtonManager.MenuButtonClicked", "press ButtonManager.MusicButtonToggled", "press ButtonManager.SoundsButtonToggled",
             "slide TriangleSpeedSlider 2");
-        Assert.False(Object.FindObjectOfType<Menu>().IsOpen);
+        menu.GetComponent<Animator>().SetCurrentState("Closed");
+        Play("wait 0.1");
+        Assert.False(menuGroup.interactable || menuGroup.blocksRaycasts);
+        Assert.False(menu.IsOpen);
         Assert.True(AudioManager.AM.sourceMainBeat.mute);
         Stats stats = (Stats)StringSerializationAPI.Deserialize(typeof(Stats), File.ReadAllText(Path.Combine(savePath, "stats.dat")));
         Assert.Equal(new object[] { false, false, 2f }, new object[] { stats.music, stats.sounds, stats.triangleSpeed });
@@ -130,10 +144,14 @@ public class ToolJobsTests : GameTest
     [Fact]
     public void DebugLogOverlayKeepsTheLastLines()
     {
-        DebugLoggerScript logger = Make<DebugLoggerScript>("DebugLogger");
+        // its Text is a child when it wakes, as in its prefab, and a log before its first frame shows
         Text text = Make<Text>("Text");
-        text.transform.SetParent(logger.transform);
+        GameObject holder = new GameObject("DebugLogger");
+        text.transform.SetParent(holder.transform);
+        DebugLoggerScript logger = holder.AddComponent<DebugLoggerScript>();
         logger.numberOfLines = 2;
+        Debug.Log("zero");
+        Assert.Equal("Log: zero\n", text.text);
         Frames(1);
         Debug.Log("one");
         Debug.Log("two");
@@ -167,10 +185,11 @@ public class ToolJobsTests : GameTest
         EngineHost.SetTouches(new Touch(Vector2.zero, Vector2.zero, TouchPhase.Stationary, 3.3f));
         Frames(1);
         Assert.Equal("3.3", test.pressureText.text);
-        EngineHost.SetTouchPressureSupported(false);
+        // no finger down: no pressure, and the button's ramp still runs
+        EngineHost.SetTouches();
         test.ButtonDown();
         Frames(2);
-        Assert.Equal("temppress: 0.01", test.noPressureText.text);
+        Assert.Equal(new[] { "0", "temppress: 0.01" }, new[] { test.pressureText.text, test.noPressureText.text });
     }
 
     [Fact]
@@ -210,6 +229,12 @@ public class ToolJobsTests : GameTest
         Assert.Equal(new[] { 8, 8 }, new[] { result.width, result.height });
         Assert.Equal(new[] { Color.red, Color.red, Color.red, Color.clear },
             new[] { result.GetPixel(0, 0), result.GetPixel(1, 1), result.GetPixel(4, 1), result.GetPixel(0, 1) });
+
+        // a sticky group's highlight is drawn on a copy of the blank sprite, which stays blank
+        Sprite blank = Sprite.Create(new Texture2D(8, 8, TextureFormat.RGBA32, false), new Rect(0, 0, 8, 8), Vector2.zero, 1);
+        Sprite highlight = Assets.Scripts.Tools.TriangleUtils.CreateSpriteFromAttachedTriangles(
+            new List<GameObject> { GameObject.Find("Triangle1"), GameObject.Find("Triangle2") }, merger.triangleSprite, blank);
+        Assert.Equal(new[] { Color.red, Color.clear }, new[] { highlight.texture.GetPixel(0, 0), blank.texture.GetPixel(0, 0) });
     }
 
     [Fact]

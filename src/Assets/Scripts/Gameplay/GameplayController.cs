@@ -204,7 +204,7 @@ namespace Assets.Scripts.Gameplay
 
             DestroyCubes(cubeTransforms);
 
-            CheckForCubes(boardstate);
+            CheckForCubes((int[,])boardstate.Clone());
 
             if(CheckForWinState(boardstate))
             {

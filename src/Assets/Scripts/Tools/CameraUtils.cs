@@ -179,7 +179,7 @@ namespace Assets.Scripts.Tools
             {
                 var res = t / duration;
                 var timeValue = curve.Evaluate(res);
-                var newPosition = Vector3.Lerp(start, target, timeValue);
+                var newPosition = Vector3.Lerp(new Vector3(start.x, start.y, target.z), target, timeValue);
                 cam.transform.position = newPosition;
                 t += Time.deltaTime;
                 yield return null;

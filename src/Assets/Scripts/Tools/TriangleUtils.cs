@@ -175,7 +175,8 @@ namespace Assets.Scripts.Tools
         {
 
             List<Vector2> triGridCoords = new List<Vector2>();
-            Texture2D textureToUpdate = blankSprite.texture;
+            Texture2D textureToUpdate = new Texture2D(blankSprite.texture.width, blankSprite.texture.height, TextureFormat.RGBA32, false);
+            textureToUpdate.SetPixels(blankSprite.texture.GetPixels());
             int minX = int.MaxValue;
             int minY = int.MaxValue;
 

@@ -56,10 +56,6 @@ namespace Assets.Scripts.Tools
                                 combinedTexture.SetPixel(x + xPosition, y, source);
                             }
                         }
-                        else
-                        {
-                            combinedTexture.SetPixel(x + xPosition, y, new Color(0f, 0f, 0f, 0f));
-                        }
                     }
                 }
 

@@ -292,7 +292,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
                     return potentialNode.Key;
                 }
             }
-            throw new Exception("No nearest neighbour found for node: " + node.ToString());
+            return -1;
         }
 
         /// <summary>
@@ -412,11 +412,11 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
         private int GetNeighborCountForNode(int nodeNum) {
             int numNeighbors = 0;
             //handles right of triangle nodes
-            if (nodeNum + 1 < nodeCount && nodeNum % graphWidth + 1 != 0) {
+            if (nodeNum + 1 < nodeCount && (nodeNum + 1) % graphWidth != 0) {
                 numNeighbors = !trianglePositions.Contains(nodeNum + 1) ? numNeighbors + 0 : numNeighbors + 1;
             }
             //handles left of triangle nodes
-            if (nodeNum - 1 > 0 && nodeNum % graphWidth - 1 > 0) {
+            if (nodeNum - 1 >= 0 && nodeNum % graphWidth > 0) {
                 numNeighbors = !trianglePositions.Contains(nodeNum - 1) ? numNeighbors + 0 : numNeighbors + 1;
             }
             //handles flipped vs non flipped
@@ -432,11 +432,11 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
         private int GetNeighborCountForNode(int nodeNum, int[] nodesToIgnore) {
             int numNeighbors = 0;
             //handles right of triangle nodes
-            if (nodeNum + 1 < nodeCount && nodeNum % graphWidth + 1 != 0 && !nodesToIgnore.Contains(nodeNum + 1)) {
+            if (nodeNum + 1 < nodeCount && (nodeNum + 1) % graphWidth != 0 && !nodesToIgnore.Contains(nodeNum + 1)) {
                 numNeighbors = !trianglePositions.Contains(nodeNum + 1) ? numNeighbors + 0 : numNeighbors + 1;
             }
             //handles left of triangle nodes
-            if (nodeNum - 1 > 0 && nodeNum % graphWidth - 1 > 0 && !nodesToIgnore.Contains(nodeNum - 1)) {
+            if (nodeNum - 1 >= 0 && nodeNum % graphWidth > 0 && !nodesToIgnore.Contains(nodeNum - 1)) {
                 numNeighbors = !trianglePositions.Contains(nodeNum - 1) ? numNeighbors + 0 : numNeighbors + 1;
             }
             //handles flipped vs non flipped
@@ -776,11 +776,11 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
                     AddEdge(this.ConvertCoordToNode(x + 1, y + 1), this.ConvertCoordToNode(x + 1, y));
                 }
 
-                if (x <= graphWidth - 2) {
+                if (x < graphWidth - 2) {
                     AddEdge(this.ConvertCoordToNode(x + 1, y), this.ConvertCoordToNode(x + 2, y));
                 }
 
-                if (x <= graphWidth - 2 && y != 0) {
+                if (x < graphWidth - 2 && y != 0) {
                     AddEdge(this.ConvertCoordToNode(x + 2, y), this.ConvertCoordToNode(x + 2, y - 1));
                     AddEdge(this.ConvertCoordToNode(x + 2, y - 1), this.ConvertCoordToNode(x + 1, y - 1));
                 }
@@ -833,7 +833,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
                     AddEdge(this.ConvertCoordToNode(x + 1, y - 1), this.ConvertCoordToNode(x, y - 1));
                 }
 
-                if (x > 0 && y < graphHeight - 1) {
+                if (x > 0 && y > 0) {
                     AddEdge(this.ConvertCoordToNode(x, y - 1), this.ConvertCoordToNode(x - 1, y - 1));
                     AddEdge(this.ConvertCoordToNode(x - 1, y - 1), this.ConvertCoordToNode(x - 1, y));
                 }
@@ -867,12 +867,12 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
                     RemoveEdge(this.ConvertCoordToNode(x + 1, y + 1), this.ConvertCoordToNode(x + 1, y));
                 }
 
-                if (x <= graphWidth - 2) {
+                if (x < graphWidth - 2) {
                     RemoveEdge(this.ConvertCoordToNode(x + 1, y), this.ConvertCoordToNode(x + 2, y));
                 }
 
                 //right of O
-                if (x <= graphWidth - 2 && y != 0) {
+                if (x < graphWidth - 2 && y != 0) {
                     RemoveEdge(this.ConvertCoordToNode(x + 2, y), this.ConvertCoordToNode(x + 2, y - 1));
                     RemoveEdge(this.ConvertCoordToNode(x + 2, y - 1), this.ConvertCoordToNode(x + 1, y - 1));
                 }
@@ -934,7 +934,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
                 }
 
                 //bottom-left corner
-                if (x > 0 && y < graphHeight - 1) {
+                if (x > 0 && y > 0) {
                     RemoveEdge(this.ConvertCoordToNode(x, y - 1), this.ConvertCoordToNode(x - 1, y - 1));
                     RemoveEdge(this.ConvertCoordToNode(x - 1, y - 1), this.ConvertCoordToNode(x - 1, y));
                 }
