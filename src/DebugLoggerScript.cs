@@ -33,10 +33,6 @@ public class DebugLoggerScript : MonoBehaviour
 			Destroy (gameObject);
 		}
 	}
-	
-	// Use this for initialization
-	void Start () {
-	}	
 
 	void OnEnable()
 	{

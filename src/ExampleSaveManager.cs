@@ -2,8 +2,8 @@
  * Saves and loads a PlayerData object as a file under the app's persistent data folder. Saving
  * turns the object into JSON text through StringSerializationAPI, encrypts it with the Rijndael
  * class and a fixed key, and writes the result with BinaryFormatter; loading reverses those steps,
- * with a binder that only lets a byte array be read. Start must run before saving, since only it
- * builds the save path.
+ * with a binder that only lets a byte array be read. Start must run before saving or loading, since
+ * only it builds the save path.
  */
 using UnityEngine;
 using System.IO;
@@ -55,8 +55,8 @@ public class ExampleSaveManager : MonoBehaviour
 
     public void LoadButtonClicked()
     {
-        // Loading reads the file named by FileName, the one that saving writes to.
-        var oldSaveFile = Path.Combine(Application.persistentDataPath, FileName);
+        // Loading reads the file that saving writes to.
+        var oldSaveFile = _fullFilePath;
         if (File.Exists(oldSaveFile))
         {
             var binaryFormatter = new BinaryFormatter();
@@ -70,7 +70,6 @@ public class ExampleSaveManager : MonoBehaviour
                 byte[] binaryData = binaryFormatter.Deserialize(file) as byte[];
                 var rijndael = new Rijndael();
                 decrypted = rijndael.Decrypt(binaryData, _cryptoKey);
-                file.Close();
             }
 
             // populate your game's state

@@ -55,7 +55,8 @@ public class ToolJobsTests : GameTest
         Directory.CreateDirectory(Path.Combine(levels, "1"));
         GameController.GC.StartLevelCreator();
         Host.Frames(2);
-        InputField levelName = Object.FindObjectOfType<LevelEditor>().inputFieldLevelNumber;
+        LevelEditor editor = Object.FindObjectOfType<LevelEditor>();
+        InputField levelName = editor.inputFieldLevelNumber;
         Play("press button4_4", "press button5_4", "press LevelEditor.SetWarpTriangle", "press button2_2");
         levelName.text = "level1";
         Play("press LevelEditor.SaveLevel");
@@ -68,7 +69,7 @@ public class ToolJobsTests : GameTest
         Assert.Equal(2, warp.warpPoints[0].x);
         // a level read from its file shows on the editor's board again
         Play("press button4_4");
-        Object.FindObjectOfType<LevelEditor>().readFile("1");
+        editor.readFile("1");
         Host.Frames(1);
         Assert.True(GameObject.Find("button4_4").GetComponent<Image>().enabled);
 
