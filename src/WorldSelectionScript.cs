@@ -274,10 +274,10 @@ public class WorldSelectionScript : MonoBehaviour
     /// </summary>
     private IEnumerator RunGameCompleteAnimation()
     {
-        float delay = CamZoomAnimationClip.length;
-        float delay2 = TriangleBeamAnimationClip.length;
-        float delay3 = CamShakeAnimationClip.length;
-        float delay4 = TriangleFinalBeamAnimationClip.length;
+        float camZoomDelay = CamZoomAnimationClip.length;
+        float triangleBeamDelay = TriangleBeamAnimationClip.length;
+        float camShakeDelay = CamShakeAnimationClip.length;
+        float finalBeamDelay = TriangleFinalBeamAnimationClip.length;
 
         CanvasGroup CG = buttonContainer.GetComponent<CanvasGroup>();
         CG.blocksRaycasts = false;
@@ -285,18 +285,18 @@ public class WorldSelectionScript : MonoBehaviour
         MainCamAnimator.enabled = true;
         MainCamAnimator.SetBool("worldComplete", true);
 
-        yield return new WaitForSeconds(delay);
+        yield return new WaitForSeconds(camZoomDelay);
 
         WorldCompleteContainer.SetActive(true);
         WorldCompleteAnimator.SetBool("beginAnimation", true);
         
-        yield return new WaitForSeconds(delay2);
+        yield return new WaitForSeconds(triangleBeamDelay);
 
         MainCamAnimator.SetBool("shake", true);
-        yield return new WaitForSeconds(delay3);
+        yield return new WaitForSeconds(camShakeDelay);
 
         WorldCompleteAnimator.SetBool("finalBeam", true);
-        yield return new WaitForSeconds(delay4);
+        yield return new WaitForSeconds(finalBeamDelay);
 
         GameController.GC.ExitWorldSelection();
 
@@ -391,13 +391,13 @@ public class WorldSelectionScript : MonoBehaviour
             totalDist += Vector2.Distance(waypointList[i].position, waypointList[i + 1].position);
         }
 
-        float totalNum = pathList.Count;
+        float stripeCount = pathList.Count;
 
         float pathMoveSpeed = 200;
 
         float totalTime = totalDist / pathMoveSpeed;
 
-        float delay = totalTime / (totalNum + 2);
+        float delay = totalTime / (stripeCount + 2);
 
 
         StartCoroutine(ShowPathStripes(pathList, 0, delay));
@@ -491,15 +491,15 @@ public class WorldSelectionScript : MonoBehaviour
     /// </summary>
     private void moveCam(int currentWorld)
     {
-        GameObject button2 = buttons[currentWorld - 1];
-        mainCamera.transform.position = new Vector3(button2.transform.position.x, button2.transform.position.y, mainCamera.transform.position.z);
+        GameObject worldButton = buttons[currentWorld - 1];
+        mainCamera.transform.position = new Vector3(worldButton.transform.position.x, worldButton.transform.position.y, mainCamera.transform.position.z);
     }
 
 	private void moveDudes(int currentWorld)
 	{
 		// Unlike moveCam, this copies the button's z as well.
-		GameObject button2 = buttons [currentWorld - 1];
-		dudes.transform.position = new Vector3 (button2.transform.position.x, button2.transform.position.y, button2.transform.position.z);
+		GameObject worldButton = buttons [currentWorld - 1];
+		dudes.transform.position = new Vector3 (worldButton.transform.position.x, worldButton.transform.position.y, worldButton.transform.position.z);
 
 	}
     
@@ -701,19 +701,19 @@ public class WorldSelectionScript : MonoBehaviour
             // rather than retried.
             newTouchBegan = false;
 
-            Vector2 vecFromInput;
+            Vector2 inputPos;
             if (inputPosition == null)
             {
                 return; 
             }
             else
             {
-                vecFromInput = (Vector2) inputPosition;
+                inputPos = (Vector2) inputPosition;
             }
 
             // startPos, endPos and initialCamPos anchor this drag; later pan offsets and the
             // release test all measure from them.
-            startPos = Camera.main.ScreenToWorldPoint(vecFromInput);
+            startPos = Camera.main.ScreenToWorldPoint(inputPos);
 
             endPos = startPos;
             touchStarted = true;
@@ -832,10 +832,10 @@ public class WorldSelectionScript : MonoBehaviour
         
         // Both points drop z here; Vector2.Angle gives an unsigned angle of 0 to 180 degrees, so
         // path direction (1, 0) and swipe (1, 1) give 45 and pass when thresholdAngle exceeds 45.
-        Vector2 vectorOne = nextWaypoint - currentWaypoint;
+        Vector2 pathDirection = nextWaypoint - currentWaypoint;
 
         // area under, doesnt have to be normalized?
-        float angle = Vector2.Angle(vectorOne, swipeVector);
+        float angle = Vector2.Angle(pathDirection, swipeVector);
         
         return Mathf.Abs(angle) < minAngleBetween;
     }
