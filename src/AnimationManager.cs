@@ -308,10 +308,10 @@ public class AnimationManager : MonoBehaviour
         
         GameplayController.GPC.HandleSwitchTo3d();
 
-        var wings = FindObjectsOfType<MerryGoRingControl>();
-        foreach (var w in wings)
+        var rings = FindObjectsOfType<MerryGoRingControl>();
+        foreach (var ring in rings)
         {
-            w.TriggerShrink();
+            ring.TriggerShrink();
         }
 
         float delay = CubeFaceBlendAnimationClip.length + 0.2f;

@@ -95,10 +95,10 @@ public class IntroMenu : MonoBehaviour
         }
     }
 
-    private Vector3 GetWaypointPosition(GameObject obj)
+    private Vector3 GetWaypointPosition(GameObject waypoint)
     {
-        var pos = obj.transform.position;
-        return new Vector3(pos.x, obj.transform.position.y, cam.transform.position.z);
+        var pos = waypoint.transform.position;
+        return new Vector3(pos.x, waypoint.transform.position.y, cam.transform.position.z);
     }
 
     public void MovePanel(bool forward)

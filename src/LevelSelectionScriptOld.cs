@@ -90,10 +90,10 @@ public class LevelSelectionScriptOld : MonoBehaviour
         rectTrans.offsetMax = new Vector2(rectTrans.offsetMax.x, buttonWidthOffset - yPadding);
 
 
-        int currentTextItem = 0;
+        int currentRow = 0;
         for (int i = 0; i < numLevels; i++)
         {
-            if (i % buttonsPerRow == 0) currentTextItem += 1;
+            if (i % buttonsPerRow == 0) currentRow += 1;
             Button triButton = Instantiate(levButton);
             triButton.name = (i + 1).ToString();
             triButton.transform.SetParent(gameObject.transform);
@@ -111,7 +111,7 @@ public class LevelSelectionScriptOld : MonoBehaviour
             }
             RectTransform triButtonRect = triButton.GetComponent<RectTransform>();
             float xMin = -(rectTrans.rect.width / 2) + ((totalXArea + xPadding) * (i % buttonsPerRow)) + (xPadding / 2);
-            float yMin = (rectTrans.rect.height / 2) - (scaledButtonHeight * currentTextItem);
+            float yMin = (rectTrans.rect.height / 2) - (scaledButtonHeight * currentRow);
             triButtonRect.offsetMin = new Vector2(xMin, yMin);
             float xMax = triButtonRect.offsetMin.x + totalXArea - (xPadding / 2);
             float yMax = triButtonRect.offsetMin.y + scaledButtonHeight;
@@ -126,8 +126,8 @@ public class LevelSelectionScriptOld : MonoBehaviour
 
     private List<string> ReadFiles()
     {
-        string levelNumber = GameState.GS.WorldNumber.ToString() ?? "1";
-        string fullPath = Application.dataPath + "/Resources/Levels/" + levelNumber;
+        string worldNumber = GameState.GS.WorldNumber.ToString() ?? "1";
+        string fullPath = Application.dataPath + "/Resources/Levels/" + worldNumber;
 
         string[] fileEntries = Directory.GetFiles(fullPath);
         List<string> level_names = new List<string>();
@@ -143,9 +143,9 @@ public class LevelSelectionScriptOld : MonoBehaviour
             }
         }
         NumericComparer nc = new NumericComparer();
-        string[] paths = level_names.ToArray();
-        Array.Sort(paths, nc);
-        level_names = paths.ToList();
+        string[] names = level_names.ToArray();
+        Array.Sort(names, nc);
+        level_names = names.ToList();
 
         return level_names;
     }

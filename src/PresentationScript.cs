@@ -5,7 +5,7 @@ public class PresentationScript : MonoBehaviour {
 
     public GameObject movie1;
     public GameObject movie2;
-    int i = 0;
+    int nextIndex = 0;
     public List<GameObject> allStuff = new List<GameObject>();
     // Use this for initialization
     void Start () {
@@ -22,41 +22,41 @@ public class PresentationScript : MonoBehaviour {
 
     void Buttonpress()
     {
-        switch(i)
+        switch(nextIndex)
         {
             case 0:
-                Show(i);
+                Show(nextIndex);
                 break;
             case 1:
-                Show(i);
+                Show(nextIndex);
                 break;
             case 2:
-                Show(i);
+                Show(nextIndex);
                 break;
             case 3:
-                Show(i);
+                Show(nextIndex);
                 break;
             case 4:
-                i = 4;
+                nextIndex = 4;
                 break;
             case 5:
-                i = 4;
+                nextIndex = 4;
                 break;
             case 6:
-                i = 4;
+                nextIndex = 4;
                 break;
         }
 
-        i++;
+        nextIndex++;
     }
 
-    void Show(int j)
+    void Show(int index)
     {
-        allStuff[j].SetActive(true);
+        allStuff[index].SetActive(true);
     }
 
-    void Hide(int j)
+    void Hide(int index)
     {
-        allStuff[j].SetActive(false);
+        allStuff[index].SetActive(false);
     }
 }

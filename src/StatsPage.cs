@@ -63,14 +63,14 @@ public class StatsPage : MonoBehaviour {
         string stars = string.Empty;
         for (int i = 0; i < 3; i++)
         {
-            int temp = 0;
+            int worldStars = 0;
             for (int j = 0; j < 16; j++)
             {
                 LevelStat stats = StatsManager.StatMan.allSavedStats.levelStats[i][j];
-                temp += stats.numOfStars;
+                worldStars += stats.numOfStars;
 
             }
-            stars += temp.ToString() + "/48 ";
+            stars += worldStars.ToString() + "/48 ";
         }
         return stars;
     }
@@ -118,14 +118,14 @@ public class StatsPage : MonoBehaviour {
     //Thus, I will write my own function to do this
     string GetTime(float _seconds)
     {
-        string GetHours;
-        float Hours = Mathf.Floor(_seconds / 60);
-        GetHours = Hours.ToString("00");
+        string GetMinutes;
+        float Minutes = Mathf.Floor(_seconds / 60);
+        GetMinutes = Minutes.ToString("00");
 
 
         string GetSeconds = Mathf.Floor(_seconds % 60).ToString("00");
 
-        return (GetHours + ":" + GetSeconds + "s");
+        return (GetMinutes + ":" + GetSeconds + "s");
     }
 
     public void SubmitDemo()
