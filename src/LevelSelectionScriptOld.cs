@@ -43,7 +43,7 @@ public class LevelSelectionScriptOld : MonoBehaviour
 
     void Start()
     {
-        numLevels = 16;
+        numLevels = Constants.NUM_LEVELS_PER_WORLD;
         offsetFromTop = 2.3f;
         yButtonPadding = .1f;
         xButtonPadding = .8f;

@@ -48,7 +48,7 @@ public class StatsPage : MonoBehaviour {
         string allProgress = string.Empty;
 
         int star = 0;
-        for (int j = 1; j <= 9; j++)
+        for (int j = 1; j <= Constants.NUM_WORLDS; j++)
         {
             star += StatsManager.StatMan.GetNumberOfStars(j);
 
@@ -64,7 +64,7 @@ public class StatsPage : MonoBehaviour {
         for (int i = 0; i < 3; i++)
         {
             int worldStars = 0;
-            for (int j = 0; j < 16; j++)
+            for (int j = 0; j < Constants.NUM_LEVELS_PER_WORLD; j++)
             {
                 LevelStat stats = StatsManager.StatMan.allSavedStats.levelStats[i][j];
                 worldStars += stats.numOfStars;
@@ -84,7 +84,7 @@ public class StatsPage : MonoBehaviour {
         allGameplayTime.text = string.Empty;
         allTimesCompleted.text = string.Empty;
 
-        for (int i = 1; i <= 9; i++)
+        for (int i = 1; i <= Constants.NUM_WORLDS; i++)
         {
             for (int j = 1; j < 17; j++)
             {

@@ -45,8 +45,8 @@ public class TriangleSpeedSliderScript : MonoBehaviour {
 	{
 		Slider slider = GetComponent<Slider>();
 		slider.value = StatsManager.StatMan.allSavedStats.triangleSpeed;
-		slider.maxValue = 2.0f;
-		slider.minValue = 0.7f;
+		slider.maxValue = Constants.MAX_TRIANGLE_SPEED;
+		slider.minValue = Constants.MIN_TRIANGLE_SPEED;
 		// Broadcasts the stored stat, not a value read back from the slider.
 		EventManager.RaiseEvent(EventManager.Events.TriangleSpeedUpdated, StatsManager.StatMan.allSavedStats.triangleSpeed);
 	}
