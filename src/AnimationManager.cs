@@ -165,8 +165,7 @@ public class AnimationManager : MonoBehaviour
         Hide3DButton();
         HideSlideButton();
 
-        CanvasGroup CG = canvas_UI_Overlay.GetComponent<CanvasGroup>();
-        CG.blocksRaycasts = false;
+        canvas_UI_Overlay.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
         UIOverlayAnimator.SetBool("ButtonsEnter", false);
     }
@@ -243,8 +242,7 @@ public class AnimationManager : MonoBehaviour
         {
             canvas_Tutorials_ScreenSpace.SetActive(true);
             TutorialAnimator_ScreenSpace.SetTrigger("show3dBut");
-            CanvasGroup CG = canvas_UI_Overlay.GetComponent<CanvasGroup>();
-            CG.blocksRaycasts = true;
+            canvas_UI_Overlay.GetComponent<CanvasGroup>().blocksRaycasts = true;
         }
 
         if (GameState.GS.WorldNumber > 3)
@@ -327,8 +325,7 @@ public class AnimationManager : MonoBehaviour
         {
             InputWrapper.DisableInput();
 
-            CanvasGroup CG = canvas_UI_Overlay.GetComponent<CanvasGroup>();
-            CG.blocksRaycasts = false;
+            canvas_UI_Overlay.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
             FirstTimeCubeAnimator.SetTrigger("AppearCubeForFirstTime");
             EventManager.RaiseEvent(EventManager.Events.ShowCubeFirstTimeStart);

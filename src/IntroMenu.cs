@@ -197,8 +197,7 @@ public class IntroMenu : MonoBehaviour
         else
         {
             introTransitionImage.SetActive(true);
-            var text = introTransitionImage.GetComponentInChildren<Text>();
-            text.text = "载入...";
+            introTransitionImage.GetComponentInChildren<Text>().text = "载入...";
             StartCoroutine(CameraUtils.PanCamera(cam, introTransitionImage.transform.position, timeToLoadScreen, cameraPanLongCurve));
 
         }

@@ -53,8 +53,7 @@ public class LevelSelectionScriptOld : MonoBehaviour
         {
             currentWorld = 1;
         }
-        Image bkgImage = currentBackgroundImage.GetComponent<Image>();
-        bkgImage.sprite = backgroundImages[currentWorld - 1].sprite;
+        currentBackgroundImage.GetComponent<Image>().sprite = backgroundImages[currentWorld - 1].sprite;
         CreateGrid();
     }
 
@@ -101,13 +100,11 @@ public class LevelSelectionScriptOld : MonoBehaviour
             if (StatsManager.StatMan.GetFarthestLevel(currentWorld) > i
                 && StatsManager.StatMan.allSavedStats.levelStats[StatsManager.StatMan.GetWorldStatIndex(currentWorld)][i].state != LevelStat.states.locked)
             {
-                GameObject yel = triButton.transform.Find("Inside2").gameObject;
-                yel.SetActive(true);
+                triButton.transform.Find("Inside2").gameObject.SetActive(true);
             }
             else
             {
-                var button = triButton.GetComponent<Button>();
-                button.enabled = false;
+                triButton.GetComponent<Button>().enabled = false;
             }
             RectTransform triButtonRect = triButton.GetComponent<RectTransform>();
             float xMin = -(rectTrans.rect.width / 2) + ((totalXArea + xPadding) * (i % buttonsPerRow)) + (xPadding / 2);

@@ -66,8 +66,7 @@ public class StatsPage : MonoBehaviour {
             int worldStars = 0;
             for (int j = 0; j < Constants.NUM_LEVELS_PER_WORLD; j++)
             {
-                LevelStat stats = StatsManager.StatMan.allSavedStats.levelStats[i][j];
-                worldStars += stats.numOfStars;
+                worldStars += StatsManager.StatMan.allSavedStats.levelStats[i][j].numOfStars;
 
             }
             stars += worldStars.ToString() + "/48 ";

@@ -234,8 +234,7 @@ public class WorldSelectionScript : MonoBehaviour
         // needs a world number of at least 2.
         if (GameState.GS.currentGameState == GameState.GameStates.worldAnimation)
         {
-            CanvasGroup CG = buttonContainer.GetComponent<CanvasGroup>();
-            CG.blocksRaycasts = false;
+            buttonContainer.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
             hideObjects(currentWorld);
 
@@ -279,8 +278,7 @@ public class WorldSelectionScript : MonoBehaviour
         float camShakeDelay = CamShakeAnimationClip.length;
         float finalBeamDelay = TriangleFinalBeamAnimationClip.length;
 
-        CanvasGroup CG = buttonContainer.GetComponent<CanvasGroup>();
-        CG.blocksRaycasts = false;
+        buttonContainer.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
         MainCamAnimator.enabled = true;
         MainCamAnimator.SetBool("worldComplete", true);
@@ -421,8 +419,7 @@ public class WorldSelectionScript : MonoBehaviour
             yield return new WaitForSeconds(waitTime);
         }
 
-        CanvasGroup CG = buttonContainer.GetComponent<CanvasGroup>();
-        CG.blocksRaycasts = true;
+        buttonContainer.GetComponent<CanvasGroup>().blocksRaycasts = true;
     }
 
     
