@@ -129,32 +129,32 @@ public class AnalyticsUtils : MonoBehaviour
 			break;
 		case AnalyticsEventType.LevelWonFirstTime:
 			{
-				LevelWonEventArgs levelWonEvent = (LevelWonEventArgs)eventArgs;
+				LevelWonEventArgs firstWonArgs = (LevelWonEventArgs)eventArgs;
 				if ( useUnityAnalytics ) {
-					Dictionary<string, object> levelWonArgs = new Dictionary<string, object>();
-					levelWonArgs.Add( "Level", levelWonEvent.fullLevelNumber );
-					levelWonArgs.Add( "Number Of Stars", levelWonEvent.stars );
-					levelWonArgs.Add( "Playtime", levelWonEvent.playTime );
-					levelWonArgs.Add( "Already Beaten", levelWonEvent.alreadyBeaten );
-					levelWonArgs.Add( "Undo Count", levelWonEvent.undoCount );
-					Analytics.CustomEvent( "Level Won", levelWonArgs );
+					Dictionary<string, object> levelWonEvent = new Dictionary<string, object>();
+					levelWonEvent.Add( "Level", firstWonArgs.fullLevelNumber );
+					levelWonEvent.Add( "Number Of Stars", firstWonArgs.stars );
+					levelWonEvent.Add( "Playtime", firstWonArgs.playTime );
+					levelWonEvent.Add( "Already Beaten", firstWonArgs.alreadyBeaten );
+					levelWonEvent.Add( "Undo Count", firstWonArgs.undoCount );
+					Analytics.CustomEvent( "Level Won", levelWonEvent );
 					
-					Dictionary<string, object> levelStarsArgs = new Dictionary<string, object>();
-					levelStarsArgs.Add( "Level", levelWonEvent.fullLevelNumber );
-					levelStarsArgs.Add( "Number Of Stars", levelWonEvent.stars );
-					Analytics.CustomEvent( "LevelWonStars", levelStarsArgs );
+					Dictionary<string, object> levelStarsEvent = new Dictionary<string, object>();
+					levelStarsEvent.Add( "Level", firstWonArgs.fullLevelNumber );
+					levelStarsEvent.Add( "Number Of Stars", firstWonArgs.stars );
+					Analytics.CustomEvent( "LevelWonStars", levelStarsEvent );
 				}
 				
 				if ( useGoogleAnalytics ) {
-					string levelNumber = ConvertForSorting( levelWonEvent.levelNumber );
-					string worldNumber = ConvertForSorting( levelWonEvent.worldNumber );
-					long playtime = (long)levelWonEvent.playTime;
+					string levelNumber = ConvertForSorting( firstWonArgs.levelNumber );
+					string worldNumber = ConvertForSorting( firstWonArgs.worldNumber );
+					long playtime = (long)firstWonArgs.playTime;
 
 					googleAnalytics.LogEvent( new EventHitBuilder()
 					                         .SetEventCategory( "Gameplay" )
 					                         .SetEventAction( "LevelWonFirstStars" )
 					                         .SetEventLabel( "Level " + worldNumber + "-" + levelNumber )
-					                         .SetEventValue( levelWonEvent.stars ) );
+					                         .SetEventValue( firstWonArgs.stars ) );
 					
 					googleAnalytics.LogEvent( new EventHitBuilder ()
 					                         .SetEventCategory( "Gameplay" )
@@ -169,11 +169,11 @@ public class AnalyticsUtils : MonoBehaviour
 			{
 				LevelRestartEventArgs levelRestartArgs = (LevelRestartEventArgs)eventArgs;
 				if ( useUnityAnalytics ) {
-					Dictionary<string, object> levelWonArgs = new Dictionary<string, object>();
-					levelWonArgs.Add( "Level", levelRestartArgs.fullLevelNumber );
-					levelWonArgs.Add( "Playtime", levelRestartArgs.playTime );
-					levelWonArgs.Add( "Already Beaten", levelRestartArgs.alreadyBeaten );
-					Analytics.CustomEvent( "Level Restart", levelWonArgs );
+					Dictionary<string, object> levelRestartEvent = new Dictionary<string, object>();
+					levelRestartEvent.Add( "Level", levelRestartArgs.fullLevelNumber );
+					levelRestartEvent.Add( "Playtime", levelRestartArgs.playTime );
+					levelRestartEvent.Add( "Already Beaten", levelRestartArgs.alreadyBeaten );
+					Analytics.CustomEvent( "Level Restart", levelRestartEvent );
 				}
 				break;
 			}
@@ -189,9 +189,9 @@ public class AnalyticsUtils : MonoBehaviour
 	/// <summary>
 	/// This method gets called when the player does something with review message
 	/// </summary>
-	/// <param name="LogGameplayEvent">Log gameplay event. Probably should not be in here</param>
+	/// <param name="eventType">Log gameplay event. Probably should not be in here</param>
 	/// <param name="eventArgs">Event arents.</param>
-	public void LogReviewEvent ( AnalyticsEventType LogGameplayEvent, ReviewPressedEventArgs eventArgs )
+	public void LogReviewEvent ( AnalyticsEventType eventType, ReviewPressedEventArgs eventArgs )
 	{
 		if ( useGoogleAnalytics ) {
 			string reviewResult;
@@ -265,15 +265,15 @@ public class AnalyticsUtils : MonoBehaviour
 	/// so that for example 3 becomes 03 and 12 stays at 12.
 	/// </summary>
 	/// <returns>The for sorting.</returns>
-	/// <param name="num">Number from 0 to 99.</param>
-	private string ConvertForSorting ( int num )
+	/// <param name="number">Number from 0 to 99.</param>
+	private string ConvertForSorting ( int number )
 	{
-		string rt;
-		if ( num < 10 ) {
-			rt = "0" + num.ToString();
+		string padded;
+		if ( number < 10 ) {
+			padded = "0" + number.ToString();
 		} else {
-			rt = num.ToString();
+			padded = number.ToString();
 		}
-		return rt;
+		return padded;
 	}
 }

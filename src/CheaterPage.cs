@@ -31,9 +31,9 @@ public class CheaterPage : MonoBehaviour {
 
 	public void BeatSpecificLevels()
 	{
-            int n =int.Parse(worldInput.text);
-            int m = int.Parse(levelInput.text);
-            StatsManager.StatMan.BeatSpecificLevel(n, m);
+            int world =int.Parse(worldInput.text);
+            int level = int.Parse(levelInput.text);
+            StatsManager.StatMan.BeatSpecificLevel(world, level);
             GameState.GS.currentGameState = GameState.GameStates.introMenu;
             StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.introMenu;
             ExitCheaterPage();
@@ -42,9 +42,9 @@ public class CheaterPage : MonoBehaviour {
 
     public void PreWorldStory()
     {
-            int n = int.Parse(preWorldStory.text);
-            int m = 1;
-            StatsManager.StatMan.BeatSpecificLevel(n, m);
+            int world = int.Parse(preWorldStory.text);
+            int level = 1;
+            StatsManager.StatMan.BeatSpecificLevel(world, level);
             GameState.GS.currentGameState = GameState.GameStates.preStory;
             StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.preStory;
             ExitCheaterPage();
@@ -53,9 +53,9 @@ public class CheaterPage : MonoBehaviour {
     public void PostStory()
     {
 
-        int n = int.Parse(postWorldDialogue.text);
-        int m = 16;
-        StatsManager.StatMan.BeatSpecificLevel(n, m);
+        int world = int.Parse(postWorldDialogue.text);
+        int level = 16;
+        StatsManager.StatMan.BeatSpecificLevel(world, level);
         GameState.GS.currentGameState = GameState.GameStates.levelSelection;
         StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.levelSelection;
         ExitCheaterPage();
@@ -64,7 +64,7 @@ public class CheaterPage : MonoBehaviour {
 
     public void StoryMode(int world)
     {
-        int m = 1;
+        int level = 1;
         if(world==0)
         {
             GameState.GS.currentGameState = GameState.GameStates.postStory;
@@ -76,7 +76,7 @@ public class CheaterPage : MonoBehaviour {
             StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.preStory;
         }
         
-        StatsManager.StatMan.BeatSpecificLevel(world, m);
+        StatsManager.StatMan.BeatSpecificLevel(world, level);
         ExitCheaterPage();
         GameState.GS.isStoryMode = true;
     }

@@ -189,10 +189,10 @@ public class LevelEditor : MonoBehaviour {
 
 
 	//helper method - returns a sprite given a triangle type
-	private Sprite GetSpriteForTriangleType(Triangle.TRIANGLETYPES activeTriangle) {
+	private Sprite GetSpriteForTriangleType(Triangle.TRIANGLETYPES triangleType) {
 
 		Sprite spriteForTriangleRot;
-		switch (activeTriangle) {
+		switch (triangleType) {
 			case Triangle.TRIANGLETYPES.Normal:
 				spriteForTriangleRot = regularTriangle;
 				break;

@@ -30,16 +30,16 @@ public class Statistics : MonoBehaviour {
 
         int NUM_LEVELS = 16;
 
-        RectTransform r = levelStatsPanel.GetComponent<RectTransform>();
-        float panelWidth = r.rect.width;
+        RectTransform panelRect = levelStatsPanel.GetComponent<RectTransform>();
+        float panelWidth = panelRect.rect.width;
 
-        float panelHeight = r.rect.height;
+        float panelHeight = panelRect.rect.height;
 
         float PROPORTION_PANEL = .9f;
 
         float levelIncrement = panelWidth / NUM_LEVELS;
 
-        Debug.Log("Statistics:: panel's min y: " + r.offsetMin.y);
+        Debug.Log("Statistics:: panel's min y: " + panelRect.offsetMin.y);
                
         //the player's world; the tutorials show world 1, as the level selection does
         int world = GameState.GS.WorldNumber == 0 ? 1 : GameState.GS.WorldNumber;
@@ -64,8 +64,8 @@ public class Statistics : MonoBehaviour {
              */
 
 
-            float xOffSet = (r.offsetMin.x + i * levelIncrement);
-            float yOffSet = r.offsetMin.y + (maxTime > 0 ? score * panelHeight * PROPORTION_PANEL / maxTime : 0);
+            float xOffSet = (panelRect.offsetMin.x + i * levelIncrement);
+            float yOffSet = panelRect.offsetMin.y + (maxTime > 0 ? score * panelHeight * PROPORTION_PANEL / maxTime : 0);
 
             Vector3 pos = new Vector3(xOffSet, yOffSet, 0);
 

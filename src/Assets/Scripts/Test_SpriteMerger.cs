@@ -50,12 +50,12 @@ namespace Assets.Scripts
             //Get all row/col values
             foreach (GameObject triangle in triangles)
             {
-                Vector2 sizeVector = Tools.GameGridUtils.ConvertWorldToGridCoord(triangle.transform.position);
-                if (sizeVector.x < firstRowNumber)
-                    firstRowNumber = (int)sizeVector.x;
-                if (sizeVector.y < firstColNumber)
-                    firstColNumber = (int)sizeVector.y;
-                rowColPositions.Add(new Vector2(sizeVector.x, sizeVector.y));
+                Vector2 gridPosition = Tools.GameGridUtils.ConvertWorldToGridCoord(triangle.transform.position);
+                if (gridPosition.x < firstRowNumber)
+                    firstRowNumber = (int)gridPosition.x;
+                if (gridPosition.y < firstColNumber)
+                    firstColNumber = (int)gridPosition.y;
+                rowColPositions.Add(new Vector2(gridPosition.x, gridPosition.y));
             }
 
             Texture2D newSpriteTexture = Tools.UnityUtils.CreateEmptyTexture(triangleSprite.texture.width * triangles.Count, triangleSprite.texture.height * triangles.Count);
