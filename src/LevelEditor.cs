@@ -98,7 +98,7 @@ public class LevelEditor : MonoBehaviour {
 				Vector3 worldCoordinate = new Vector3(x - boardWidth / 2, (y - boardHeight / 2) * 1.73205f, 0);
 
 				//Create outlines to help us place regular/sticky/fixed triangles
-				GameObject outline = (GameObject)Instantiate(
+				GameObject outline = Instantiate(
 					triangleOutline,
 					worldCoordinate,
 					rotationQuat);
@@ -107,7 +107,7 @@ public class LevelEditor : MonoBehaviour {
 				outline.name = "outline" + x + "_" + y;
 
 				//Create the buttons that are used to create and remove triangles
-				Button triButton = Instantiate(activeButton, worldCoordinate, rotationQuat) as Button;
+				Button triButton = Instantiate(activeButton, worldCoordinate, rotationQuat);
 				triButton.transform.SetParent(GameObject.Find("MainCanvas").transform);
 				triButton.name = "button" + x + "_" + y;
 
@@ -327,7 +327,7 @@ public class LevelEditor : MonoBehaviour {
 		string[] allNamesInTriEnum = System.Enum.GetNames(typeof(Triangle.TRIANGLETYPES));
 		Triangle.TRIANGLETYPES activeTriangle = (Triangle.TRIANGLETYPES)System.Enum.Parse(typeof(Triangle.TRIANGLETYPES), allNamesInTriEnum[enumIndex]);
 		
-		SetActiveTriangle(activeTriangle, allNamesInTriEnum[enumIndex].ToString());
+		SetActiveTriangle(activeTriangle, allNamesInTriEnum[enumIndex]);
 	}
 
 	public void SetWarpTriangle() {

@@ -69,7 +69,7 @@ public class Statistics : MonoBehaviour {
 
             Vector3 pos = new Vector3(xOffSet, yOffSet, 0);
 
-            Image newImage = Instantiate(timeNode, pos, new Quaternion()) as Image;
+            Image newImage = Instantiate(timeNode, pos, new Quaternion());
             newImage.name = "timeNode" + i;
             newImage.transform.parent = levelStatsPanel.transform;  
            
