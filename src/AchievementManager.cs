@@ -193,8 +193,7 @@ public class AchievementManager : MonoBehaviour
 	/// </summary>
 	public void GameComplete ()
 	{
-		string achievementID = gameCompleteID;
-		ReportAchievement( achievementID, 100.0 );
+		ReportAchievement( gameCompleteID, 100.0 );
 	}
 
 	/// <summary>
@@ -256,7 +255,6 @@ public class AchievementManager : MonoBehaviour
 	/// </summary>
 	public bool AchievementNotReported ()
 	{
-		int notReported = PlayerPrefs.GetInt( ACHIEVEMENT_NOT_REPORTED );
-		return ( notReported == 1 );
+		return ( PlayerPrefs.GetInt( ACHIEVEMENT_NOT_REPORTED ) == 1 );
 	}
 }

@@ -111,13 +111,12 @@ public class AnalyticsUtils : MonoBehaviour
 				string levelNumber = ConvertForSorting( wonArgs.levelNumber );
 				string worldNumber = ConvertForSorting( wonArgs.worldNumber );
 				long playtime = (long)wonArgs.playTime;
-				long stars = wonArgs.stars;
 				
 				googleAnalytics.LogEvent( new EventHitBuilder()
 				                         .SetEventCategory( "Gameplay" )
 				                         .SetEventAction( "LevelWonStars" )
 				                         .SetEventLabel( "Level " + worldNumber + "-" + levelNumber )
-				                         .SetEventValue( stars ) );
+				                         .SetEventValue( wonArgs.stars ) );
 				
 				googleAnalytics.LogEvent( new EventHitBuilder ()
 				                         .SetEventCategory( "Gameplay" )

@@ -66,10 +66,8 @@ public class DebugLoggerScript : MonoBehaviour
 			messageQueue.Dequeue();
 		}
 		
-		object[] messageArray = messageQueue.ToArray();
-		
 		string completeMessage = string.Empty;
-		foreach(string message in messageArray)
+		foreach(string message in messageQueue.ToArray())
 		{
 			completeMessage += message + "\n";
 		}

@@ -44,10 +44,8 @@ public class ExampleSaveManager : MonoBehaviour
         var rijndael = new Rijndael();
         var cipher = rijndael.Encrypt(serialized, _cryptoKey);
 
-        var binaryData = cipher;
-
         // write it to a file as binary data 
-        binaryFormatter.Serialize(file, binaryData);
+        binaryFormatter.Serialize(file, cipher);
         file.Close();
 
     }
@@ -56,15 +54,14 @@ public class ExampleSaveManager : MonoBehaviour
     public void LoadButtonClicked()
     {
         // Loading reads the file that saving writes to.
-        var oldSaveFile = _fullFilePath;
-        if (File.Exists(oldSaveFile))
+        if (File.Exists(_fullFilePath))
         {
             var binaryFormatter = new BinaryFormatter();
             // Set before Deserialize so that the binder is consulted for every type named in the
             // stream.
             binaryFormatter.Binder = new ByteArrayOnlyBinder();
             string decrypted;
-            using (var file = File.Open(oldSaveFile, FileMode.Open))
+            using (var file = File.Open(_fullFilePath, FileMode.Open))
             {
                 // convert the BinaryFormatter serialized data back to a string
                 byte[] binaryData = binaryFormatter.Deserialize(file) as byte[];

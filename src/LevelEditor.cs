@@ -159,8 +159,7 @@ public class LevelEditor : MonoBehaviour {
 		if (level.triangleGrid[x][y].triangleType == Triangle.TRIANGLETYPES.None) {
 
 			//if its empty, then we create that triangle
-			Sprite spriteForTriangleRot = GetSpriteForTriangleType(activeTriangle);
-			curButton.image.sprite =  spriteForTriangleRot;
+			curButton.image.sprite = GetSpriteForTriangleType(activeTriangle);
 
 			level.triangleGrid[x][y].triangleType = activeTriangle;
 

@@ -63,8 +63,7 @@ namespace Assets.Scripts
             {
                 DrawTrianlgeOnSprite((int)positionVec.y - firstColNumber, (int)positionVec.x - firstRowNumber, newSpriteTexture);
             }
-            Sprite newSprite = Sprite.Create(newSpriteTexture, new Rect(0, 0, newSpriteTexture.width, newSpriteTexture.height), new Vector2(0, 0), 246);
-            return newSprite;
+            return Sprite.Create(newSpriteTexture, new Rect(0, 0, newSpriteTexture.width, newSpriteTexture.height), new Vector2(0, 0), 246);
         }
 
         /// <summary>
