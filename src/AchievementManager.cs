@@ -64,11 +64,11 @@ public class AchievementManager : MonoBehaviour
 		PlayerPrefs.SetInt( ACHIEVEMENT_NOT_REPORTED, 0 );
 		int farthestWorld = StatsManager.StatMan.GetFarthestWorld();
 		
-		if ( farthestWorld == 9 && StatsManager.StatMan.allSavedStats.gameComplete ) {
+		if ( farthestWorld == Constants.NUM_WORLDS && StatsManager.StatMan.allSavedStats.gameComplete ) {
 			for ( int i = 1; i <= farthestWorld; i++ ) {
 				ChapterComplete( i );
 			}
-		} else if ( farthestWorld > 0 && farthestWorld <= 9 ) {
+		} else if ( farthestWorld > 0 && farthestWorld <= Constants.NUM_WORLDS ) {
 			// use ChapterComplete to calculate all existing rewards from previous plays
 			// we don't have to check all levels because we already assume all levels in previous worlds are complete and we reskip
 			for ( int i = 1; i < farthestWorld; i++ ) {

@@ -13,7 +13,7 @@ public class CheaterPage : MonoBehaviour {
 	}
 	
 	public void BeatAllLevels () {
-        StatsManager.StatMan.BeatSpecificLevel(9, 16);
+        StatsManager.StatMan.BeatSpecificLevel(Constants.NUM_WORLDS, Constants.NUM_LEVELS_PER_WORLD);
         GameState.GS.currentGameState = GameState.GameStates.introMenu;
         StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.introMenu;
         StatsManager.StatMan.allSavedStats.gameComplete = true;
@@ -54,7 +54,7 @@ public class CheaterPage : MonoBehaviour {
     {
 
         int world = int.Parse(postWorldDialogue.text);
-        int level = 16;
+        int level = Constants.NUM_LEVELS_PER_WORLD;
         StatsManager.StatMan.BeatSpecificLevel(world, level);
         GameState.GS.currentGameState = GameState.GameStates.levelSelection;
         StatsManager.StatMan.allSavedStats.farthestState = GameState.GameStates.levelSelection;

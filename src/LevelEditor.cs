@@ -331,7 +331,7 @@ public class LevelEditor : MonoBehaviour {
 
 	public void SetWarpTriangle() {
 		Debug.Log("Setting warp triangle");
-		ChangeTriangleType(24);
+		ChangeTriangleType((int)Triangle.TRIANGLETYPES.WarpTriangle);
 		warpInputBox.gameObject.SetActive(true);
 	}
 

@@ -28,8 +28,6 @@ public class Statistics : MonoBehaviour {
 
     void PlotLevelData() {
 
-        int NUM_LEVELS = 16;
-
         RectTransform panelRect = levelStatsPanel.GetComponent<RectTransform>();
         float panelWidth = panelRect.rect.width;
 
@@ -37,7 +35,7 @@ public class Statistics : MonoBehaviour {
 
         float PROPORTION_PANEL = .9f;
 
-        float levelIncrement = panelWidth / NUM_LEVELS;
+        float levelIncrement = panelWidth / Constants.NUM_LEVELS_PER_WORLD;
 
         Debug.Log("Statistics:: panel's min y: " + panelRect.offsetMin.y);
                
@@ -45,7 +43,7 @@ public class Statistics : MonoBehaviour {
         int world = GameState.GS.WorldNumber == 0 ? 1 : GameState.GS.WorldNumber;
 
         float maxTime = 0;
-        for (int i = 0; i < NUM_LEVELS; i++)
+        for (int i = 0; i < Constants.NUM_LEVELS_PER_WORLD; i++)
         {            
             float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             if (score > maxTime) {
@@ -53,7 +51,7 @@ public class Statistics : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < NUM_LEVELS; i++)
+        for (int i = 0; i < Constants.NUM_LEVELS_PER_WORLD; i++)
         {            
             float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             /*

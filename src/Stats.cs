@@ -40,7 +40,7 @@ public class Stats{
 		//never player before, set it to be World1 level 1
 		farthestWorld = 0;
 		farthestLevel = 1;
-		triangleSpeed = 1.15f;
+		triangleSpeed = Constants.DEFAULT_TRIANGLE_SPEED;
 		specialSoloPigLevel = false;
 		worldMapFinalAnimation = false;
 		gameComplete = false;
@@ -54,7 +54,7 @@ public class Stats{
 		farthestState = GameState.GameStates.introMenu;
 		//setup the world stats and level stats
 		worldStats = new List<WorldStat>();
-		for(int i = 0; i <= 9; i++){
+		for(int i = 0; i <= Constants.NUM_WORLDS; i++){
 			//every world start off with no stars collected and the gates are locked
 			worldStats.Add(new WorldStat(i));
 			//create a list of status of every level in a world
@@ -62,7 +62,7 @@ public class Stats{
 			//World 0 is the tutorials
 			if(i == 0){
 				//4 tutorials in first world
-				for(int j = 1; j <= 4; j++){
+				for(int j = 1; j <= Constants.NUM_TUTORIAL_LEVELS; j++){
 					//every level begins with state = locked
 					LevelStat level = new LevelStat(i,j);
 					//tutorial levels are unlocked right away
@@ -71,7 +71,7 @@ public class Stats{
 				}
 			}
 			else{
-				for(int j = 1; j <= 16; j++){
+				for(int j = 1; j <= Constants.NUM_LEVELS_PER_WORLD; j++){
 					//every level begins with state = locked
 					LevelStat level = new LevelStat(i,j);
 					row.Add(level);
@@ -82,8 +82,8 @@ public class Stats{
 		}
 		//now that the levelStats list is in place
 		//unlock the first 8 levels of every world and mark the first one as up next
-		for(int j = 1; j <= 9; j++){
-			for(int k = 0; k < 8; k++){
+		for(int j = 1; j <= Constants.NUM_WORLDS; j++){
+			for(int k = 0; k < Constants.NUM_INITIAL_UNLOCKED_LEVELS; k++){
 				levelStats[j][k].state = LevelStat.states.unlocked;
 			}
 			levelStats[j][0].state = LevelStat.states.upnext;

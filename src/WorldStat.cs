@@ -23,7 +23,7 @@ public class WorldStat{
 		newlyComplete = false;
 		completed = false;
 		//number of stars needed to unlock 1st and 2nd gate. By default, 3rd gate is not locked at all.
-		gateStars = new List<int>{15, 30};
+		gateStars = new List<int>{Constants.GATE_1_MIN_STARS, Constants.GATE_2_MIN_STARS};
 		gateStates = new List<gateState>{gateState.locked,gateState.locked};
 		numOfStars = 0;
 	}
