@@ -28,24 +28,22 @@ public class Statistics : MonoBehaviour {
 
     void PlotLevelData() {
 
-        int NUM_LEVELS = 16;
+        RectTransform panelRect = levelStatsPanel.GetComponent<RectTransform>();
+        float panelWidth = panelRect.rect.width;
 
-        RectTransform r = levelStatsPanel.GetComponent<RectTransform>();
-        float panelWidth = r.rect.width;
-
-        float panelHeight = r.rect.height;
+        float panelHeight = panelRect.rect.height;
 
         float PROPORTION_PANEL = .9f;
 
-        float levelIncrement = panelWidth / NUM_LEVELS;
+        float levelIncrement = panelWidth / Constants.NUM_LEVELS_PER_WORLD;
 
-        Debug.Log("Statistics:: panel's min y: " + r.offsetMin.y);
+        Debug.Log("Statistics:: panel's min y: " + panelRect.offsetMin.y);
                
         //the player's world; the tutorials show world 1, as the level selection does
         int world = GameState.GS.WorldNumber == 0 ? 1 : GameState.GS.WorldNumber;
 
         float maxTime = 0;
-        for (int i = 0; i < NUM_LEVELS; i++)
+        for (int i = 0; i < Constants.NUM_LEVELS_PER_WORLD; i++)
         {            
             float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             if (score > maxTime) {
@@ -53,7 +51,7 @@ public class Statistics : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < NUM_LEVELS; i++)
+        for (int i = 0; i < Constants.NUM_LEVELS_PER_WORLD; i++)
         {            
             float score = StatsManager.StatMan.GetGameplayTime(world, i + 1);
             /*
@@ -64,12 +62,12 @@ public class Statistics : MonoBehaviour {
              */
 
 
-            float xOffSet = (r.offsetMin.x + i * levelIncrement);
-            float yOffSet = r.offsetMin.y + (maxTime > 0 ? score * panelHeight * PROPORTION_PANEL / maxTime : 0);
+            float xOffSet = (panelRect.offsetMin.x + i * levelIncrement);
+            float yOffSet = panelRect.offsetMin.y + (maxTime > 0 ? score * panelHeight * PROPORTION_PANEL / maxTime : 0);
 
             Vector3 pos = new Vector3(xOffSet, yOffSet, 0);
 
-            Image newImage = Instantiate(timeNode, pos, new Quaternion()) as Image;
+            Image newImage = Instantiate(timeNode, pos, new Quaternion());
             newImage.name = "timeNode" + i;
             newImage.transform.parent = levelStatsPanel.transform;  
            
