@@ -81,15 +81,15 @@ public class CubeController : MonoBehaviour
             return;
         }
 
-        Vector3 touchDeltaPosition;
+        Vector3 touchPosition;
 
         Vector3? currentPosition = inputWr.GetPosition(0);
-        touchDeltaPosition = (Vector3)currentPosition;
+        touchPosition = (Vector3)currentPosition;
 
         Vector3 cubePositionScreenSpace = camera3D.WorldToScreenPoint(activeCube.transform.position);
 
         // remove the z axis as we want a 2D movement
-        Vector3 touchDelta = touchDeltaPosition - cubePositionScreenSpace;
+        Vector3 touchDelta = touchPosition - cubePositionScreenSpace;
         touchDelta.z = 0;
 
         // check if the touch was over the cube

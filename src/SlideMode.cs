@@ -16,9 +16,9 @@ public class SlideMode : MonoBehaviour {
 
 	public void ButtonClick() {
 
-		Animator trigger = GetComponent<Animator>();
+		Animator animator = GetComponent<Animator>();
 
-		if(trigger.GetBool("Rotate")) {
+		if(animator.GetBool("Rotate")) {
 			Assets.Scripts.Gameplay.EventManager.RaiseEvent(Assets.Scripts.Gameplay.EventManager.Events.SwitchToSlide);
 		}
 		else {

@@ -116,10 +116,10 @@ public class StickyScript : MonoBehaviour {
 		//trying to find the idle particle system of this gameobject
 		stickyActive = false;
 
-		Transform particleSystem = transform.Find("StickyParticles");
+		Transform stickyParticles = transform.Find("StickyParticles");
 
 		//disable it
-		ParticleSystem stickyIdleSystem = particleSystem.GetComponent<ParticleSystem>();
+		ParticleSystem stickyIdleSystem = stickyParticles.GetComponent<ParticleSystem>();
 		var stickyIdleEmmision = stickyIdleSystem.emission;
 		stickyIdleEmmision.enabled = false;
 	}

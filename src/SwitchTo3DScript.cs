@@ -17,9 +17,9 @@ public class SwitchTo3DScript : MonoBehaviour {
 	{
 		if (!InputWrapper.IsEnabled()) { return; }
 		
-		Animator trigger = GetComponent<Animator>();
+		Animator animator = GetComponent<Animator>();
 
-		if(trigger.GetBool("3D")) {
+		if(animator.GetBool("3D")) {
 			EventManager.RaiseEvent(EventManager.Events.SwitchTo3DStart);
 		}
 		else {

@@ -142,12 +142,12 @@ public class TriangleController : MonoBehaviour
                 HandleTouchEnd();
             }
 
-            Vector2 touchPosScreenSpace1;
+            Vector2 touchPosScreenSpace;
             if (inputPosition != null)
-                touchPosScreenSpace1 = (Vector2)inputPosition;
+                touchPosScreenSpace = (Vector2)inputPosition;
             else
                 return;
-            Vector2 touchedWorldPosition = (Vector2)Camera.main.ScreenToWorldPoint(touchPosScreenSpace1);
+            Vector2 touchedWorldPosition = (Vector2)Camera.main.ScreenToWorldPoint(touchPosScreenSpace);
             HandleTouchBegin(touchedWorldPosition);
         }
     }
@@ -438,8 +438,8 @@ public class TriangleController : MonoBehaviour
         containerPos.x = Camera.main.transform.position.x;
         bkgrndSlideLineContainer.transform.position = containerPos;
 
-        int children = bkgrndSlideLineContainer.transform.childCount;
-        for (int childNum = 0; childNum < children; childNum++)
+        int childCount = bkgrndSlideLineContainer.transform.childCount;
+        for (int childNum = 0; childNum < childCount; childNum++)
         {
             Transform child = bkgrndSlideLineContainer.transform.GetChild(childNum);
             LineRenderer lr = child.GetComponent<LineRenderer>();
@@ -619,7 +619,7 @@ public class TriangleController : MonoBehaviour
         List<Vector2> points = GameplayState.GPS.Graph.FindSlideEndpoints(attachedTriangles[0]);
 
         //Part that is closest to touch to stick to touch as we go along
-        int distance = int.MaxValue;
+        int closestGridX = int.MaxValue;
 
         float closestDistance = float.MaxValue;
         for (int i = 0; i <= Math.Abs((int)points[1].x - (int)points[0].x); i += 2)
@@ -628,18 +628,18 @@ public class TriangleController : MonoBehaviour
             if (Math.Abs(touchPosition.x - point.x) < closestDistance)
             {
                 closestDistance = Math.Abs(touchPosition.x - point.x);
-                distance = (int)points[0].x + i;
+                closestGridX = (int)points[0].x + i;
             }
         }
 
         Vector2 closestTrianglePosCenter = GameGridUtils.ConvertWorldToGridCoord(attachedTriangles[0].transform.position);
 
-        Vector2 pos = GameGridUtils.ConvertGridCoorToWorldSpriteCenter(distance, (int)closestTrianglePosCenter.y);
-        float dist = pos.x;
+        Vector2 pos = GameGridUtils.ConvertGridCoorToWorldSpriteCenter(closestGridX, (int)closestTrianglePosCenter.y);
+        float targetWorldX = pos.x;
 
         //Move triangle to new position
         float amtToMove = 0;
-        amtToMove = dist - attachedTriangles[0].transform.position.x;
+        amtToMove = targetWorldX - attachedTriangles[0].transform.position.x;
 
         for (int i = 0; i < attachedTriangles.Count; i++)
         {
@@ -872,13 +872,13 @@ public class TriangleController : MonoBehaviour
     private Stack<Vector2> GetPathForMirrorTriangles(GameObject touchedTri, Vector2 touchPosition)
     {
         GameObject otherMirrorTri = GetOtherMirrorTriangle(touchedTri);
-        Vector2 mirrorTried = GameGridUtils.ConvertWorldToGridCoord(touchedTri.transform.position);
+        Vector2 mirrorTriGrid = GameGridUtils.ConvertWorldToGridCoord(touchedTri.transform.position);
         Vector2 otherMirrorTriGrid = GameGridUtils.ConvertWorldToGridCoord(otherMirrorTri.transform.position);
-        Stack<Vector2> moveList = GameplayState.GPS.Graph.FindPathToDestination((int)mirrorTried.x, (int)mirrorTried.y, touchPosition);
+        Stack<Vector2> moveList = GameplayState.GPS.Graph.FindPathToDestination((int)mirrorTriGrid.x, (int)mirrorTriGrid.y, touchPosition);
         if (moveList.Count > 0)
         {
             Vector2 gridMove = moveList.Peek();
-            Vector2 mirrorMove = mirrorTried - gridMove;
+            Vector2 mirrorMove = mirrorTriGrid - gridMove;
             Vector2 otherMirrorMove = otherMirrorTriGrid - mirrorMove;
 
             bool cannotMove = GameplayState.GPS.Graph.IsGridPositionOccupied(otherMirrorMove);

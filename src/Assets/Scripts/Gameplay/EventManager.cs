@@ -509,11 +509,11 @@ namespace Assets.Scripts.Gameplay
             }
         }
 
-        public static void RaiseEvent(Events eventName, float f)
+        public static void RaiseEvent(Events eventName, float speed)
         {
             if (eventName == Events.TriangleSpeedUpdated && OnTriangleSpeedUpdated != null)
             {
-                OnTriangleSpeedUpdated(f);
+                OnTriangleSpeedUpdated(speed);
             }
         }
 

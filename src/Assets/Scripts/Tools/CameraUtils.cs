@@ -68,11 +68,11 @@ namespace Assets.Scripts.Tools
             camTriCoord.y += 4;
             var bg = Camera.main.transform.Find(
                 "BackgroundSlideLines");
-            var temp = (Vector3)GameGridUtils.ConvertGridCoorToWorldSpriteCenter(
+            var bgCenter = (Vector3)GameGridUtils.ConvertGridCoorToWorldSpriteCenter(
                 (int)camTriCoord.x, (int)camTriCoord.y);
             if (bg)
             {
-                var target = new Vector3(temp.x, temp.y,
+                var target = new Vector3(bgCenter.x, bgCenter.y,
                     bg.position.z);
                 bg.position = target;
             }

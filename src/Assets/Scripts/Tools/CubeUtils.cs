@@ -21,9 +21,9 @@ namespace Assets.Scripts.Tools
             while (cube2Dleft.Count > 0)
             {
                 int height = 0; // cubes are 1 big, changing height gives 3D look over 2D projection
-                Vector2 tmp = cube2Dleft.Last();
+                Vector2 cubePosition = cube2Dleft.Last();
                 cube2Dleft.RemoveAt(cube2Dleft.Count - 1);
-                cubes3Dpos.Add(Convert2DCoordTo3D(tmp, height, boardSize));
+                cubes3Dpos.Add(Convert2DCoordTo3D(cubePosition, height, boardSize));
             }
 
             return cubes3Dpos;

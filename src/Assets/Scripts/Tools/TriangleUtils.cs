@@ -390,19 +390,19 @@ namespace Assets.Scripts.Tools
         /// </summary>
         public static bool IsObjectAttachedToFixed(GameObject childObject)
         {
-            GameObject fixedTri = IsObjectAttachedToType(childObject, Constants.FIXED_TRI_NAME_PREFIX);
+            GameObject fixedTri = FindAttachedTriangleOfType(childObject, Constants.FIXED_TRI_NAME_PREFIX);
             return fixedTri != null;
         }
 
         public static GameObject FindAttachedMerryGo(GameObject childObject)
         {
-            return IsObjectAttachedToType(childObject, Constants.MERRY_GO_NAME_PREFIX);
+            return FindAttachedTriangleOfType(childObject, Constants.MERRY_GO_NAME_PREFIX);
         }
 
         //Returns object attached of specific triangle type
         //For Fixed Triangle - only want to check whether or not a fixed tri has moved
         //For Merry Go Round - Want to check if it is attached to a merry go round at all
-        private static GameObject IsObjectAttachedToType(GameObject childObject, string typePrefix)
+        private static GameObject FindAttachedTriangleOfType(GameObject childObject, string typePrefix)
         {
             Transform topmostParent = GetTopmostParent(childObject);
 
@@ -455,18 +455,18 @@ namespace Assets.Scripts.Tools
                 return false;
             }
 
-            int numOfAttachedMoveBombs = 0;
+            int numOfAttachedMerryGos = 0;
             List<GameObject> triangles = GetAllAttachedTriangles(childObject);
             foreach (GameObject tri in triangles)
             {
                 TriangleType ts = tri.GetComponent<TriangleType>();
                 if (ts != null && ts.ToString().Contains(Constants.MERRY_GO_NAME_PREFIX))
                 {
-                    numOfAttachedMoveBombs++;
+                    numOfAttachedMerryGos++;
                 }
             }
 
-            return numOfAttachedMoveBombs > 1;   
+            return numOfAttachedMerryGos > 1;   
         }
         #endregion
 

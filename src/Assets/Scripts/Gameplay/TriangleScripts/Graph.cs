@@ -1037,12 +1037,12 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
 
         #region Logging
         public void printSolution(int[] dist, int[] parent, int n) {
-            StringBuilder builder = new StringBuilder("Parent List: ");
-            StringBuilder builder2 = new StringBuilder("Vertex    Distance from Source\n");
+            StringBuilder parentBuilder = new StringBuilder("Parent List: ");
+            StringBuilder distanceBuilder = new StringBuilder("Vertex    Distance from Source\n");
 
             for (int i = 0; i < nodeCount; i++) {
-                builder2.AppendLine(string.Format("{0}\t{1}", i, dist[i]));
-                builder.Append(ConvertNodeToGridCoord(parent[i]).ToString() + ", ");
+                distanceBuilder.AppendLine(string.Format("{0}\t{1}", i, dist[i]));
+                parentBuilder.Append(ConvertNodeToGridCoord(parent[i]).ToString() + ", ");
             }
             PrintAdjacencyGraph();
         }
