@@ -24,8 +24,7 @@ public class Level {
 		for(int i = 0; i < gameWidth; i++){
 			List<Triangle> tempGrid = new List<Triangle>();
 			for(int j = 0; j < gameHeight; j++){
-				Triangle tTri = new Triangle(i, j, Triangle.TRIANGLETYPES.None);
-				tempGrid.Add(tTri);
+				tempGrid.Add(new Triangle(i, j, Triangle.TRIANGLETYPES.None));
 			}
 			triangleGrid.Add(tempGrid);
 		}		

@@ -76,10 +76,8 @@ public class LevelManager : MonoBehaviour
 	{
 		//build file string directing it at specific file
 		string fileName = worldNum + "-" + levelnumber;
-		string path = System.String.Format( "{0}{1}/{2}", Constants.LEVEL_FOLDER,
-		                                    worldNum, fileName );
-
-		return path;
+		return System.String.Format( "{0}{1}/{2}", Constants.LEVEL_FOLDER,
+		                             worldNum, fileName );
 	}
 
 	public static LevelParseResult ParseFilename( string filename )
@@ -89,15 +87,11 @@ public class LevelManager : MonoBehaviour
 		int worldNum = int.Parse( levelNums[0] );
 		int levelnumber = int.Parse( levelNums[1] );
 
-		LevelParseResult result;
-
-		result = new LevelParseResult()
+		return new LevelParseResult()
 		{
 			WorldNumber = worldNum,
 			LevelNumber = levelnumber
 		};
-
-		return result;
 	}
 
 }

@@ -117,7 +117,6 @@ public class MoveBombTriangleScript : MonoBehaviour {
     private void SwitchToFixed()
     {
         SpriteIndicatorContainer.SetActive(false);
-        TriangleType t = GetComponent<TriangleType>();
-        t.SetTriangleToFixed();
+        GetComponent<TriangleType>().SetTriangleToFixed();
     }
 }

@@ -19,8 +19,7 @@ public class StickyParticleScript : MonoBehaviour {
 	{
         if (other.gameObject.layer == LayerMask.NameToLayer(Constants.TRIANGLE_LAYER))
         {
-            ParticleSystem p = GetComponent<ParticleSystem>();
-            var em = p.emission;
+            var em = GetComponent<ParticleSystem>().emission;
             em.enabled = false;
         }
 	}
@@ -30,8 +29,7 @@ public class StickyParticleScript : MonoBehaviour {
     {
         if (other.gameObject.layer == LayerMask.NameToLayer(Constants.TRIANGLE_LAYER))
         {
-            ParticleSystem p = GetComponent<ParticleSystem>();
-            var em = p.emission;
+            var em = GetComponent<ParticleSystem>().emission;
             em.enabled = true;
         }
     } 

@@ -757,8 +757,7 @@ public class TriangleController : MonoBehaviour
     public Stack<Vector2> GetPathForTriangle(Vector2 trianglePosition, Vector2 touchPosition)
     {
         Vector2 gridCoord = GameGridUtils.ConvertWorldToGridCoord(trianglePosition);
-        Stack<Vector2> path = GameplayState.GPS.Graph.FindPathToDestination((int)gridCoord.x, (int)gridCoord.y, touchPosition);
-        return path;
+        return GameplayState.GPS.Graph.FindPathToDestination((int)gridCoord.x, (int)gridCoord.y, touchPosition);
     }
 
     private Stack<Vector2> GetPathForMerryGoTriangle(GameObject merryGoTriangle, Vector2 touchPositionWorld)
@@ -933,8 +932,7 @@ public class TriangleController : MonoBehaviour
                 allCorners.Add(trans.gameObject);
             }
         }
-        GameObject[] sorted = allCorners.OrderBy((v) => Vector2.Distance(v.transform.position, touchPoint)).ToArray();
-        return sorted;
+        return allCorners.OrderBy((v) => Vector2.Distance(v.transform.position, touchPoint)).ToArray();
     }
 
     private GameObject GetTriangleObject(Vector3 touchWorldPoint)

@@ -572,8 +572,7 @@ namespace Assets.Scripts.Gameplay
                     triangelPrefabName = String.Empty;
                     break;
             }
-            GameObject triangle = Resources.Load(directoryPath + triangelPrefabName) as GameObject;
-            return triangle;
+            return Resources.Load(directoryPath + triangelPrefabName) as GameObject;
         }
 
         public Sprite GetSpriteForAttachedTriangles(int count)
@@ -630,8 +629,7 @@ namespace Assets.Scripts.Gameplay
                         {
                             Vector3 finalSpawnPosition = CubeUtils.Convert2DCoordTo3D(new Vector2(m, n-1), 0, _gameWidth);
 
-                            var temp = new Vector3(1.0f, 0.99f, 1.0f);
-                            finalSpawnPosition -= temp;
+                            finalSpawnPosition -= new Vector3(1.0f, 0.99f, 1.0f);
 
                             winTri = Instantiate(winStateModelPrefabUp, finalSpawnPosition, Quaternion.identity);
                             rotation = winStateModelPrefabUp.transform.rotation;
@@ -640,8 +638,7 @@ namespace Assets.Scripts.Gameplay
                         {
                             Vector3 finalSpawnPosition = CubeUtils.Convert2DCoordTo3D(new Vector2(m - 2, n), 0, _gameWidth);
 
-                            var temp = new Vector3(1.0f, 0.99f, 1.0f);
-                            finalSpawnPosition -= temp;
+                            finalSpawnPosition -= new Vector3(1.0f, 0.99f, 1.0f);
 
                             winTri = Instantiate(winStateModelPrefabDown, finalSpawnPosition, Quaternion.identity);
                             rotation = winStateModelPrefabDown.transform.rotation;
@@ -947,10 +944,9 @@ namespace Assets.Scripts.Gameplay
 
                 MeshRenderer renderer = hitObject.GetComponent<MeshRenderer>();
 
-                Triangle.TRIANGLETYPES triType = renderer.material.name.Contains(fixedCubeSideMaterial.name)
-                                                    ? Triangle.TRIANGLETYPES.Fixed
-                                                    : Triangle.TRIANGLETYPES.Normal;
-                return triType;
+                return renderer.material.name.Contains(fixedCubeSideMaterial.name)
+                           ? Triangle.TRIANGLETYPES.Fixed
+                           : Triangle.TRIANGLETYPES.Normal;
             }
 
             return Triangle.TRIANGLETYPES.None;

@@ -158,8 +158,7 @@ namespace Assets.Scripts.Tools
             float t = 0;
             while (t < duration)
             {
-                var res = t / duration;
-                float timeValue = curve.Evaluate(res);
+                float timeValue = curve.Evaluate(t / duration);
                 Vector3 newPosition = Vector3.Lerp(start, target, timeValue);
                 cam.transform.position = newPosition;
                 t += Time.deltaTime;
@@ -177,8 +176,7 @@ namespace Assets.Scripts.Tools
             var t = 0f;
             while (t < duration)
             {
-                var res = t / duration;
-                var timeValue = curve.Evaluate(res);
+                var timeValue = curve.Evaluate(t / duration);
                 var newPosition = Vector3.Lerp(new Vector3(start.x, start.y, target.z), target, timeValue);
                 cam.transform.position = newPosition;
                 t += Time.deltaTime;

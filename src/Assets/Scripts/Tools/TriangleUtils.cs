@@ -201,8 +201,7 @@ namespace Assets.Scripts.Tools
             }
 
             textureToUpdate.Apply();
-            Sprite newWhole = Sprite.Create(textureToUpdate, new Rect(0, 0, textureToUpdate.width, textureToUpdate.height), new Vector2(0, 0), 246f);
-            return newWhole;
+            return Sprite.Create(textureToUpdate, new Rect(0, 0, textureToUpdate.width, textureToUpdate.height), new Vector2(0, 0), 246f);
         }
 
         private static void DrawTrianlgeOnSprite(int row, int column, Texture2D textureToUpdate, Sprite triangleSprite)
@@ -210,11 +209,10 @@ namespace Assets.Scripts.Tools
             //Calculate the pixel x offset as well as the pixel y offset
             int offSetX = (column * triangleSprite.texture.width) / 2;
             int offSetY = row * triangleSprite.texture.height;
-            Sprite triToDraw = triangleSprite;
 
-            Color[] triPixels = triToDraw.texture.GetPixels();
+            Color[] triPixels = triangleSprite.texture.GetPixels();
             //Need to apply these pixles to the triangle taking into account row, column, and texture size
-            textureToUpdate.SetPixels(offSetX, offSetY, triToDraw.texture.width, triToDraw.texture.height, triPixels);
+            textureToUpdate.SetPixels(offSetX, offSetY, triangleSprite.texture.width, triangleSprite.texture.height, triPixels);
         }
         #endregion
 
@@ -491,8 +489,7 @@ namespace Assets.Scripts.Tools
         public static bool IsTriangleMoveBomb(GameObject triangle)
         {
             Triangle.TRIANGLETYPES type = triangle.GetComponent<TriangleType>().type;
-            bool isMoveBomb = type >= Triangle.TRIANGLETYPES.MoveBomb1 && type <= Triangle.TRIANGLETYPES.MoveBomb4;
-            return isMoveBomb;
+            return type >= Triangle.TRIANGLETYPES.MoveBomb1 && type <= Triangle.TRIANGLETYPES.MoveBomb4;
         }
         #endregion
 

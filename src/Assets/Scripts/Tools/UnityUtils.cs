@@ -21,8 +21,7 @@ namespace Assets.Scripts.Tools
         {
             foreach (Transform nxtTransform in transformList)
             {
-                GameObject gameObj = nxtTransform.gameObject;
-                GameObject.Destroy(gameObj);
+                GameObject.Destroy(nxtTransform.gameObject);
             }
 
             transformList.Clear();
@@ -64,13 +63,11 @@ namespace Assets.Scripts.Tools
             }
 
             // create a sprite to return
-            Sprite retSprite = Sprite.Create(
+            return Sprite.Create(
                 combinedTexture,
                 new Rect(0f, 0f, combinedTexture.width, combinedTexture.height),
                 new Vector2(0f, 0f),
                 246f);
-
-            return retSprite;
         }
 
         public static Texture2D CreateEmptyTexture(int width, int height)

@@ -173,8 +173,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
         public int FindNearestConnectedNodeToTouch(Vector2 trianglePosition, Vector2 touchPosition) {
             Vector2 triGridPos = GameGridUtils.ConvertWorldToGridCoord(trianglePosition);
             int trianglePos = ConvertCoordToNode((int)triGridPos.x, (int)triGridPos.y);
-            int nearestNeighbour = FindNearestConnectedNodeToTouch(trianglePos, touchPosition, ignoreRotation: true);
-            return nearestNeighbour;
+            return FindNearestConnectedNodeToTouch(trianglePos, touchPosition, ignoreRotation: true);
         }
 
         /// <summary>
@@ -1025,14 +1024,12 @@ namespace Assets.Scripts.Gameplay.TriangleScripts {
         }
 
         public bool IsFlipped(int x, int y) {
-            bool isFlipped = !((x + y) % 2 == 0);
-            return isFlipped;
+            return !((x + y) % 2 == 0);
         }
 
         private bool IsFlipped(int node) {
             Vector2 coord = ConvertNodeToGridCoord(node);
-            bool isFlipped = !((coord.x + coord.y) % 2 == 0);
-            return isFlipped;
+            return !((coord.x + coord.y) % 2 == 0);
         }
 
         #region Logging
