@@ -164,7 +164,7 @@ public class SpecialPigLevel : MonoBehaviour {
     {
         for (int i = 0; i < 720; i++)
         {
-            float radAngle = (float)((Mathf.PI / 180) * i);
+            float radAngle = (Mathf.PI / 180) * i;
             cam.transform.Rotate(new Vector3(0, 0, 1), radAngle);
             yield return new WaitForSeconds(0.01f);
             i += 2;

@@ -98,8 +98,8 @@ namespace Assets.Scripts.Tools
             float offSetX = 0;
             float offSetY = 0;
            
-            int x = (int) (Mathf.RoundToInt((worldCoord.x + offSetX) / 32f));
-            int y = (int) (Mathf.RoundToInt((worldCoord.y + offSetY) / 55.4256f));
+            int x = Mathf.RoundToInt((worldCoord.x + offSetX) / 32f);
+            int y = Mathf.RoundToInt((worldCoord.y + offSetY) / 55.4256f);
             return new Vector2(x, y);
         }
 
