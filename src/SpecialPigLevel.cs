@@ -185,7 +185,7 @@ public class SpecialPigLevel : MonoBehaviour {
         {
             //nothing because it's only the player's 3 pigs the first moves.  
         }
-        else if (moveCount >= 4 && moveCount - ANIMATE_MOVE_COUNT < triangleList.Count)
+        else if (moveCount >= ANIMATE_MOVE_COUNT && moveCount - ANIMATE_MOVE_COUNT < triangleList.Count)
         {
             SpriteRenderer s = triangleList[moveCount - ANIMATE_MOVE_COUNT].GetComponent<SpriteRenderer>();
             

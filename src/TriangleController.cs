@@ -465,7 +465,7 @@ public class TriangleController : MonoBehaviour
         _triangleSpeed = (float)Math.Pow((double)updatedSpeed, 2);
         _winStateSpeed = 1f / updatedSpeed * 2f + 1.5f;
 
-        triangleMoveTime = 0.17f / _triangleSpeed;
+        triangleMoveTime = Constants.DEFAULT_TRIANGLE_MOVETIME / _triangleSpeed;
     }
 
     private void HandleTriangleSpeedUpdated(float slidervalue)

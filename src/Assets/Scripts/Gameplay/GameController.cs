@@ -214,7 +214,7 @@ namespace Assets.Scripts.Gameplay {
             //Tutorials
             if (GameState.GS.WorldNumber == 0) { //Special case for intro sequence levles
                 GameState.GS.LevelNumber++;
-                if (GameState.GS.LevelNumber > 4) {
+                if (GameState.GS.LevelNumber > Constants.NUM_TUTORIAL_LEVELS) {
                     GameState.GS.newFarthestLevel = false; //Take the case out of post story that it's a 0-something level
                     GameState.GS.LevelNumber = 0;
                     StartPostStory();
@@ -231,7 +231,7 @@ namespace Assets.Scripts.Gameplay {
                 UpdateStats();
                 StartPreStory();
             }
-            else if (GameState.GS.WorldNumber == 3 && GameState.GS.LevelNumber == 9 && !StatsManager.StatMan.allSavedStats.intermissionPlayed) {
+            else if (GameState.GS.WorldNumber == Constants.INTERMISSION_WORLD && GameState.GS.LevelNumber == Constants.INTERMISSION_LEVEL && !StatsManager.StatMan.allSavedStats.intermissionPlayed) {
                 StatsManager.StatMan.allSavedStats.intermissionRateApp = true;
                 UpdateStats();
                 StartPreStory();
@@ -475,7 +475,7 @@ namespace Assets.Scripts.Gameplay {
             if (worldNum == 0) {
                 StatsManager.StatMan.allSavedStats.levelStats[newLevelStatIndex][currentLevelStatIndex].state = LevelStat.states.complete;
 
-                if (levelNum < 4) {
+                if (levelNum < Constants.NUM_TUTORIAL_LEVELS) {
                     StatsManager.StatMan.allSavedStats.farthestLevel = levelNum + 1;
                 }
             }
@@ -497,7 +497,7 @@ namespace Assets.Scripts.Gameplay {
                         EventManager.RaiseEvent(EventManager.Events.LevelWonFirstTime);
 
                         //Only pop this on the first time through if there is a next level
-                        if (levelNum != 16) {
+                        if (levelNum != Constants.NUM_LEVELS_PER_WORLD) {
                             if (StatsManager.StatMan.allSavedStats.levelStats[newLevelStatIndex][currentLevelStatIndex + 1].state == LevelStat.states.unlocked) {
                                 StatsManager.StatMan.allSavedStats.levelStats[newLevelStatIndex][currentLevelStatIndex + 1].state = LevelStat.states.animateUpnext;
                             }
@@ -506,7 +506,7 @@ namespace Assets.Scripts.Gameplay {
 
                     //Only update the farthest level if we went forward - also check the level flag so we don't get confused later
                     if (worldNum >= oldFarthestWorld && levelNum + 1 > oldFarthestLevel) {
-                        StatsManager.StatMan.allSavedStats.farthestLevel = Mathf.Clamp(levelNum + 1, 0, 16);
+                        StatsManager.StatMan.allSavedStats.farthestLevel = Mathf.Clamp(levelNum + 1, 0, Constants.NUM_LEVELS_PER_WORLD);
                         GameState.GS.newFarthestLevel = true;
                     }
                 }

@@ -421,8 +421,8 @@ namespace Assets.Scripts.Gameplay
             Quaternion spawnRotation = GameGridUtils.GetRotationForGridCoord(x, y);
             Vector3 spawnPosition = GameGridUtils.ConvertGridCoordToWorld(x, y);
            
-            if (!triType.ToString().Contains("Merry")) spawnPosition.z = 10;
-            else spawnPosition.z = -15;
+            if (!triType.ToString().Contains("Merry")) spawnPosition.z = Constants.ZIndexs.NORMAL_TRI_Z;
+            else spawnPosition.z = Constants.ZIndexs.MERRY_GO_Z;
 
             GameObject trianglePrefab = GetTrianglePrefabForType(triType);
             if (trianglePrefab == null)

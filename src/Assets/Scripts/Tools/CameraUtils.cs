@@ -50,7 +50,7 @@ namespace Assets.Scripts.Tools
             var z = Camera.main.transform.position.z;
             var y = (yUp + yDown) / 2;
             var xOffsetNum = Camera.main.transform.position.x - x;
-            var xOffset = xOffsetNum / 32;
+            var xOffset = xOffsetNum / Constants.TRIANGLE_WIDTH;
             var yOffsetNum = Camera.main.transform.position.y - y;
             var yOffset = yOffsetNum / 54.65507f;
             Camera.main.transform.position = new Vector3(x, y, z);

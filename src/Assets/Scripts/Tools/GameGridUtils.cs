@@ -33,12 +33,12 @@ namespace Assets.Scripts.Tools
 
             if ((x + y) % 2 == 0)
             { //Up
-                return new Vector3(x * 32f - offSetX, y * 55.4256f - offSetY);
+                return new Vector3(x * Constants.TRIANGLE_WIDTH - offSetX, y * Constants.TRIANGLE_HEIGHT - offSetY);
             }
             else
             { //Down
-                float newX = (x * 32f - offSetX);
-                float newY = (y * 55.4256f - offSetY) + 18.432f;
+                float newX = (x * Constants.TRIANGLE_WIDTH - offSetX);
+                float newY = (y * Constants.TRIANGLE_HEIGHT - offSetY) + 18.432f;
                 return new Vector3(newX, newY);
             }
         }
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Tools
         /// <returns>Returns vector with world position for coordinates</returns>
         public static Vector2 ConvertGridCoorToWorldSpriteCenter(int x, int y)
         {
-            Vector2 pos = new Vector2(x * 32f, y * 55.4256f);
+            Vector2 pos = new Vector2(x * Constants.TRIANGLE_WIDTH, y * Constants.TRIANGLE_HEIGHT);
             pos.y = pos.y + 9.256075f;
             return pos;
         }
@@ -98,8 +98,8 @@ namespace Assets.Scripts.Tools
             float offSetX = 0;
             float offSetY = 0;
            
-            int x = Mathf.RoundToInt((worldCoord.x + offSetX) / 32f);
-            int y = Mathf.RoundToInt((worldCoord.y + offSetY) / 55.4256f);
+            int x = Mathf.RoundToInt((worldCoord.x + offSetX) / Constants.TRIANGLE_WIDTH);
+            int y = Mathf.RoundToInt((worldCoord.y + offSetY) / Constants.TRIANGLE_HEIGHT);
             return new Vector2(x, y);
         }
 

@@ -172,7 +172,7 @@ namespace Assets.Scripts.Gameplay.TriangleScripts
             // need to make adjustment to merry go round triangle
             if (sprite == _merrySprite)
             {
-                transform.position = new Vector3(transform.position.x, transform.position.y, -15);
+                transform.position = new Vector3(transform.position.x, transform.position.y, Constants.ZIndexs.MERRY_GO_Z);
 
                 Transform ringChild = transform.Find(Constants.MERRY_GO_RING_NAME);
                 SpriteRenderer ringChildRenderer = ringChild.GetComponent<SpriteRenderer>();
