@@ -164,7 +164,7 @@ public class SpecialPigLevel : MonoBehaviour {
     {
         for (int i = 0; i < 720; i++)
         {
-            float radAngle = (float)((Mathf.PI / 180) * i);
+            float radAngle = (Mathf.PI / 180) * i;
             cam.transform.Rotate(new Vector3(0, 0, 1), radAngle);
             yield return new WaitForSeconds(0.01f);
             i += 2;
@@ -185,7 +185,7 @@ public class SpecialPigLevel : MonoBehaviour {
         {
             //nothing because it's only the player's 3 pigs the first moves.  
         }
-        else if (moveCount >= 4 && moveCount - ANIMATE_MOVE_COUNT < triangleList.Count)
+        else if (moveCount >= ANIMATE_MOVE_COUNT && moveCount - ANIMATE_MOVE_COUNT < triangleList.Count)
         {
             SpriteRenderer s = triangleList[moveCount - ANIMATE_MOVE_COUNT].GetComponent<SpriteRenderer>();
             

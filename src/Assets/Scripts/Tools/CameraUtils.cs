@@ -50,7 +50,7 @@ namespace Assets.Scripts.Tools
             var z = Camera.main.transform.position.z;
             var y = (yUp + yDown) / 2;
             var xOffsetNum = Camera.main.transform.position.x - x;
-            var xOffset = xOffsetNum / 32;
+            var xOffset = xOffsetNum / Constants.TRIANGLE_WIDTH;
             var yOffsetNum = Camera.main.transform.position.y - y;
             var yOffset = yOffsetNum / 54.65507f;
             Camera.main.transform.position = new Vector3(x, y, z);
@@ -68,11 +68,11 @@ namespace Assets.Scripts.Tools
             camTriCoord.y += 4;
             var bg = Camera.main.transform.Find(
                 "BackgroundSlideLines");
-            var temp = (Vector3)GameGridUtils.ConvertGridCoorToWorldSpriteCenter(
+            var bgCenter = (Vector3)GameGridUtils.ConvertGridCoorToWorldSpriteCenter(
                 (int)camTriCoord.x, (int)camTriCoord.y);
             if (bg)
             {
-                var target = new Vector3(temp.x, temp.y,
+                var target = new Vector3(bgCenter.x, bgCenter.y,
                     bg.position.z);
                 bg.position = target;
             }
@@ -158,8 +158,7 @@ namespace Assets.Scripts.Tools
             float t = 0;
             while (t < duration)
             {
-                var res = t / duration;
-                float timeValue = curve.Evaluate(res);
+                float timeValue = curve.Evaluate(t / duration);
                 Vector3 newPosition = Vector3.Lerp(start, target, timeValue);
                 cam.transform.position = newPosition;
                 t += Time.deltaTime;
@@ -177,8 +176,7 @@ namespace Assets.Scripts.Tools
             var t = 0f;
             while (t < duration)
             {
-                var res = t / duration;
-                var timeValue = curve.Evaluate(res);
+                var timeValue = curve.Evaluate(t / duration);
                 var newPosition = Vector3.Lerp(new Vector3(start.x, start.y, target.z), target, timeValue);
                 cam.transform.position = newPosition;
                 t += Time.deltaTime;

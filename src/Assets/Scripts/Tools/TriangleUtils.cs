@@ -201,8 +201,7 @@ namespace Assets.Scripts.Tools
             }
 
             textureToUpdate.Apply();
-            Sprite newWhole = Sprite.Create(textureToUpdate, new Rect(0, 0, textureToUpdate.width, textureToUpdate.height), new Vector2(0, 0), 246f);
-            return newWhole;
+            return Sprite.Create(textureToUpdate, new Rect(0, 0, textureToUpdate.width, textureToUpdate.height), new Vector2(0, 0), 246f);
         }
 
         private static void DrawTrianlgeOnSprite(int row, int column, Texture2D textureToUpdate, Sprite triangleSprite)
@@ -210,11 +209,10 @@ namespace Assets.Scripts.Tools
             //Calculate the pixel x offset as well as the pixel y offset
             int offSetX = (column * triangleSprite.texture.width) / 2;
             int offSetY = row * triangleSprite.texture.height;
-            Sprite triToDraw = triangleSprite;
 
-            Color[] triPixels = triToDraw.texture.GetPixels();
+            Color[] triPixels = triangleSprite.texture.GetPixels();
             //Need to apply these pixles to the triangle taking into account row, column, and texture size
-            textureToUpdate.SetPixels(offSetX, offSetY, triToDraw.texture.width, triToDraw.texture.height, triPixels);
+            textureToUpdate.SetPixels(offSetX, offSetY, triangleSprite.texture.width, triangleSprite.texture.height, triPixels);
         }
         #endregion
 
@@ -390,19 +388,19 @@ namespace Assets.Scripts.Tools
         /// </summary>
         public static bool IsObjectAttachedToFixed(GameObject childObject)
         {
-            GameObject fixedTri = IsObjectAttachedToType(childObject, Constants.FIXED_TRI_NAME_PREFIX);
+            GameObject fixedTri = FindAttachedTriangleOfType(childObject, Constants.FIXED_TRI_NAME_PREFIX);
             return fixedTri != null;
         }
 
         public static GameObject FindAttachedMerryGo(GameObject childObject)
         {
-            return IsObjectAttachedToType(childObject, Constants.MERRY_GO_NAME_PREFIX);
+            return FindAttachedTriangleOfType(childObject, Constants.MERRY_GO_NAME_PREFIX);
         }
 
         //Returns object attached of specific triangle type
         //For Fixed Triangle - only want to check whether or not a fixed tri has moved
         //For Merry Go Round - Want to check if it is attached to a merry go round at all
-        private static GameObject IsObjectAttachedToType(GameObject childObject, string typePrefix)
+        private static GameObject FindAttachedTriangleOfType(GameObject childObject, string typePrefix)
         {
             Transform topmostParent = GetTopmostParent(childObject);
 
@@ -455,18 +453,18 @@ namespace Assets.Scripts.Tools
                 return false;
             }
 
-            int numOfAttachedMoveBombs = 0;
+            int numOfAttachedMerryGos = 0;
             List<GameObject> triangles = GetAllAttachedTriangles(childObject);
             foreach (GameObject tri in triangles)
             {
                 TriangleType ts = tri.GetComponent<TriangleType>();
                 if (ts != null && ts.ToString().Contains(Constants.MERRY_GO_NAME_PREFIX))
                 {
-                    numOfAttachedMoveBombs++;
+                    numOfAttachedMerryGos++;
                 }
             }
 
-            return numOfAttachedMoveBombs > 1;   
+            return numOfAttachedMerryGos > 1;   
         }
         #endregion
 
@@ -491,8 +489,7 @@ namespace Assets.Scripts.Tools
         public static bool IsTriangleMoveBomb(GameObject triangle)
         {
             Triangle.TRIANGLETYPES type = triangle.GetComponent<TriangleType>().type;
-            bool isMoveBomb = type >= Triangle.TRIANGLETYPES.MoveBomb1 && type <= Triangle.TRIANGLETYPES.MoveBomb4;
-            return isMoveBomb;
+            return type >= Triangle.TRIANGLETYPES.MoveBomb1 && type <= Triangle.TRIANGLETYPES.MoveBomb4;
         }
         #endregion
 
